@@ -1,0 +1,35 @@
+using FarseerPhysics;
+using FarseerPhysics.Dynamics;
+using FarseerPhysics.Dynamics.Contacts;
+using FarseerPhysics.Factories;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using FloodedRenderEngine;
+using BombAvoiderData;
+
+/// <summary>
+/// A bomber flying from start to end that fires bombs through the battlefield.
+/// </summary>
+internal sealed class BomberPlane : Bomber
+{
+    public BomberPlane(Battlefield battlefield, Vector2 start, Vector2 end) : base(start, end, BombAvoider.VehicleModel.SingleBomberSpace)
+    {
+        cf = battlefield;
+        d = StringTable.a(68827715);
+        e = StringTable.a(68828064);
+        g = 800f;
+        IsSuppressed();
+        ExplosionKind = MenuButton.ButtonKind.Standard;
+        EngageRange = 120f;
+        TurnRate = 1.2f;
+        el = 350f;
+    }
+
+    /// <summary>
+    /// Drops one bomb at the plane's current position, facing the plane's heading.
+    /// </summary>
+    protected override void Fire()
+    {
+        cf.a(Position, Heading, ProjectileKind.Bomb);
+    }
+}

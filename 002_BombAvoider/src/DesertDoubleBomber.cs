@@ -1,0 +1,43 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Storage;
+using FloodedRenderEngine.SceneManager;
+using FloodedRenderEngine.SceneItems.TileGridClasses;
+using FloodedRenderEngine.RenderItems;
+using BombAvoider;
+
+/// <summary>
+/// Desert two-engine bomber; differs from the snow variant in plane tile and base mass.
+/// </summary>
+sealed class DesertDoubleBomber : Bomber
+{
+    #region Constructors
+
+    public DesertDoubleBomber(Battlefield Gamescene, Vector2 Position, Vector2 Destination)
+        : base(Position, Destination, VehicleModel.DoubleBomberDesert)
+    {
+        _Gamescene = Gamescene;
+
+        PlaneTileName = Strings.Tiles.Planes.BomberPlane2;
+        LeftEngineTileName = StringTable.Get(68813889);
+        RightEngineTileName = StringTable.Get(68813912);
+
+        BasePlaneMass = 850f;
+        // Called after BasePlaneMass is set so the physical properties pick up the 850 mass.
+        SetPhysicalProperties();
+
+        EngageRange = 220f;
+        TopSpeed = 750f;
+        TurnRate = 1.05f;
+
+
+        // Two bombs per burst; BurstRemaining starts full so the first pass can drop both.
+        BurstSize = 2;
+        BurstRemaining = BurstSize;
+    }
+
+    #endregion
+
+}

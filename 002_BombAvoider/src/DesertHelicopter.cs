@@ -1,0 +1,23 @@
+using BombAvoider;
+using Microsoft.Xna.Framework;
+
+/// <summary>
+/// Desert helicopter that fires rockets rather than the bomber default.
+/// </summary>
+internal sealed class DesertHelicopter : Helicopter
+{
+	public DesertHelicopter(Battlefield battlefield, Vector2 position, Vector2 direction) : base(position, direction, VehicleModel.HelicopterDesert)
+	{
+		this.battlefield = battlefield;
+		this.bodyTileName = StringTable.Get(68826828);
+		// Must run after bodyTileName is set, since it looks up the tile by that name.
+		this.IsSuppressed();
+		this.EngageRange = 475f;
+		this.BaseSpeed = 300f;
+	}
+
+	protected override void Fire()
+	{
+		this.battlefield.SpawnProjectile(this.Position, this.Heading, ProjectileKind.Rocket);
+	}
+}

@@ -1,0 +1,20 @@
+internal class SceneHolder : CarouselMenu
+{
+    public SceneHolder()
+    {
+
+    }
+
+    /// <summary>
+    /// Throws InvalidCastException if cn holds something other than a MainGame.
+    /// </summary>
+    public MainGame GetEntries()
+    {
+        return (MainGame)cn;
+    }
+
+    internal void SetScene(MainGame scene)
+    {
+        cn = scene;
+    }
+}

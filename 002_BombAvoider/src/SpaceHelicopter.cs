@@ -1,0 +1,39 @@
+using FloodedRenderEngine.SceneItems.TileGridClasses;
+using Microsoft.Xna.Framework;
+using BombAvoider;
+
+/// <summary>
+/// Helicopter that drops mines instead of bombs; only its right rotor can be destroyed.
+/// </summary>
+sealed class SpaceHelicopter : LightAvoiderEnemy
+{
+    public SpaceHelicopter(Battlefield GameScene, Vector2 Position, Vector2 Waypoint)
+        : base(Position, Waypoint, VehicleModel.HelicopterSpace)
+    {
+        this._Gamescene = GameScene;
+
+        PlaneTileName = Strings.Tiles.Planes.Helicopter4;
+        LeftRotorTileName = StringTable.Get(68826720);
+        RightRotorTileName = StringTable.Get(68826691);
+        LeftRotorDestructable = false;
+        RightRotorDestructable = true;
+
+        SetPhysicalProperties();
+
+        ExplosionKind = MenuButton.ButtonKind.Normal;
+        // SourceRect.Value throws if the source rect was never set, so this relies on
+        // SetPhysicalProperties or the base constructor filling it.
+        BodySprite.Offset = new Vector2(BodySprite.SourceRect.Value.Width * 0.5f, BodySprite.SourceRect.Value.Height * 0.5f);
+        ShadowSprite.Offset = new Vector2(ShadowSprite.SourceRect.Value.Width * 0.5f, ShadowSprite.SourceRect.Value.Height * 0.5f);
+        EngageRange = 475f;
+        BaseSpeed = 450f;
+    }
+
+    /// <summary>
+    /// Mines are spawned along the current heading at the helicopter's own position.
+    /// </summary>
+    protected override void Fire()
+    {
+        _Gamescene.SpawnProjectile(this.Position, Heading, ProjectileKind.Mine);
+    }
+}
