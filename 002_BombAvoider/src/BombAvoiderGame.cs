@@ -74,7 +74,7 @@ public sealed class BombAvoiderGame : Game
         base.OnActivated(sender, args);
     }
 
-    protected override void OnExiting(object sender, EventArgs args)
+    protected override void OnExiting(object sender, ExitingEventArgs args)
     {
         if (OptionsScreen.Reset() != null)
         {

@@ -10,8 +10,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Vertex2 = Microsoft.Xna.Framework.Vector2;
-using Microsoft.Xna.Framework.Content.Pipeline.Processors;
-using Microsoft.Xna.Framework.Content.Pipeline.Serialization.Compiler;
 using FloodedRenderEngine.ContentPipeline;
 using BombAvoiderData;
 using FloodedRenderEngine.SceneItems;
