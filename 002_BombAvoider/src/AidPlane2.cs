@@ -30,11 +30,11 @@ sealed class AidPlane2 : Turret
         this.leftExhaust = new PersonalParticleEmittor(60f, ParticleEffectManager.GetParticleSystem(2), start, Vector2.Zero, false);
         this.rightExhaust = new PersonalParticleEmittor(60f, ParticleEffectManager.GetParticleSystem(2), start, Vector2.Zero, false);
         this.Suppressed = true;
-        eg = 0;
-        this.VolleysRemaining = eg;
-        ef = 1;
-        this.BurstRemaining = ef;
-        eh = 0.15f;
+        VolleyCount = 0;
+        this.VolleysRemaining = VolleyCount;
+        BurstSize = 1;
+        this.BurstRemaining = BurstSize;
+        ShotInterval = 0.15f;
         this.BaseSpeed = 500f;
         this.EngageRange = 100f;
         this.DirectAim = true;
@@ -53,11 +53,11 @@ sealed class AidPlane2 : Turret
         // A zero target means none was given, so it aims at the centre of the map in pixels.
         if (this.Target == Vector2.Zero)
         {
-            this.Target = new Vector2((float)GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X * 0.5f, (float)GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y * 0.5f);
+            this.Target = new Vector2((float)GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X * 0.5f, (float)GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y * 0.5f);
         }
 
         // Restores the single burst each time the plane is reused.
-        this.BurstRemaining = ef;
+        this.BurstRemaining = BurstSize;
     }
     public override void Update2(float elapsed)
     {
@@ -86,7 +86,7 @@ sealed class AidPlane2 : Turret
         this.pool.Spawn(this.Target);
     }
 
-    protected override void Draw(float elapsed, SpriteBatch spriteBatch)
+    protected override void DrawOffscreenMarker(float elapsed, SpriteBatch spriteBatch)
     {
     }
 }

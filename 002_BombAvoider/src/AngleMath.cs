@@ -14,6 +14,7 @@ using Microsoft.Xna.Framework.Storage;
 using System;
 
 internal sealed partial class AngleMath {
+  public enum Heading { Up, Right, Down, Left, Local = Up }
   /// <summary>
   /// Result is wrapped into [-pi, pi], so the shortest signed turn from b to a; e.g. a=3, b=-3
   /// gives 6-2pi, about -0.28.

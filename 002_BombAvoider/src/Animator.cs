@@ -4,6 +4,11 @@ using Microsoft.Xna.Framework.Graphics;
 
 partial class Animator
 {
+    public enum TransitionState
+    {
+        Receding
+    }
+
     private struct LabelEntry
     {
         public string Text;

@@ -81,7 +81,7 @@ internal sealed class ArcingProjectile : GameObject
         sprite.IsLayered = false;
         sprite.Position = start;
         sprite.Rotation = rotation;
-        if (!hasExplicitTarget && GameWorld.Q.MapType == MapTypes.o)
+        if (!hasExplicitTarget && GameWorld.CurrentMap.MapType == MapTypes.o)
         {
             sprite.Tint = Color.White * 1f;
             sprite.Origin = new Vector2(1f);
@@ -128,11 +128,11 @@ internal sealed class ArcingProjectile : GameObject
                     }
                     else
                     {
-                        GameWorld.Ba.b();
+                        GameWorld.Ba.Activate();
                     }
                     // Landing starts a 2-second camera shake that fades through the object
                     // flight's update.
-                    GameWorld.hv = 2f;
+                    GameWorld.ScreenShake = 2f;
                     GameWorld.Aa = false;
                     Deactivate();
                 }
@@ -170,22 +170,22 @@ internal sealed class ArcingProjectile : GameObject
         Vector2 shake;
         if (!hasExplicitTarget)
         {
-            if (GameWorld.hv > 0f)
+            if (GameWorld.ScreenShake > 0f)
             {
                 // Shake strength is up to 2 px times the time left, so it fades out as the time
                 // runs down.
-                shake = new Vector2(RandomHelper.NextFloat(-2f, 2f) * GameWorld.hv, RandomHelper.NextFloat(-2f, 2f) * GameWorld.hv);
-                GameWorld.hv -= elapsed;
-                ((SceneItem)GameWorld.hu).Position = position + shake;
+                shake = new Vector2(RandomHelper.NextFloat(-2f, 2f) * GameWorld.ScreenShake, RandomHelper.NextFloat(-2f, 2f) * GameWorld.ScreenShake);
+                GameWorld.ScreenShake -= elapsed;
+                ((SceneItem)GameWorld.Camera).Position = position + shake;
             }
             else
             {
-                ((SceneItem)GameWorld.hu).Position = position;
+                ((SceneItem)GameWorld.Camera).Position = position;
             }
         }
         sprite.Position = position;
         sprite.Rotation = angle - 1.5707964f;
-        if (GameWorld.Q.MapType == MapTypes.o)
+        if (GameWorld.CurrentMap.MapType == MapTypes.o)
         {
             sprite.Origin = new Vector2(1f + growth * 0.2f);
         }
@@ -218,7 +218,7 @@ internal sealed class ArcingProjectile : GameObject
         // First draws a faint black shadow, offset down-left more strongly as the scale grows.
         // This makes the projectile look higher in the air as it gets bigger.
         sprite.Tint = Color.Black * 0.2f * opacity;
-        if (!hasExplicitTarget && GameWorld.Q.MapType == MapTypes.o)
+        if (!hasExplicitTarget && GameWorld.CurrentMap.MapType == MapTypes.o)
         {
             sprite.Position = drawPosition + new Vector2(-10f * sprite.Origin.X, 10f * sprite.Origin.X);
         }

@@ -39,22 +39,22 @@ internal sealed class AttackWaveList : List<WaveGroup>
 		AttackWaveList.SpawnZones.Add(new Vector2[]
 		{
 			new Vector2(-100f, -100f),
-			new Vector2((float)(GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X + 100), (float)(GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y + 100))
+			new Vector2((float)(GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X + 100), (float)(GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y + 100))
 		});
 		AttackWaveList.SpawnZones.Add(new Vector2[]
 		{
-			new Vector2((float)(GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X + 100), -100f),
-			new Vector2(-100f, (float)(GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y + 100))
+			new Vector2((float)(GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X + 100), -100f),
+			new Vector2(-100f, (float)(GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y + 100))
 		});
 		AttackWaveList.SpawnZones.Add(new Vector2[]
 		{
-			new Vector2((float)GameWorld.Q.MapDimensions.X * (float)GameWorld.Q.TileSize.X * 0.5f, -100f),
-			new Vector2((float)GameWorld.Q.MapDimensions.X * (float)GameWorld.Q.TileSize.X * 0.5f, (float)(GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y + 100))
+			new Vector2((float)GameWorld.CurrentMap.MapDimensions.X * (float)GameWorld.CurrentMap.TileSize.X * 0.5f, -100f),
+			new Vector2((float)GameWorld.CurrentMap.MapDimensions.X * (float)GameWorld.CurrentMap.TileSize.X * 0.5f, (float)(GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y + 100))
 		});
 		AttackWaveList.SpawnZones.Add(new Vector2[]
 		{
-			new Vector2(-100f, (float)GameWorld.Q.MapDimensions.Y * (float)GameWorld.Q.TileSize.Y * 0.5f),
-			new Vector2((float)(GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X + 100), (float)GameWorld.Q.MapDimensions.Y * (float)GameWorld.Q.TileSize.Y * 0.5f)
+			new Vector2(-100f, (float)GameWorld.CurrentMap.MapDimensions.Y * (float)GameWorld.CurrentMap.TileSize.Y * 0.5f),
+			new Vector2((float)(GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X + 100), (float)GameWorld.CurrentMap.MapDimensions.Y * (float)GameWorld.CurrentMap.TileSize.Y * 0.5f)
 		});
 		AttackWaveList.AvailableZones = new List<int>();
 		for (int l = 0; l < AttackWaveList.SpawnZones.Count; l++)
@@ -66,35 +66,35 @@ internal sealed class AttackWaveList : List<WaveGroup>
 		if (GameWorld.xb == GameMode.a)
 		{
 			Animator u = new MenuPanel("bossattack", 8f, MenuPanel.InfoStyle.a);
-			u.AddSprite(GameWorld.hu.ScreenCenter + new Vector2(75f, 85f), OptionsScreen.DeepMaterial.GetTileByName("book").SourceRectangle, true, OptionsScreen.DeepMaterial.Texture);
-			GameWorld.n.a(u);
+			u.AddSprite(GameWorld.Camera.ScreenCenter + new Vector2(75f, 85f), OptionsScreen.DeepMaterial.GetTileByName("book").SourceRectangle, true, OptionsScreen.DeepMaterial.Texture);
+			GameWorld.Notifications.Add(u);
 			WaveGroup group = new WaveGroup();
-			string text = GameWorld.Q.Name.ToLower();
+			string text = GameWorld.CurrentMap.Name.ToLower();
 			if (text.Contains("level2"))
 			{
-				group.a(new VehicleSpawn(1, VehicleModel.DoubleBomberDesert));
-				group.a(new VehicleSpawn(1, 45f, VehicleModel.DoubleBomberDesert));
+				group.AddItem(new VehicleSpawn(1, VehicleModel.DoubleBomberDesert));
+				group.AddItem(new VehicleSpawn(1, 45f, VehicleModel.DoubleBomberDesert));
 			}
 			else
 			{
 				if (text.Contains("level3"))
 				{
-					group.a(new VehicleSpawn(1, VehicleModel.TripleBomberDesert));
-					group.a(new VehicleSpawn(1, 45f, VehicleModel.TripleBomberDesert));
+					group.AddItem(new VehicleSpawn(1, VehicleModel.TripleBomberDesert));
+					group.AddItem(new VehicleSpawn(1, 45f, VehicleModel.TripleBomberDesert));
 				}
 				else
 				{
 					if (text.Contains("level4"))
 					{
-						group.a(new VehicleSpawn(1, VehicleModel.QuadBomberDesert));
-						group.a(new VehicleSpawn(1, 45f, VehicleModel.QuadBomberDesert));
+						group.AddItem(new VehicleSpawn(1, VehicleModel.QuadBomberDesert));
+						group.AddItem(new VehicleSpawn(1, 45f, VehicleModel.QuadBomberDesert));
 					}
 					else
 					{
 						if (text.Contains("level5"))
 						{
-							group.a(new VehicleSpawn(1, VehicleModel.SpeedBomberSpace));
-							group.a(new VehicleSpawn(1, 45f, VehicleModel.SpeedBomberSpace));
+							group.AddItem(new VehicleSpawn(1, VehicleModel.SpeedBomberSpace));
+							group.AddItem(new VehicleSpawn(1, 45f, VehicleModel.SpeedBomberSpace));
 						}
 					}
 				}
@@ -116,396 +116,396 @@ internal sealed class AttackWaveList : List<WaveGroup>
 				{
 					case "level1":
 						panel = new MenuPanel("mission1Greece", 10f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						this.HintText = "We have to detect planes near the Granite Mansion. We need to destroy the two bombers circling here. \n\nFollow the arrow around the screen to find hidden bombers, then back to the haven.";
 						OptionsScreen.HasLoaded = true;
 						break;
 					case "level2":
 						panel = new MenuPanel("b1dodgebomb", 10f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("Greenland_mission", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "We will not leave this place until all bombers are destroyed!";
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.SingleBomberOwn));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.SingleBomberOwn));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.SingleBomberOwn));
-						group.a(new VehicleSpawn(1, 15f, VehicleModel.SingleBomberOwn));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.SingleBomberOwn));
+						group.AddItem(new VehicleSpawn(1, 15f, VehicleModel.SingleBomberOwn));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.SingleBomberOwn));
-						group.a(new VehicleSpawn(1, 15f, VehicleModel.SingleBomberOwn));
-						group.a(new VehicleSpawn(1, 25f, VehicleModel.SingleBomberOwn));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.SingleBomberOwn));
+						group.AddItem(new VehicleSpawn(1, 15f, VehicleModel.SingleBomberOwn));
+						group.AddItem(new VehicleSpawn(1, 25f, VehicleModel.SingleBomberOwn));
 						base.Add(group);
 						break;
 					case "level3":
 						panel = new MenuPanel("b1thiefA", 9f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("speak_no_more_alt", 3.5f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "There must be more bombers there. Let's go to the mansion and find out.";
 						break;
 					case "level4":
 						panel = new MenuPanel("b1moledown", 8f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("speak_no_more_alt", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "There must be something going on here. Let's sneak our way around the mansion and find out.";
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(2, 0f, VehicleModel.SingleBomber));
-						group.a(new VehicleSpawn(1, 15f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(2, 0f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(1, 15f, VehicleModel.SingleBomber));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(2, 0f, VehicleModel.SingleBomber));
-						group.a(new VehicleSpawn(2, 15f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(2, 0f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(2, 15f, VehicleModel.SingleBomber));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.a(new VehicleSpawn(3, 0f, VehicleModel.SingleBomber));
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.TripleBomber));
-						group.a(new VehicleSpawn(1, 15f, VehicleModel.TripleBomber));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.AddItem(new VehicleSpawn(3, 0f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.TripleBomber));
+						group.AddItem(new VehicleSpawn(1, 15f, VehicleModel.TripleBomber));
 						base.Add(group);
 						break;
 					case "level5":
 						panel = new MenuPanel("b1thiefC", 10f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						this.HintText = "We need to destroy two bombers around museum area. Also look out for planes with mines.";
 						break;
 					case "level6":
 						panel = new MenuPanel("b1thiefB", 13f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("Greenland_mission", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "We are approaching to the museum. Let me punch through the door for you.";
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(3, 0f, VehicleModel.TripleBomber));
-						group.a(new VehicleSpawn(2, 15f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(3, 0f, VehicleModel.TripleBomber));
+						group.AddItem(new VehicleSpawn(2, 15f, VehicleModel.SingleBomber));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(2, 0f, VehicleModel.SingleBomber));
-						group.a(new VehicleSpawn(2, 0f, VehicleModel.TripleBomber));
-						group.a(new VehicleSpawn(2, 30f, VehicleModel.SingleBomber));
-						group.a(new VehicleSpawn(2, 30f, VehicleModel.TripleBomber));
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.AddItem(new VehicleSpawn(2, 0f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(2, 0f, VehicleModel.TripleBomber));
+						group.AddItem(new VehicleSpawn(2, 30f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(2, 30f, VehicleModel.TripleBomber));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.SingleBomber));
-						group.a(new VehicleSpawn(4, 20f, VehicleModel.TripleBomber));
-						group.a(new VehicleSpawn(1, 35f, VehicleModel.MultiBomber));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.SingleBomber));
+						group.AddItem(new VehicleSpawn(4, 20f, VehicleModel.TripleBomber));
+						group.AddItem(new VehicleSpawn(1, 35f, VehicleModel.MultiBomber));
 						base.Add(group);
 						break;
 					case "level7":
 						panel = new MenuPanel("b4gran1l", 10f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("speak_no_more_alt", 3.5f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "We need to destroy these bombers in order to secure the path for us.";
 						break;
 					case "level8":
 						panel = new MenuPanel("snow_it", 9f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("speak_no_more_alt", 3.5f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = string.Empty;
 						break;
 					case "level9":
 						panel = new MenuPanel("b1vikings1", 8f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("Greenland_mission", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "Let's find a way to get to the Kings castle on this island. Please avoid the bombers!";
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.MineSnowPlane));
-						group.a(new VehicleSpawn(3, 0f, VehicleModel.DoubleBomberSnow));
-						group.a(new VehicleSpawn(2, 20f, VehicleModel.TripleBomberSnow));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.MineSnowPlane));
+						group.AddItem(new VehicleSpawn(3, 0f, VehicleModel.DoubleBomberSnow));
+						group.AddItem(new VehicleSpawn(2, 20f, VehicleModel.TripleBomberSnow));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.d.Add(new VehicleSpawn(1, VehicleModel.MineSnowPlane));
-						group.a(new VehicleSpawn(2, 0f, VehicleModel.TripleBomberSnow));
-						group.a(new VehicleSpawn(3, 15f, VehicleModel.DoubleBomberSnow));
-						group.a(new VehicleSpawn(1, 30f, VehicleModel.MultiBomberSnow));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.MineSnowPlane));
+						group.AddItem(new VehicleSpawn(2, 0f, VehicleModel.TripleBomberSnow));
+						group.AddItem(new VehicleSpawn(3, 15f, VehicleModel.DoubleBomberSnow));
+						group.AddItem(new VehicleSpawn(1, 30f, VehicleModel.MultiBomberSnow));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.a(new VehicleSpawn(3, 0f, VehicleModel.TripleBomberSnow));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.DoubleBomberSnow));
-						group.a(new VehicleSpawn(2, 30f, VehicleModel.MultiBomberSnow));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.AddItem(new VehicleSpawn(3, 0f, VehicleModel.TripleBomberSnow));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.DoubleBomberSnow));
+						group.AddItem(new VehicleSpawn(2, 30f, VehicleModel.MultiBomberSnow));
 						base.Add(group);
 						break;
 					case "level10":
 						panel = new MenuPanel("b4blackout", 8f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("speak_no_more", 3f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "We but can't break on the castle! Uncertain, what the evil wants from us! The helps will harass him to leave us alone!";
 						break;
 					case "level11":
 						panel = new MenuPanel("adventure_702_a", 7.5f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("Greenland_mission", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "We have found a sub for our journey to Parrot Island.\nWe have little fuel, so let's destroy all the bombers as quickly as possible.";
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.MineSnowPlane));
-						group.a(new VehicleSpawn(6, 0f, VehicleModel.DoubleBomberSnow));
-						group.a(new VehicleSpawn(4, 20f, VehicleModel.TripleBomberSnow));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.MineSnowPlane));
+						group.AddItem(new VehicleSpawn(6, 0f, VehicleModel.DoubleBomberSnow));
+						group.AddItem(new VehicleSpawn(4, 20f, VehicleModel.TripleBomberSnow));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.d.Add(new VehicleSpawn(2, VehicleModel.MineSnowPlane));
-						group.a(new VehicleSpawn(3, 0f, VehicleModel.DoubleBomberSnow));
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.MultiBomberSnow));
-						group.a(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberSnow));
-						group.a(new VehicleSpawn(3, 15f, VehicleModel.MultiBomberSnow));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.Overflow.Add(new VehicleSpawn(2, VehicleModel.MineSnowPlane));
+						group.AddItem(new VehicleSpawn(3, 0f, VehicleModel.DoubleBomberSnow));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.MultiBomberSnow));
+						group.AddItem(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberSnow));
+						group.AddItem(new VehicleSpawn(3, 15f, VehicleModel.MultiBomberSnow));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.DoubleBomberSnow));
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.TripleBomberSnow));
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.HelicopterSnow));
-						group.a(new VehicleSpawn(4, 20f, VehicleModel.TripleFormationSnow));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.DoubleBomberSnow));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.TripleBomberSnow));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.HelicopterSnow));
+						group.AddItem(new VehicleSpawn(4, 20f, VehicleModel.TripleFormationSnow));
 						base.Add(group);
 						break;
 					case "level12":
 						panel = new MenuPanel("b4borealis", 7.5f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("Greenland_mission", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "We need to find weak points in this sub that is being damaged by exploding mines. Watch out for helicopters!";
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.a(new VehicleSpawn(10, 0f, VehicleModel.MineSnowPlane));
-						group.a(new VehicleSpawn(10, 3f, VehicleModel.MineSnowPlane));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.AddItem(new VehicleSpawn(10, 0f, VehicleModel.MineSnowPlane));
+						group.AddItem(new VehicleSpawn(10, 3f, VehicleModel.MineSnowPlane));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.a(new VehicleSpawn(15, 0f, VehicleModel.MineSnowPlane));
-						group.a(new VehicleSpawn(15, 3f, VehicleModel.MineSnowPlane));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.AddItem(new VehicleSpawn(15, 0f, VehicleModel.MineSnowPlane));
+						group.AddItem(new VehicleSpawn(15, 3f, VehicleModel.MineSnowPlane));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.HelicopterSnow));
-						group.a(new VehicleSpawn(2, 0f, VehicleModel.DoubleBomberSnow));
-						group.a(new VehicleSpawn(1, 10f, VehicleModel.HelicopterSnow));
-						group.a(new VehicleSpawn(2, 10f, VehicleModel.DoubleBomberSnow));
-						group.a(new VehicleSpawn(2, 30f, VehicleModel.TripleBomberSnow));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.HelicopterSnow));
+						group.AddItem(new VehicleSpawn(2, 0f, VehicleModel.DoubleBomberSnow));
+						group.AddItem(new VehicleSpawn(1, 10f, VehicleModel.HelicopterSnow));
+						group.AddItem(new VehicleSpawn(2, 10f, VehicleModel.DoubleBomberSnow));
+						group.AddItem(new VehicleSpawn(2, 30f, VehicleModel.TripleBomberSnow));
 						base.Add(group);
 						break;
 					case "level13":
 						panel = new MenuPanel("b5birdisland", 7.5f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("thewarrior2d", 2f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "We have returned to the Parrot Island with chickens and tributes.\nPlease leave us alone; we believe, each of us owes the tributes to the Island.\nOur peace keeping guardian remains silent to this strange practice.\nGood luck!";
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.d.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.DoubleBomberDesert));
-						group.a(new VehicleSpawn(3, 15f, VehicleModel.TripleBomberDesert));
-						group.a(new VehicleSpawn(3, 20f, VehicleModel.QuadBomberDesert));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.Overflow.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.DoubleBomberDesert));
+						group.AddItem(new VehicleSpawn(3, 15f, VehicleModel.TripleBomberDesert));
+						group.AddItem(new VehicleSpawn(3, 20f, VehicleModel.QuadBomberDesert));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.d.Add(new VehicleSpawn(1, VehicleModel.MineDesertPlane));
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.TripleFormationDesert));
-						group.a(new VehicleSpawn(4, 20f, VehicleModel.QuadBomberDesert));
-						group.a(new VehicleSpawn(1, 35f, VehicleModel.SpeedBomberDesert));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.MineDesertPlane));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.TripleFormationDesert));
+						group.AddItem(new VehicleSpawn(4, 20f, VehicleModel.QuadBomberDesert));
+						group.AddItem(new VehicleSpawn(1, 35f, VehicleModel.SpeedBomberDesert));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.TripleFormationDesert));
-						group.a(new VehicleSpawn(2, 15f, VehicleModel.QuadBomberDesert));
-						group.a(new VehicleSpawn(4, 35f, VehicleModel.MultiBomberDesert));
-						group.a(new VehicleSpawn(2, 35f, VehicleModel.SpeedBomberDesert));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.TripleFormationDesert));
+						group.AddItem(new VehicleSpawn(2, 15f, VehicleModel.QuadBomberDesert));
+						group.AddItem(new VehicleSpawn(4, 35f, VehicleModel.MultiBomberDesert));
+						group.AddItem(new VehicleSpawn(2, 35f, VehicleModel.SpeedBomberDesert));
 						base.Add(group);
 						break;
 					case "level14":
 						panel = new MenuPanel("b4tribute", 4f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("speak_no_more", 2f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "Those are enough bombs, now I will not dare to leave this place for a while!";
 						break;
 					case "level15":
 						panel = new MenuPanel("jungle_caverns", 3.5f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("speak_no_more_alt", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "Okay then! We need to destroy a few bombers and mines around the amazon forest, so it can give us a way to get inside! Watch out for those tanks, they sure can ruin your day!!!";
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.d.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
-						group.a(new VehicleSpawn(5, 0f, VehicleModel.DoubleBomberDesert));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.TripleBomberDesert));
-						group.a(new VehicleSpawn(3, 25f, VehicleModel.QuadBomberDesert));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.Overflow.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
+						group.AddItem(new VehicleSpawn(5, 0f, VehicleModel.DoubleBomberDesert));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.TripleBomberDesert));
+						group.AddItem(new VehicleSpawn(3, 25f, VehicleModel.QuadBomberDesert));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(2, VehicleModel.AidPlane));
-						group.d.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
-						group.a(new VehicleSpawn(3, 0f, VehicleModel.QuadBomberDesert));
-						group.a(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberDesert));
-						group.a(new VehicleSpawn(3, 25f, VehicleModel.SpeedBomberDesert));
-						group.a(new VehicleSpawn(2, 30f, VehicleModel.MultiBomberDesert));
+						group.Overflow.Add(new VehicleSpawn(2, VehicleModel.AidPlane));
+						group.Overflow.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
+						group.AddItem(new VehicleSpawn(3, 0f, VehicleModel.QuadBomberDesert));
+						group.AddItem(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberDesert));
+						group.AddItem(new VehicleSpawn(3, 25f, VehicleModel.SpeedBomberDesert));
+						group.AddItem(new VehicleSpawn(2, 30f, VehicleModel.MultiBomberDesert));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.QuadBomberDesert));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.TripleFormationDesert));
-						group.a(new VehicleSpawn(4, 25f, VehicleModel.SpeedBomberDesert));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.QuadBomberDesert));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.TripleFormationDesert));
+						group.AddItem(new VehicleSpawn(4, 25f, VehicleModel.SpeedBomberDesert));
 						base.Add(group);
 						break;
 					case "level16":
 						panel = new MenuPanel("b1thiefD", 4f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("Greenland_mission", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "Great! Lets open the door and stop the bombers.";
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
-						group.d.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
-						group.a(new VehicleSpawn(5, 0f, VehicleModel.DoubleBomberDesert));
-						group.a(new VehicleSpawn(1, 15f, VehicleModel.MultiBomberDesert));
-						group.a(new VehicleSpawn(5, 25f, VehicleModel.TripleBomberDesert));
+						group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+						group.Overflow.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
+						group.AddItem(new VehicleSpawn(5, 0f, VehicleModel.DoubleBomberDesert));
+						group.AddItem(new VehicleSpawn(1, 15f, VehicleModel.MultiBomberDesert));
+						group.AddItem(new VehicleSpawn(5, 25f, VehicleModel.TripleBomberDesert));
 						base.Add(group);
 						group = new WaveGroup();
-						group.d.Add(new VehicleSpawn(2, VehicleModel.AidPlane));
-						group.d.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
-						group.a(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.TripleBomberDesert));
-						group.a(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberDesert));
-						group.a(new VehicleSpawn(4, 25f, VehicleModel.QuadBomberDesert));
-						group.a(new VehicleSpawn(2, 25f, VehicleModel.SpeedBomberDesert));
+						group.Overflow.Add(new VehicleSpawn(2, VehicleModel.AidPlane));
+						group.Overflow.Add(new VehicleSpawn(2, VehicleModel.MineDesertPlane));
+						group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.TripleBomberDesert));
+						group.AddItem(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberDesert));
+						group.AddItem(new VehicleSpawn(4, 25f, VehicleModel.QuadBomberDesert));
+						group.AddItem(new VehicleSpawn(2, 25f, VehicleModel.SpeedBomberDesert));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(2, 0f, VehicleModel.TankDesert));
-						group.a(new VehicleSpawn(5, 0f, VehicleModel.QuadBomberDesert));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.MultiBomberDesert));
-						group.a(new VehicleSpawn(4, 25f, VehicleModel.TripleFormationDesert));
-						group.a(new VehicleSpawn(3, 25f, VehicleModel.SpeedBomberDesert));
+						group.AddItem(new VehicleSpawn(2, 0f, VehicleModel.TankDesert));
+						group.AddItem(new VehicleSpawn(5, 0f, VehicleModel.QuadBomberDesert));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.MultiBomberDesert));
+						group.AddItem(new VehicleSpawn(4, 25f, VehicleModel.TripleFormationDesert));
+						group.AddItem(new VehicleSpawn(3, 25f, VehicleModel.SpeedBomberDesert));
 						base.Add(group);
 						break;
 					case "level17":
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("speak_no_more_alt", 2f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "We have made it through the Museum. We will soon arrive in jail. We must distract the guards so that we can climb the jail wall. At the top, we will find a bomb disposal kit. \n\nFollow the arrow around the screen to clear the area. Once you have cleared this area, find the five chickens and deliver them to Greece to make caesar salad. \n\nThe bomb disposal kit needs be taken to front of the game.";
 						break;
 					case "level18":
 						panel = new MenuPanel("b1glaciersign", 12f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("Greenland_mission", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						this.HintText = "Perfect!\n\nWe need to make our way through the mountain toward Parrot Island now. Try to survive in the snow, avoid the bombers and watch out for the magnetic fields!";
 						break;
 					case "level19":
 						panel = new MenuPanel("mission3Greece", 2f, MenuPanel.InfoStyle.a);
 						button = new MenuButton("speak_no_more_alt", 1.8f, MenuButton.ButtonKind.b);
-						GameWorld.n.a(panel);
-						GameWorld.n.a(button);
+						GameWorld.Notifications.Add(panel);
+						GameWorld.Notifications.Add(button);
 						this.HintText = "Well done! Those are enough of bombs. You and I can be free.";
 						break;
 					case "level20":
 						panel = new MenuPanel("b1600foot", 8f, MenuPanel.InfoStyle.a);
 						button = new MenuButton("speak_no_more_alt", 1.8f, MenuButton.ButtonKind.b);
-						GameWorld.n.a(panel);
-						GameWorld.n.a(button);
+						GameWorld.Notifications.Add(panel);
+						GameWorld.Notifications.Add(button);
 						this.HintText = "Destroy all the bombers to clear the way!";
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.QuadBomberSpace));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.SpeedBomberSpace));
-						group.a(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberSpace));
-						group.a(new VehicleSpawn(2, 30f, VehicleModel.HeavyBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.QuadBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.SpeedBomberSpace));
+						group.AddItem(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberSpace));
+						group.AddItem(new VehicleSpawn(2, 30f, VehicleModel.HeavyBomberSpace));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.TripleBomberSpace));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.MultiBomberSpace));
-						group.a(new VehicleSpawn(1, 15f, VehicleModel.HelicopterSpace));
-						group.a(new VehicleSpawn(3, 20f, VehicleModel.QuadBomberSpace));
-						group.a(new VehicleSpawn(3, 30f, VehicleModel.SpeedBomberSpace));
-						group.a(new VehicleSpawn(2, 30f, VehicleModel.HeavyBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.TripleBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.MultiBomberSpace));
+						group.AddItem(new VehicleSpawn(1, 15f, VehicleModel.HelicopterSpace));
+						group.AddItem(new VehicleSpawn(3, 20f, VehicleModel.QuadBomberSpace));
+						group.AddItem(new VehicleSpawn(3, 30f, VehicleModel.SpeedBomberSpace));
+						group.AddItem(new VehicleSpawn(2, 30f, VehicleModel.HeavyBomberSpace));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.SpeedBomberSpace));
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.HeavyBomberSpace));
-						group.a(new VehicleSpawn(2, 10f, VehicleModel.MultiBomberSpace));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.TripleFormationSpace));
-						group.a(new VehicleSpawn(1, 20f, VehicleModel.HelicopterSpace));
-						group.a(new VehicleSpawn(4, 30f, VehicleModel.MultiBomberSpace));
-						group.a(new VehicleSpawn(3, 30f, VehicleModel.HeavyBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.SpeedBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.HeavyBomberSpace));
+						group.AddItem(new VehicleSpawn(2, 10f, VehicleModel.MultiBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.TripleFormationSpace));
+						group.AddItem(new VehicleSpawn(1, 20f, VehicleModel.HelicopterSpace));
+						group.AddItem(new VehicleSpawn(4, 30f, VehicleModel.MultiBomberSpace));
+						group.AddItem(new VehicleSpawn(3, 30f, VehicleModel.HeavyBomberSpace));
 						base.Add(group);
 						break;
 					case "level21":
 						panel = new MenuPanel("space_attack", 9f, MenuPanel.InfoStyle.a);
-						GameWorld.n.a(panel);
+						GameWorld.Notifications.Add(panel);
 						if (GameWorld.qa)
 						{
 							button = new MenuButton("Greenland_mission", 1.8f, MenuButton.ButtonKind.b);
-							GameWorld.n.a(button);
+							GameWorld.Notifications.Add(button);
 						}
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.HeavyBomberSpace));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.SpeedBomberSpace));
-						group.a(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberSpace));
-						group.a(new VehicleSpawn(5, 30f, VehicleModel.TripleFormationSpace));
-						group.a(new VehicleSpawn(1, 30f, VehicleModel.HelicopterSpace));
-						group.a(new VehicleSpawn(4, 15f, VehicleModel.MultiBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.HeavyBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.SpeedBomberSpace));
+						group.AddItem(new VehicleSpawn(2, 15f, VehicleModel.MultiBomberSpace));
+						group.AddItem(new VehicleSpawn(5, 30f, VehicleModel.TripleFormationSpace));
+						group.AddItem(new VehicleSpawn(1, 30f, VehicleModel.HelicopterSpace));
+						group.AddItem(new VehicleSpawn(4, 15f, VehicleModel.MultiBomberSpace));
 						base.Add(group);
 						group = new WaveGroup();
-						group.a(new VehicleSpawn(4, 0f, VehicleModel.QuadBomberSpace));
-						group.a(new VehicleSpawn(4, 10f, VehicleModel.MultiBomberSpace));
-						group.a(new VehicleSpawn(1, 10f, VehicleModel.HelicopterSpace));
-						group.a(new VehicleSpawn(3, 20f, VehicleModel.HeavyBomberSpace));
-						group.a(new VehicleSpawn(3, 30f, VehicleModel.SpeedBomberSpace));
-						group.a(new VehicleSpawn(1, 35f, VehicleModel.HelicopterSpace));
-						group.a(new VehicleSpawn(4, 35f, VehicleModel.TripleFormationSpace));
+						group.AddItem(new VehicleSpawn(4, 0f, VehicleModel.QuadBomberSpace));
+						group.AddItem(new VehicleSpawn(4, 10f, VehicleModel.MultiBomberSpace));
+						group.AddItem(new VehicleSpawn(1, 10f, VehicleModel.HelicopterSpace));
+						group.AddItem(new VehicleSpawn(3, 20f, VehicleModel.HeavyBomberSpace));
+						group.AddItem(new VehicleSpawn(3, 30f, VehicleModel.SpeedBomberSpace));
+						group.AddItem(new VehicleSpawn(1, 35f, VehicleModel.HelicopterSpace));
+						group.AddItem(new VehicleSpawn(4, 35f, VehicleModel.TripleFormationSpace));
 						base.Add(group);
 						// This empty third group is removed by PlayWaveAlert when wave 1 starts,
 						// so level21 ends after two waves.
@@ -515,8 +515,8 @@ internal sealed class AttackWaveList : List<WaveGroup>
 					case "level22":
 						panel = new MenuPanel("b1behindbars", 8f, MenuPanel.InfoStyle.a);
 						button = new MenuButton("speak_no_more_alt", 4f, MenuButton.ButtonKind.b);
-						GameWorld.n.a(panel);
-						GameWorld.n.a(button);
+						GameWorld.Notifications.Add(panel);
+						GameWorld.Notifications.Add(button);
 						this.HintText = "You will know never get away with those numerous crimes. You will eternally rot in jail! Farewell!";
 						break;
 				}
@@ -540,12 +540,12 @@ internal sealed class AttackWaveList : List<WaveGroup>
 				// pending count is cleared so the request is served only once.
 				if (spawner.ActiveCount > 0)
 				{
-					this.SpawnVehicles(base[OptionsScreen.GetSelectedIndex()].c, spawner.ActiveCount, spawner);
+					this.SpawnVehicles(base[OptionsScreen.GetSelectedIndex()].Items, spawner.ActiveCount, spawner);
 					spawner.ActiveCount = 0;
 				}
 				if (this.nextSpawnTime <= this.ElapsedTime)
 				{
-					this.SpawnVehicles(base[OptionsScreen.GetSelectedIndex()].c, spawner);
+					this.SpawnVehicles(base[OptionsScreen.GetSelectedIndex()].Items, spawner);
 					return;
 				}
 			}
@@ -567,65 +567,65 @@ internal sealed class AttackWaveList : List<WaveGroup>
 							// Counts grow with the wave index, so the list never runs out while
 							// waves keep clearing.
 							WaveGroup group = new WaveGroup();
-							string text = GameWorld.Q.Name.ToLower();
+							string text = GameWorld.CurrentMap.Name.ToLower();
 							if (text.Contains("level5"))
 							{
 								if (AttackWaveList.GroupTimer == 4f && OptionsScreen.GetSelectedIndex() % 2 == 0 && OptionsScreen.GetSelectedIndex() > 0)
 								{
-									group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+									group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 15)
 								{
-									group.d.Add(new VehicleSpawn(1, VehicleModel.MineSpacePlane));
+									group.Overflow.Add(new VehicleSpawn(1, VehicleModel.MineSpacePlane));
 								}
 								else
 								{
 									if (OptionsScreen.GetSelectedIndex() > 0 && OptionsScreen.GetSelectedIndex() % 2 == 0)
 									{
-										group.d.Add(new VehicleSpawn(1, VehicleModel.MineSpacePlane));
+										group.Overflow.Add(new VehicleSpawn(1, VehicleModel.MineSpacePlane));
 									}
 								}
 								if (OptionsScreen.GetSelectedIndex() > 10)
 								{
-									group.a(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
+									group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 20)
 								{
-									group.a(new VehicleSpawn(1, 0f, VehicleModel.HelicopterSpace));
+									group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.HelicopterSpace));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 30)
 								{
-									group.a(new VehicleSpawn(1, 0f, VehicleModel.MultiBomberSpace));
+									group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.MultiBomberSpace));
 								}
 							}
 							else
 							{
 								if (AttackWaveList.GroupTimer == 4f && (OptionsScreen.GetSelectedIndex() + 1) % 2 == 0 && OptionsScreen.GetSelectedIndex() > 0)
 								{
-									group.d.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
+									group.Overflow.Add(new VehicleSpawn(1, VehicleModel.AidPlane));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 15)
 								{
-									group.d.Add(new VehicleSpawn(1, VehicleModel.MinePlane));
+									group.Overflow.Add(new VehicleSpawn(1, VehicleModel.MinePlane));
 								}
 								else
 								{
 									if (OptionsScreen.GetSelectedIndex() > 0 && OptionsScreen.GetSelectedIndex() % 2 == 0)
 									{
-										group.d.Add(new VehicleSpawn(1, VehicleModel.MinePlane));
+										group.Overflow.Add(new VehicleSpawn(1, VehicleModel.MinePlane));
 									}
 								}
 								if (OptionsScreen.GetSelectedIndex() > 10)
 								{
-									group.a(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
+									group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.TankDesert));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 20)
 								{
-									group.a(new VehicleSpawn(1, 0f, VehicleModel.HelicopterDesert));
+									group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.HelicopterDesert));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 30)
 								{
-									group.a(new VehicleSpawn(1, 0f, VehicleModel.MultiBomber));
+									group.AddItem(new VehicleSpawn(1, 0f, VehicleModel.MultiBomber));
 								}
 							}
 							if (text.Contains("level2"))
@@ -633,92 +633,92 @@ internal sealed class AttackWaveList : List<WaveGroup>
 								// For example, at index 4 this gives 6 doubles now, 6 at 45
 								// seconds, 5 triples, and 2 extra triples because the index is
 								// even.
-								group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() + 2, 0f, VehicleModel.DoubleBomberDesert));
-								group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() + 2, 45f, VehicleModel.DoubleBomberDesert));
-								group.a(new VehicleSpawn(OptionsScreen.SelectedIndex + 1, 0f, VehicleModel.TripleBomberDesert));
+								group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() + 2, 0f, VehicleModel.DoubleBomberDesert));
+								group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() + 2, 45f, VehicleModel.DoubleBomberDesert));
+								group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex + 1, 0f, VehicleModel.TripleBomberDesert));
 								if (OptionsScreen.GetSelectedIndex() > 0 && OptionsScreen.GetSelectedIndex() % 2 == 0)
 								{
-									group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 2, VehicleModel.TripleBomberDesert));
+									group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 2, VehicleModel.TripleBomberDesert));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 1 && (OptionsScreen.GetSelectedIndex() + 1) % 2 == 0)
 								{
-									group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 2, VehicleModel.QuadBomberDesert));
+									group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 2, VehicleModel.QuadBomberDesert));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 9 && OptionsScreen.GetSelectedIndex() % 10 == 0)
 								{
 									// This runs at indexes 10, 20, 30 and so on. At 10 it gives
 									// (10-5)/5 = 1 speed bomber, and at 20 it gives 3.
-									group.a(new VehicleSpawn((OptionsScreen.GetSelectedIndex() - 5) / 5, VehicleModel.SpeedBomberDesert));
+									group.AddItem(new VehicleSpawn((OptionsScreen.GetSelectedIndex() - 5) / 5, VehicleModel.SpeedBomberDesert));
 								}
 								if (OptionsScreen.GetSelectedIndex() > 4 && (OptionsScreen.GetSelectedIndex() - 2) % 5 == 0)
 								{
 									// This runs at indexes 7, 12, 17 and so on. At 7 it gives 7/5
 									// = 1 hover jet.
-									group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 5, VehicleModel.HoverJetDesert));
+									group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 5, VehicleModel.HoverJetDesert));
 								}
 							}
 							else
 							{
 								if (text.Contains("level3"))
 								{
-									group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() + 2, 0f, VehicleModel.TripleBomberDesert));
-									group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() + 2, 45f, VehicleModel.TripleBomberDesert));
-									group.a(new VehicleSpawn(OptionsScreen.SelectedIndex + 1, 0f, VehicleModel.DoubleBomberDesert));
+									group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() + 2, 0f, VehicleModel.TripleBomberDesert));
+									group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() + 2, 45f, VehicleModel.TripleBomberDesert));
+									group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex + 1, 0f, VehicleModel.DoubleBomberDesert));
 									if (OptionsScreen.GetSelectedIndex() > 0 && OptionsScreen.GetSelectedIndex() % 2 == 0)
 									{
-										group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 2, VehicleModel.QuadBomberDesert));
+										group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 2, VehicleModel.QuadBomberDesert));
 									}
 									if (OptionsScreen.GetSelectedIndex() > 1 && (OptionsScreen.GetSelectedIndex() + 1) % 2 == 0)
 									{
-										group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 2, VehicleModel.TripleFormationDesert));
+										group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 2, VehicleModel.TripleFormationDesert));
 									}
 									if (OptionsScreen.GetSelectedIndex() > 4 && OptionsScreen.GetSelectedIndex() % 5 == 0)
 									{
-										group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 5, VehicleModel.SpeedBomberDesert));
+										group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 5, VehicleModel.SpeedBomberDesert));
 									}
 									if (OptionsScreen.GetSelectedIndex() > 3 && (OptionsScreen.GetSelectedIndex() - 2) % 4 == 0)
 									{
-										group.a(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 4, VehicleModel.HoverJetDesert));
+										group.AddItem(new VehicleSpawn(OptionsScreen.GetSelectedIndex() / 4, VehicleModel.HoverJetDesert));
 									}
 								}
 								else
 								{
 									if (text.Contains("level4"))
 									{
-										group.a(new VehicleSpawn(OptionsScreen.SelectedIndex + 2, 0f, VehicleModel.QuadBomberDesert));
-										group.a(new VehicleSpawn(OptionsScreen.SelectedIndex + 2, 45f, VehicleModel.QuadBomberDesert));
-										group.a(new VehicleSpawn(OptionsScreen.SelectedIndex + 1, 0f, VehicleModel.DoubleBomberDesert));
+										group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex + 2, 0f, VehicleModel.QuadBomberDesert));
+										group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex + 2, 45f, VehicleModel.QuadBomberDesert));
+										group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex + 1, 0f, VehicleModel.DoubleBomberDesert));
 										if (OptionsScreen.SelectedIndex > 0 && OptionsScreen.SelectedIndex % 2 == 0)
 										{
-											group.a(new VehicleSpawn(OptionsScreen.SelectedIndex/2, VehicleModel.SpeedBomberDesert));
+											group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex/2, VehicleModel.SpeedBomberDesert));
 										}
 										if (OptionsScreen.SelectedIndex > 1 && (OptionsScreen.SelectedIndex+1) % 2 == 0)
 										{
-											group.a(new VehicleSpawn(OptionsScreen.SelectedIndex/2, VehicleModel.QuadBomberDesert));
+											group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex/2, VehicleModel.QuadBomberDesert));
 										}
 										if (OptionsScreen.SelectedIndex > 3 && OptionsScreen.SelectedIndex % 4 == 0)
 										{
-											group.a(new VehicleSpawn(OptionsScreen.SelectedIndex/4, VehicleModel.HoverJetDesert));
+											group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex/4, VehicleModel.HoverJetDesert));
 										}
 									}
 									else
 									{
 										if (text.Contains("level5"))
 										{
-											group.a(new VehicleSpawn(OptionsScreen.SelectedIndex + 2, 0f, VehicleModel.SpeedBomberSpace));
-											group.a(new VehicleSpawn(OptionsScreen.SelectedIndex + 2, 45f, VehicleModel.SpeedBomberSpace));
-											group.a(new VehicleSpawn(OptionsScreen.SelectedIndex + 1, 0f, VehicleModel.HeavyBomberSpace));
+											group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex + 2, 0f, VehicleModel.SpeedBomberSpace));
+											group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex + 2, 45f, VehicleModel.SpeedBomberSpace));
+											group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex + 1, 0f, VehicleModel.HeavyBomberSpace));
 											if (OptionsScreen.SelectedIndex > 0 && OptionsScreen.SelectedIndex % 2 == 0)
 											{
-												group.a(new VehicleSpawn(OptionsScreen.SelectedIndex/2, VehicleModel.SpeedBomberSpace));
+												group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex/2, VehicleModel.SpeedBomberSpace));
 											}
 											if (OptionsScreen.SelectedIndex > 1 && (OptionsScreen.SelectedIndex + 1) % 2 == 0)
 											{
-												group.a(new VehicleSpawn(OptionsScreen.SelectedIndex/2, VehicleModel.QuadBomberSpace));
+												group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex/2, VehicleModel.QuadBomberSpace));
 											}
 											if (OptionsScreen.SelectedIndex > 3 && OptionsScreen.SelectedIndex % 4 == 0)
 											{
-												group.a(new VehicleSpawn(OptionsScreen.SelectedIndex/4, VehicleModel.HeavyBomberSpace));
+												group.AddItem(new VehicleSpawn(OptionsScreen.SelectedIndex/4, VehicleModel.HeavyBomberSpace));
 											}
 										}
 									}
@@ -728,14 +728,14 @@ internal sealed class AttackWaveList : List<WaveGroup>
 						}
 						// Support planes for the wave that is about to start are sent as soon as
 						// the countdown begins, ahead of its regular vehicles.
-						if (base.Count > OptionsScreen.SelectedIndex + 1 && base[OptionsScreen.SelectedIndex + 1].d.Count > 0 && GameWorld.hx.bh)
+						if (base.Count > OptionsScreen.SelectedIndex + 1 && base[OptionsScreen.SelectedIndex + 1].Overflow.Count > 0 && GameWorld.Player.IsActive)
 						{
-							this.SpawnVehicles(base[OptionsScreen.SelectedIndex + 1].d, spawner, true);
+							this.SpawnVehicles(base[OptionsScreen.SelectedIndex + 1].Overflow, spawner, true);
 						}
 						if (OptionsScreen.SelectedIndex >= 0)
 						{
 							this.PlayWaveAlert();
-							GameWorld.La.Spawn(PooledItemList.SpawnInfo.a);
+							GameWorld.Supplies.Spawn(PooledItemList.SpawnInfo.a);
 						}
 					}
 					AttackWaveList.GroupTimer -= elapsed;
@@ -755,7 +755,7 @@ internal sealed class AttackWaveList : List<WaveGroup>
 							// On the looping map type, running past the last wave rewinds to -1
 							// and empties the list. On other maps it ends the level, unless the
 							// tutorial flag is already set.
-							if (GameWorld.Q.MapType == AttackWaveList.LoopingMapType)
+							if (GameWorld.CurrentMap.MapType == AttackWaveList.LoopingMapType)
 							{
 								OptionsScreen.SetSelectedIndex(-1);
 								AttackWaveList.SpawnTimer = 0f;
@@ -775,7 +775,7 @@ internal sealed class AttackWaveList : List<WaveGroup>
 						}
 						else
 						{
-							GameWorld.La.Spawn(PooledItemList.SpawnInfo.b);
+							GameWorld.Supplies.Spawn(PooledItemList.SpawnInfo.b);
 							if (GameWorld.xb == GameMode.b)
 							{
 								GameWorld.t = true;
@@ -788,12 +788,12 @@ internal sealed class AttackWaveList : List<WaveGroup>
 						{
 							spawner.ActiveCount = 0;
 							this.SpawnedCount = 0;
-							// TargetSpawnCount comes from the group's b value, and SpawnedCount is
+							// TargetSpawnCount comes from the group's TotalSize, and SpawnedCount is
 							// compared against it to tell whether the wave is still feeding.
-							this.TargetSpawnCount = base[OptionsScreen.GetSelectedIndex()].b;
+							this.TargetSpawnCount = base[OptionsScreen.GetSelectedIndex()].TotalSize;
 							this.ElapsedTime = 0f;
-							AttackWaveList.SpawnTimer = base[OptionsScreen.GetSelectedIndex()].bn;
-							this.SpawnVehicles(base[OptionsScreen.GetSelectedIndex()].c, spawner);
+							AttackWaveList.SpawnTimer = base[OptionsScreen.GetSelectedIndex()].MaxLimit;
+							this.SpawnVehicles(base[OptionsScreen.GetSelectedIndex()].Items, spawner);
 						}
 					}
 				}
@@ -812,7 +812,7 @@ internal sealed class AttackWaveList : List<WaveGroup>
 			BombAvoiderGame.mainScene.AddScreen(marketplace);
 		}
 		string text;
-		if ((text = GameWorld.Q.Name.ToLower()) != null)
+		if ((text = GameWorld.CurrentMap.Name.ToLower()) != null)
 		{
 			if (!(text == "level2"))
 			{
@@ -821,8 +821,8 @@ internal sealed class AttackWaveList : List<WaveGroup>
 			if (OptionsScreen.SelectedIndex == 1)
 			{
 				Animator u = new MenuPanel("b3tail", 4f, MenuPanel.InfoStyle.a);
-				u.AddSprite(GameWorld.hu.ScreenCenter + new Vector2(90f, 100f), OptionsScreen.DeepMaterial.GetTileByName("book").SourceRectangle, true, OptionsScreen.DeepMaterial.Texture);
-				GameWorld.n.a(u);
+				u.AddSprite(GameWorld.Camera.ScreenCenter + new Vector2(90f, 100f), OptionsScreen.DeepMaterial.GetTileByName("book").SourceRectangle, true, OptionsScreen.DeepMaterial.Texture);
+				GameWorld.Notifications.Add(u);
 			}
 		}
 	}
@@ -852,44 +852,44 @@ internal sealed class AttackWaveList : List<WaveGroup>
 			}
 			if (soundName != null)
 			{
-				GameWorld.n.a(new MenuButton(soundName, 0.5f, MenuButton.ButtonKind.b));
+				GameWorld.Notifications.Add(new MenuButton(soundName, 0.5f, MenuButton.ButtonKind.b));
 			}
 		}
 		else
 		{
 			string text;
-			if ((text = GameWorld.Q.Name.ToLower()) != null)
+			if ((text = GameWorld.CurrentMap.Name.ToLower()) != null)
 			{
 				if (text == "level12")
 				{
 					if (OptionsScreen.SelectedIndex == 0)
 					{
-						GameWorld.n.a(new MenuButton("alert01", 4f, MenuButton.ButtonKind.b));
+						GameWorld.Notifications.Add(new MenuButton("alert01", 4f, MenuButton.ButtonKind.b));
 					}
 					else if (OptionsScreen.SelectedIndex == 1)
 					{
-						GameWorld.n.a(new MenuButton("level2airbomber", 4f, MenuButton.ButtonKind.b));
+						GameWorld.Notifications.Add(new MenuButton("level2airbomber", 4f, MenuButton.ButtonKind.b));
 					}
 				}
 				else if (text == "level15")
 				{
 					if (OptionsScreen.SelectedIndex == 1)
 					{
-						GameWorld.n.a(new MenuButton("b4gran2", 4f, MenuButton.ButtonKind.b));
+						GameWorld.Notifications.Add(new MenuButton("b4gran2", 4f, MenuButton.ButtonKind.b));
 					}
 				}
 				else if (text == "level16")
 				{
 					if (OptionsScreen.SelectedIndex == 0)
 					{
-						GameWorld.n.a(new MenuButton("Greenland_Alert_00_Incoming", 3.5f, MenuButton.ButtonKind.b));
+						GameWorld.Notifications.Add(new MenuButton("Greenland_Alert_00_Incoming", 3.5f, MenuButton.ButtonKind.b));
 					}
 				}
 				else if (text == "level21")
 				{
 					if (OptionsScreen.SelectedIndex == 1)
 					{
-						GameWorld.n.a(new MenuPanel("delay", 11f, MenuPanel.InfoStyle.a));
+						GameWorld.Notifications.Add(new MenuPanel("delay", 11f, MenuPanel.InfoStyle.a));
 						// This drops the last group while the level is running, which shortens it
 						// by one wave.
 						base.RemoveAt(base.Count - 1);
@@ -948,8 +948,8 @@ internal sealed class AttackWaveList : List<WaveGroup>
 							bool flag = true;
 							while (flag)
 							{
-								num2 = (float)RandomHelper.GetRandom().Next((int)GameWorld.hu.ScreenCenter.X, GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X - (int)GameWorld.hu.ScreenCenter.X);
-								num3 = (float)RandomHelper.GetRandom().Next((int)GameWorld.hu.ScreenCenter.Y, GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y - (int)GameWorld.hu.ScreenCenter.Y);
+								num2 = (float)RandomHelper.GetRandom().Next((int)GameWorld.Camera.ScreenCenter.X, GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X - (int)GameWorld.Camera.ScreenCenter.X);
+								num3 = (float)RandomHelper.GetRandom().Next((int)GameWorld.Camera.ScreenCenter.Y, GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y - (int)GameWorld.Camera.ScreenCenter.Y);
 								// The point must be free of physics fixtures at its centre and at
 								// spawnClearance pixels in all four directions. Dividing by 16
 								// converts pixels to physics units. The loop retries until such a
@@ -966,14 +966,14 @@ internal sealed class AttackWaveList : List<WaveGroup>
 						if (current.Position == Vector2.Zero)
 						{
 							num2 = (float)RandomHelper.GetRandom().Next(-1000, 0);
-							num3 = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y + 1000);
+							num3 = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y + 1000);
 						}
 						else
 						{
 							vector = current.Destination;
 						}
 						Vector2 vector2 = (current.Position != Vector2.Zero) ? current.Position : new Vector2(num2, num3);
-						spawner.a(vector2, vector, (VehicleModel)current.ModelId, isSupport);
+						spawner.AddVehicle(vector2, vector, (VehicleModel)current.ModelId, isSupport);
 					}
 					else
 					{
@@ -989,9 +989,9 @@ internal sealed class AttackWaveList : List<WaveGroup>
 								nb = Vector2.Zero;
 								VehicleSpawner.FormationPoints.RemoveAt(0);
 								float num4 = d3.X;
-								float num5 = (float)GameWorld.Q.MapDimensions.X * (float)GameWorld.Q.TileSize.X - d3.X;
+								float num5 = (float)GameWorld.CurrentMap.MapDimensions.X * (float)GameWorld.CurrentMap.TileSize.X - d3.X;
 								float num6 = d3.Y;
-								float num7 = (float)GameWorld.Q.MapDimensions.Y * (float)GameWorld.Q.TileSize.Y - d3.Y;
+								float num7 = (float)GameWorld.CurrentMap.MapDimensions.Y * (float)GameWorld.CurrentMap.TileSize.Y - d3.Y;
 								// Ties between distances fall through to the bottom edge.
 								if (num4 < num5 && num4 < num6 && num4 < num7)
 								{
@@ -1007,15 +1007,15 @@ internal sealed class AttackWaveList : List<WaveGroup>
 									{
 										if (num5 < num6 && num5 < num4 && num5 < num7)
 										{
-											nb = new Vector2((float)GameWorld.Q.MapDimensions.X * (float)GameWorld.Q.TileSize.X + 150f, d3.Y);
+											nb = new Vector2((float)GameWorld.CurrentMap.MapDimensions.X * (float)GameWorld.CurrentMap.TileSize.X + 150f, d3.Y);
 										}
 										else
 										{
-											nb = new Vector2(d3.X, (float)GameWorld.Q.MapDimensions.Y * (float)GameWorld.Q.TileSize.Y + 150f);
+											nb = new Vector2(d3.X, (float)GameWorld.CurrentMap.MapDimensions.Y * (float)GameWorld.CurrentMap.TileSize.Y + 150f);
 										}
 									}
 								}
-								spawner.a(nb, d3, (VehicleModel)current.ModelId);
+								spawner.AddVehicle(nb, d3, (VehicleModel)current.ModelId);
 							}
 							catch (Exception)
 							{
@@ -1056,7 +1056,7 @@ internal sealed class AttackWaveList : List<WaveGroup>
 								index = RandomHelper.GetRandom().Next(0, 2);
 								Vector2 d2 = (current.Position != Vector2.Zero) ? current.Position : ((index == 0) ? array[0] : array[1]);
 								Vector2 nb2 = (current.Destination != Vector2.Zero) ? current.Destination : ((index == 0) ? array[1] : array[0]);
-								spawner.a(d2, nb2, (VehicleModel)current.ModelId);
+								spawner.AddVehicle(d2, nb2, (VehicleModel)current.ModelId);
 							}
 							else
 							{
@@ -1068,25 +1068,25 @@ internal sealed class AttackWaveList : List<WaveGroup>
 									// The looping map places other vehicles 1000 to 2000 pixels
 									// away from the ke() point, on a randomly chosen side, instead
 									// of at the map edges.
-									if (GameWorld.Q.MapType == AttackWaveList.LoopingMapType)
+									if (GameWorld.CurrentMap.MapType == AttackWaveList.LoopingMapType)
 									{
 										switch (num10)
 										{
 											case 1:
-												num8 = RandomHelper.GetRandom().Next((int)GameWorld.hx.ke().X - 2000, (int)GameWorld.hx.ke().X - 1000);
-												num9 = RandomHelper.GetRandom().Next((int)GameWorld.hx.ke().Y - 1000, (int)GameWorld.hx.ke().Y + 1000);
+												num8 = RandomHelper.GetRandom().Next((int)GameWorld.Player.GetPixelPosition().X - 2000, (int)GameWorld.Player.GetPixelPosition().X - 1000);
+												num9 = RandomHelper.GetRandom().Next((int)GameWorld.Player.GetPixelPosition().Y - 1000, (int)GameWorld.Player.GetPixelPosition().Y + 1000);
 												break;
 											case 2:
-												num8 = RandomHelper.GetRandom().Next((int)GameWorld.hx.ke().X - 1000, (int)GameWorld.hx.ke().X + 1000);
-												num9 = RandomHelper.GetRandom().Next((int)GameWorld.hx.ke().Y + 1000, (int)GameWorld.hx.ke().Y + 2000);
+												num8 = RandomHelper.GetRandom().Next((int)GameWorld.Player.GetPixelPosition().X - 1000, (int)GameWorld.Player.GetPixelPosition().X + 1000);
+												num9 = RandomHelper.GetRandom().Next((int)GameWorld.Player.GetPixelPosition().Y + 1000, (int)GameWorld.Player.GetPixelPosition().Y + 2000);
 												break;
 											case 3:
-												num8 = RandomHelper.GetRandom().Next((int)GameWorld.hx.ke().X - 1000, (int)GameWorld.hx.ke().X + 1000);
-												num9 = RandomHelper.GetRandom().Next((int)GameWorld.hx.ke().Y - 2000, (int)GameWorld.hx.ke().Y - 1000);
+												num8 = RandomHelper.GetRandom().Next((int)GameWorld.Player.GetPixelPosition().X - 1000, (int)GameWorld.Player.GetPixelPosition().X + 1000);
+												num9 = RandomHelper.GetRandom().Next((int)GameWorld.Player.GetPixelPosition().Y - 2000, (int)GameWorld.Player.GetPixelPosition().Y - 1000);
 												break;
 											default:
-												num8 = RandomHelper.GetRandom().Next((int)GameWorld.hx.ke().X + 1000, (int)GameWorld.hx.ke().X + 2000);
-												num9 = RandomHelper.GetRandom().Next((int)GameWorld.hx.ke().Y - 1000, (int)GameWorld.hx.ke().Y + 1000);
+												num8 = RandomHelper.GetRandom().Next((int)GameWorld.Player.GetPixelPosition().X + 1000, (int)GameWorld.Player.GetPixelPosition().X + 2000);
+												num9 = RandomHelper.GetRandom().Next((int)GameWorld.Player.GetPixelPosition().Y - 1000, (int)GameWorld.Player.GetPixelPosition().Y + 1000);
 												break;
 										}
 									}
@@ -1097,7 +1097,7 @@ internal sealed class AttackWaveList : List<WaveGroup>
 								}
 								Vector2 d4 = (current.Position != Vector2.Zero) ? current.Position : new Vector2(num8, num9);
 								Vector2 destination = (current.Destination != Vector2.Zero) ? current.Destination : Vector2.Zero;
-								spawner.a(d4, destination, (VehicleModel)current.ModelId);
+								spawner.AddVehicle(d4, destination, (VehicleModel)current.ModelId);
 							}
 						}
 					}
@@ -1138,21 +1138,21 @@ internal sealed class AttackWaveList : List<WaveGroup>
 		{
 			case 1:
 				a = (float)RandomHelper.GetRandom().Next(-1000, 0);
-				b = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y + 1000);
+				b = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y + 1000);
 				return;
 			case 2:
-				a = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X + 1000);
+				a = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X + 1000);
 				// Random.Next excludes its upper bound, so for example a 2048-pixel-tall map gives
 				// y values from 2048 to 3047.
-				b = (float)RandomHelper.GetRandom().Next(GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y, GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y + 1000);
+				b = (float)RandomHelper.GetRandom().Next(GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y, GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y + 1000);
 				return;
 			case 3:
-				a = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X + 1000);
+				a = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X + 1000);
 				b = (float)RandomHelper.GetRandom().Next(-1000, 0);
 				return;
 			default:
-				a = (float)RandomHelper.GetRandom().Next(GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X, GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X + 1000);
-				b = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y + 1000);
+				a = (float)RandomHelper.GetRandom().Next(GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X, GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X + 1000);
+				b = (float)RandomHelper.GetRandom().Next(-1000, GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y + 1000);
 				return;
 		}
 	}

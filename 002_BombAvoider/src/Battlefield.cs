@@ -32,13 +32,13 @@ internal sealed class Battlefield : List<HazardBase>
         switch (type)
         {
             case ProjectileKind.MuteKick:
-                Add(new C(sprites, vector, num));
+                Add(new StandardBomb(sprites, vector, num));
                 break;
             case ProjectileKind.TrainingMuteKick:
-                Add(new D(sprites, vector, num));
+                Add(new HeavyBomb(sprites, vector, num));
                 break;
             case ProjectileKind.Hunting:
-                Add(new E(sprites, vector, num));
+                Add(new MegaBomb(sprites, vector, num));
                 break;
             case ProjectileKind.Chasing:
                 Add(new ShockWaveBlast(sprites, vector, num));

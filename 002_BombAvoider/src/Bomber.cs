@@ -62,7 +62,7 @@ internal class Bomber : Turret
 		this.rearEmitter = new PersonalParticleEmittor(60f, SceneManager.ParticleEffectManager.GetParticleSystem(2), this.Position, Vector2.Zero, false);
 		this.BurstSize = 1;
 		this.VolleyCount = 0;
-		this.BurstInterval = 0.15f;
+		this.ShotInterval = 0.15f;
 		this.BurstRemaining = this.BurstSize;
 		this.VolleysRemaining = this.VolleyCount;
 		this.BaseSpeed = this.baseSpeed;
@@ -105,6 +105,6 @@ internal class Bomber : Turret
 
 	protected override void Fire()
 	{
-		this.battlefield.SpawnProjectile(this.Position, this.Heading, ProjectileKind.Standard);
+		this.battlefield.Spawn(this.Position, this.Heading, ProjectileKind.Standard);
 	}
 }

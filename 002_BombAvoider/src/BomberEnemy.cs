@@ -3,9 +3,7 @@
 /// </summary>
 internal sealed class BomberEnemy : TripleBomberVehicle {
   public BomberEnemy(Battlefield a, Microsoft.Xna.Framework.Vector2 b, Microsoft.Xna.Framework.Vector2 c) : base(b, c, BombAvoider.VehicleModel.TripleBomberSpace) {
-    // Controller is static, so the last constructed bomber's battlefield is the one every bomber
-    // fires into.
-    BomberEnemy.Controller = a;
+    this.Controller = a;
     this.BodyTileName = StringTable.a(68822850);
     this.ShadowTileName = StringTable.a(68822176);
     this.WheelTileName = StringTable.a(68822149);
@@ -14,12 +12,12 @@ internal sealed class BomberEnemy : TripleBomberVehicle {
     this.ExplosionKind = default(MenuButton.ButtonKind);
     this.CanLeadTarget = true;
     this.EngageRange = 150f;
-    BomberEnemy.el = 750f;
+    this.Acceleration = 750f;
     this.TurnRate = 1.5f;
   }
 
   protected override void Fire() {
     // Spawns at the vehicle's own position and heading; the projectile does no leading itself.
-    BomberEnemy.Controller.a(this.Position, this.Heading, ProjectileKind.TripleBomb);
+    this.Controller.Spawn(this.Position, this.Heading, ProjectileKind.TripleBomb);
   }
 }

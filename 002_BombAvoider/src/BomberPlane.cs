@@ -14,15 +14,15 @@ internal sealed class BomberPlane : Bomber
 {
     public BomberPlane(Battlefield battlefield, Vector2 start, Vector2 end) : base(start, end, BombAvoider.VehicleModel.SingleBomberSpace)
     {
-        cf = battlefield;
-        d = StringTable.a(68827715);
-        e = StringTable.a(68828064);
-        g = 800f;
+        this.battlefield = battlefield;
+        bodyTileName = StringTable.a(68827715);
+        shadowTileName = StringTable.a(68828064);
+        baseSpeed = 800f;
         IsSuppressed();
         ExplosionKind = MenuButton.ButtonKind.Standard;
         EngageRange = 120f;
         TurnRate = 1.2f;
-        el = 350f;
+        Acceleration = 350f;
     }
 
     /// <summary>
@@ -30,6 +30,6 @@ internal sealed class BomberPlane : Bomber
     /// </summary>
     protected override void Fire()
     {
-        cf.a(Position, Heading, ProjectileKind.Bomb);
+        battlefield.Spawn(Position, Heading, ProjectileKind.Bomb);
     }
 }

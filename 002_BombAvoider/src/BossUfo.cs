@@ -107,12 +107,12 @@ sealed class BossUfo : Turret
         TargetMarker.Offset = new Vector2(tileFront.SourceRectangle.Width * 0.5f, tileFront.SourceRectangle.Height * 0.5f);
         TargetMarker.SourceRect = tileFront.SourceRectangle;
 
-        // eh is used as the wait between beam zaps: 0.15 seconds.
-        ef = 1;
-        eg = 1;
-        eh = 0.15f;
-        BurstRemaining = ef;
-        VolleysRemaining = eg;
+        // ShotInterval is used as the wait between beam zaps: 0.15 seconds.
+        BurstSize = 1;
+        VolleyCount = 1;
+        ShotInterval = 0.15f;
+        BurstRemaining = BurstSize;
+        VolleysRemaining = VolleyCount;
 
         // While suppressed, the boss does not take the leave-when-the-spawn-timer-ends branch of
         // Update2.
@@ -131,8 +131,8 @@ sealed class BossUfo : Turret
     {
         base.Initialize(position, velocity);
 
-        BurstRemaining = ef;
-        VolleysRemaining = eg;
+        BurstRemaining = BurstSize;
+        VolleysRemaining = VolleyCount;
 
         BossUfo.hasShownIntro = false;
         transition = 0.0f;
@@ -149,9 +149,9 @@ sealed class BossUfo : Turret
         // If the boss is off screen, it is first moved to the player's height, half a screen width
         // plus 0.6 of its body height to the left. This makes the docking path start just out of
         // view.
-        if (!GameWorld.hu.OnScreen(Position, BodySprite.SourceRect.Value.Height * 0.6f))
+        if (!GameWorld.Camera.OnScreen(Position, BodySprite.SourceRect.Value.Height * 0.6f))
         {
-            Position = GameWorld.hx.GetPixelPosition() + new Vector2(-(GameWorld.hu.ScreenCenter.X + BodySprite.SourceRect.Value.Height * 0.6f), 0.0f);
+            Position = GameWorld.Player.GetPixelPosition() + new Vector2(-(GameWorld.Camera.ScreenCenter.X + BodySprite.SourceRect.Value.Height * 0.6f), 0.0f);
         }
 
         isDocking = true;
@@ -162,7 +162,7 @@ sealed class BossUfo : Turret
         transitionTarget = transitionTime;
         transition = 0.0f;
 
-        Vector2 playerPosition = GameWorld.hx.GetPixelPosition();
+        Vector2 playerPosition = GameWorld.Player.GetPixelPosition();
         // A quarter turn is taken off here because Update2 adds PiOver2 back when it builds the
         // movement direction.
         float angle = (float)Math.Atan2(playerPosition.Y - Position.Y, playerPosition.X - Position.X);
@@ -184,7 +184,7 @@ sealed class BossUfo : Turret
 
         // This reads as (not suppressed and the spawn timer has run out) or done or the player is
         // inactive. Any of these makes the boss leave at speed 2000.
-        if (!Suppressed && AttackWaveList.SpawnTimer < 0.0f || (IsDone || !GameWorld.hx.IsActive))
+        if (!Suppressed && AttackWaveList.SpawnTimer < 0.0f || (IsDone || !GameWorld.Player.IsActive))
         {
             distance = 2000.0f;
             BaseSpeed = 2000.0f;
@@ -203,7 +203,7 @@ sealed class BossUfo : Turret
 
             // The boss is removed only once it is more than a base-resolution width away from the
             // player.
-            if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), Position) > SaveableGameComponent.BaseResolution.X)
+            if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), Position) > SaveableGameComponent.BaseResolution.X)
             {
                 Deactivate();
             }
@@ -232,7 +232,7 @@ sealed class BossUfo : Turret
             }
             else
             {
-                Vector2 playerPosition = GameWorld.hx.GetPixelPosition();
+                Vector2 playerPosition = GameWorld.Player.GetPixelPosition();
                 float angle = (float)Math.Atan2(playerPosition.Y - Position.Y, playerPosition.X - Position.X);
 
                 angle -= MathHelper.PiOver2;
@@ -242,13 +242,13 @@ sealed class BossUfo : Turret
 
                 // Within the engage range, the beam charges and the boss stops, because distance
                 // is set to 0 below.
-                if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), Position) <= EngageRange)
+                if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), Position) <= EngageRange)
                 {
                     charging = true;
 
                     if (FireCooldown < 0.0f)
                     {
-                        FireCooldown = eh;
+                        FireCooldown = ShotInterval;
                         sparkPosition = playerPosition;
 
                         ParticleSystem particleSystem = ParticleEffectManager.GetParticleSystem(7);
@@ -261,13 +261,13 @@ sealed class BossUfo : Turret
                         // Damage needs both conditions: the spark must be within half the player's
                         // sprite height of the player, and a physics point test at that spot, in
                         // 16-pixel units, must hit the player's body.
-                        if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), sparkPosition) < GameWorld.hx.GetSpriteHeight() * 0.5f)
+                        if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), sparkPosition) < GameWorld.Player.GetSpriteHeight() * 0.5f)
                         {
                             Fixture f = BombAvoiderGame.physicsWorld.TestPoint(sparkPosition / 16.0f);
 
                             if (f != null && f.Body != null && f.Body.UserData is PlayerVehicle)
                             {
-                                GameWorld.hx.ApplyDamage(10.0f);
+                                GameWorld.Player.ApplyDamage(10.0f);
                             }
 
                         }

@@ -59,7 +59,7 @@ class CarouselMenu : GameScreen
     {
         // Texture is static and loaded once for every instance.
         if (BacktexWhite == null)
-            BacktexWhite = Renderer.GetContentManager().Load<Texture2D>(Strings.Content2D.MessageBackCoveredWhite);
+            BacktexWhite = GetScreenManager().GetContent().Load<Texture2D>(Strings.Content2D.MessageBackCoveredWhite);
 
         RectangleBack.Width = (int)((float)BacktexWhite.Width * OptionsScreen.ScaleFactor2);
         RectangleBack.Height = (int)((float)BacktexWhite.Height * OptionsScreen.ScaleFactor2);
@@ -71,7 +71,7 @@ class CarouselMenu : GameScreen
         }
 
         if (pendingItems.Count > 0)
-            pendingItems[0].OnLoad(GetScreenManager().GetContentManager());
+            pendingItems[0].OnLoad(GetScreenManager().GetContent());
 
         base.LoadContent();
     }
@@ -120,7 +120,7 @@ class CarouselMenu : GameScreen
     public override void HandleInput(BasicEnemyShip input)
     {
         // Input is ignored while the screen transitions.
-        if (SwapFactor() != 0f)
+        if (GetTransitionPosition() != 0f)
             return;
 
         bool FoundMarker;
@@ -172,7 +172,7 @@ class CarouselMenu : GameScreen
             {
                 pendingItems.RemoveAt(0);
                 if (pendingItems.Count > 0)
-                    pendingItems[0].OnLoad(Renderer.GetContentManager());
+                    pendingItems[0].OnLoad(GetScreenManager().GetContent());
 
             }
 
@@ -202,12 +202,12 @@ class CarouselMenu : GameScreen
 
         float adjust = 0f;
 
-        if (SwapFactor() != 0f)
+        if (GetTransitionPosition() != 0f)
         {
             // Squared transition factor eases the items in; the sign flips when transitioning off.
-            float ChangeCurve = (float)Math.Pow(SwapFactor(), 2);
+            float ChangeCurve = (float)Math.Pow(GetTransitionPosition(), 2);
 
-            if (SwapTransitionStyle() == ScreenState.TransitionOff)
+            if (GetScreenState() == ScreenState.TransitionOff)
             {
                 ChangeCurve = -ChangeCurve;
             }
@@ -215,7 +215,7 @@ class CarouselMenu : GameScreen
             adjust = ChangeCurve * SaveableGameComponent.BaseResolution.Y * 1.5f;
         }
 
-        Renderer.GetSpriteBatch().Begin();
+        GetScreenManager().GetSpriteBatch().Begin();
 
         int index = 0;
         foreach (MenuBase mc in items)
@@ -224,7 +224,7 @@ class CarouselMenu : GameScreen
 
             bool isselected = false;
 
-            if (SwapFactor() != 0f)
+            if (GetTransitionPosition() != 0f)
             {
                 Position.Y = Locator.Y + adjust;
                 // Alternating sign sends neighbouring items off in opposite vertical directions.
@@ -240,7 +240,7 @@ class CarouselMenu : GameScreen
                 isselected = true;
             }
 
-            mc.Draw(Renderer.GetSpriteBatch(), Position, isselected);
+            mc.Draw(GetScreenManager().GetSpriteBatch(), Position, isselected);
             
             Locator.X += (mc.Width + Divider);
 
@@ -249,9 +249,9 @@ class CarouselMenu : GameScreen
 
         if (showHighlight)
         {
-            Renderer.GetSpriteBatch().Draw(BacktexWhite, RectangleBack, (Backing ? Color.Black * TransitionAlpha() : Color.White * TransitionAlpha()));
+            GetScreenManager().GetSpriteBatch().Draw(BacktexWhite, RectangleBack, (Backing ? Color.Black * GetTransitionAlpha() : Color.White * GetTransitionAlpha()));
         }
 
-        Renderer.GetSpriteBatch().End();
+        GetScreenManager().GetSpriteBatch().End();
     }
 }

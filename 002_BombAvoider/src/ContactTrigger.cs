@@ -32,9 +32,9 @@ internal sealed class ContactTrigger : ContactSensor
             if ((A.Body.UserData is PlayerVehicle) || (B.Body.UserData is PlayerVehicle))
             {
                 Triggered = true;
-                for (int i = 0; i < GameWorld.Entities.Count; i++)
+                for (int i = 0; i < GameWorld.GameObjects.Count; i++)
                 {
-                    GameObject obj = GameWorld.Entities[i];
+                    GameObject obj = GameWorld.GameObjects[i];
                     if (obj.IsEnabled)
                     {
                         if (obj is WaveSpawner2)

@@ -20,9 +20,9 @@ class CreditsScreen : SceneHolder
 
     public CreditsScreen()
     {
-        this.a(false);
-        this.b(0.5f);
-        this.a(0.5f);
+        this.SetPopup(false);
+        this.SetTransitionOffTime(0.5f);
+        this.SetTransitionOnTime(0.5f);
         this.showHighlight = true;
 
         CreditsScreen.scrollOffset = SaveableGameComponent.BaseResolution.Y * 0.85f;
@@ -103,9 +103,9 @@ class CreditsScreen : SceneHolder
         base.ExitScreen();
 
         // If this was the last screen, the main menu is opened so the stack is never left empty.
-        if (this.cn.GetScreenCount() == 1)
+        if (this.screenManager.GetScreenCount() == 1)
         {
-            this.cn.AddScreen(new MainMenuScreen());
+            this.screenManager.AddScreen(new MainMenuScreen());
         }
     }
 
@@ -114,12 +114,12 @@ class CreditsScreen : SceneHolder
         base.Draw(elapsed);
 
 
-        this.cn.GetSpriteBatch().Begin();
+        this.screenManager.GetSpriteBatch().Begin();
 
-        // The background texture is drawn only on random maps, faded by d().
-        if (GameWorld.Q != null && GameWorld.Q.MapType == BombAvoiderData.MapTypes.Random)
+        // The background texture is drawn only on random maps, faded by the transition alpha.
+        if (GameWorld.CurrentMap != null && GameWorld.CurrentMap.MapType == BombAvoiderData.MapTypes.Random)
         {
-            this.cn.GetSpriteBatch().Draw(this.GetEntries().BackgroundTexture, new Rectangle(0, 0, SaveableGameComponent.BaseResolution.X, SaveableGameComponent.BaseResolution.Y), Color.White * this.d());
+            this.screenManager.GetSpriteBatch().Draw(this.GetEntries().BackgroundTexture, new Rectangle(0, 0, SaveableGameComponent.BaseResolution.X, SaveableGameComponent.BaseResolution.Y), Color.White * this.GetTransitionAlpha());
         }
 
         Vector2 origin = Vector2.Zero;
@@ -166,12 +166,12 @@ class CreditsScreen : SceneHolder
                 // Empty lines draw nothing and only add vertical spacing.
                 if (text != String.Empty)
                 {
-                    this.cn.GetSpriteBatch().DrawString(this.GetEntries().ExitAllScreens(), this.lines[i], linePosition, new Color(1f, 1f, 1f) * alpha * this.d(), 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
+                    this.screenManager.GetSpriteBatch().DrawString(this.GetEntries().ExitAllScreens(), this.lines[i], linePosition, new Color(1f, 1f, 1f) * alpha * this.GetTransitionAlpha(), 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
                 }
 
                 linePosition.Y += 40f * SaveableGameComponent.ScaleHd;
             }
         }
-        this.cn.GetSpriteBatch().End();
+        this.screenManager.GetSpriteBatch().End();
     }
 }

@@ -26,13 +26,13 @@ sealed class DesertBomber : Bomber
     {
         // These Bomber fields are set after the base constructor, so they override whatever the
         // base set.
-        cf = battlefield;
-        d = StringTable.a(68827847);
-        g = 800.0f;
+        this.battlefield = battlefield;
+        bodyTileName = StringTable.a(68827847);
+        baseSpeed = 800.0f;
         IsSuppressed();
         // The engage range and turn rate tune how close this variant gets and how fast it turns.
         EngageRange = 220.0f;
-        el = 700.0f;
+        Acceleration = 700.0f;
         TurnRate = 1.05f;
     }
 }

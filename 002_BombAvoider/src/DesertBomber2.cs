@@ -21,7 +21,7 @@ class DesertBomber2 : TripleBomberVehicle
 
         this.EngageRange = 150f;
 
-        el = 750f;
+        Acceleration = 750f;
         this.TurnRate = 1.05f;
     }
 

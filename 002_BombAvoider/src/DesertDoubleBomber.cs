@@ -9,7 +9,7 @@ using FloodedRenderEngine.RenderItems;
 using BombAvoider;
 
 /// <summary>
-/// Desert two-engine bomber; differs from the snow variant in plane tile and base mass.
+/// Desert two-engine bomber; differs from the snow variant in plane tile and base speed.
 /// </summary>
 sealed class DesertDoubleBomber : Bomber
 {
@@ -18,18 +18,18 @@ sealed class DesertDoubleBomber : Bomber
     public DesertDoubleBomber(Battlefield Gamescene, Vector2 Position, Vector2 Destination)
         : base(Position, Destination, VehicleModel.DoubleBomberDesert)
     {
-        _Gamescene = Gamescene;
+        battlefield = Gamescene;
 
-        PlaneTileName = Strings.Tiles.Planes.BomberPlane2;
-        LeftEngineTileName = StringTable.Get(68813889);
-        RightEngineTileName = StringTable.Get(68813912);
+        bodyTileName = Strings.Tiles.Planes.BomberPlane2;
+        shadowTileName = StringTable.Get(68813889);
+        markerTileName = StringTable.Get(68813912);
 
-        BasePlaneMass = 850f;
-        // Called after BasePlaneMass is set so the physical properties pick up the 850 mass.
-        SetPhysicalProperties();
+        baseSpeed = 850f;
+        // Called after baseSpeed is set so IsSuppressed picks up the 850 speed.
+        IsSuppressed();
 
         EngageRange = 220f;
-        TopSpeed = 750f;
+        Acceleration = 750f;
         TurnRate = 1.05f;
 
 

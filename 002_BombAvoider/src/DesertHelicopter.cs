@@ -4,12 +4,12 @@ using Microsoft.Xna.Framework;
 /// <summary>
 /// Desert helicopter that fires rockets rather than the bomber default.
 /// </summary>
-internal sealed class DesertHelicopter : Helicopter
+internal sealed class DesertHelicopter : HelicopterEnemy
 {
 	public DesertHelicopter(Battlefield battlefield, Vector2 position, Vector2 direction) : base(position, direction, VehicleModel.HelicopterDesert)
 	{
-		this.battlefield = battlefield;
-		this.bodyTileName = StringTable.Get(68826828);
+		this.entities = battlefield;
+		this.bodyTile = StringTable.Get(68826828);
 		// Must run after bodyTileName is set, since it looks up the tile by that name.
 		this.IsSuppressed();
 		this.EngageRange = 475f;
@@ -18,6 +18,6 @@ internal sealed class DesertHelicopter : Helicopter
 
 	protected override void Fire()
 	{
-		this.battlefield.SpawnProjectile(this.Position, this.Heading, ProjectileKind.Rocket);
+		this.entities.Spawn(this.Position, this.Heading, ProjectileKind.Rocket);
 	}
 }

@@ -17,7 +17,7 @@ internal sealed class DesertQuadBomber : TripleBomberVehicle
 		this.IsSuppressed();
 		this.CanLeadTarget = true;
 		this.EngageRange = 150f;
-		this.AttackRange = 750f;
+		this.Acceleration = 750f;
 		this.TurnRate = 1.05f;
 		this.BurstSize = 4;
 		// Remaining shots are reset to match the new burst size.

@@ -37,12 +37,12 @@ sealed class DesertSpeedBomber : TripleBomberVehicle
         // Distances are compared in world units. It retreats inside 100 and re-engages beyond 300,
         // so it does not flip back and forth between the two.
         EngageRange = 100f;
-        WalkSpeed = 0.1f;
+        ShotInterval = 0.1f;
         TurnRate = 2f;
 
         RetreatDistance = 100f;
         ReengageDistance = 300f;
-        HeadShotCoolDown = 1200f;
+        Acceleration = 1200f;
 
         CanLeadTarget = true;
     }

@@ -61,11 +61,11 @@ internal class DropOffPlane2 : Turret
 		this.particleTrail = new PersonalParticleEmittor(60f, SceneManager.ParticleEffectManager.GetParticleSystem(2), this.Position, Microsoft.Xna.Framework.Vector2.Zero, false);
 		this.particleTrail2 = new PersonalParticleEmittor(60f, SceneManager.ParticleEffectManager.GetParticleSystem(2), this.Position, Microsoft.Xna.Framework.Vector2.Zero, false);
 		// One burst allowed; Initialize restores the counters on every reuse.
-		this.numOfBounces = 1;
-		this.bounceNumber = 0;
-		this.bounciness = 0.15f;
-		this.BurstRemaining = this.numOfBounces;
-		this.VolleysRemaining = this.bounceNumber;
+		this.BurstSize = 1;
+		this.VolleyCount = 0;
+		this.ShotInterval = 0.15f;
+		this.BurstRemaining = this.BurstSize;
+		this.VolleysRemaining = this.VolleyCount;
 		this.EngageRange = 0f;
 		this.BaseSpeed = 800f;
 		this.DirectAim = true;
@@ -80,8 +80,8 @@ internal class DropOffPlane2 : Turret
 			this.particleTrail.Reset(position);
 			this.particleTrail2.Reset(position);
 		}
-		this.BurstRemaining = this.numOfBounces;
-		this.VolleysRemaining = this.bounceNumber;
+		this.BurstRemaining = this.BurstSize;
+		this.VolleysRemaining = this.VolleyCount;
 		this.lastPosition = position;
 	}
 
@@ -109,7 +109,7 @@ internal class DropOffPlane2 : Turret
 		this.particleTrail2.Update(time);
 	}
 
-	protected override void Update(float time, SpriteBatch spriteBatch)
+	protected override void DrawOffscreenMarker(float time, SpriteBatch spriteBatch)
 	{
 	}
 
@@ -118,15 +118,15 @@ internal class DropOffPlane2 : Turret
 		if (GameWorld.FxOn)
 		{
 			// The heading plus pi gives the reverse of the travel direction.
-			GameWorld.WheelPrint.Render(time, this.Position, this.Heading + 3.14159274f, 1f, spriteBatch);
+			GameWorld.Player.DrawShadow(time, this.Position, this.Heading + 3.14159274f, 1f, spriteBatch);
 		}
 		return base.Draw(time, spriteBatch);
 	}
 
 	protected override void Fire()
 	{
-		// Firing stops Draw rendering the print and places it at the target.
+		// Firing stops Draw rendering the carried player and places the player at the target.
 		GameWorld.FxOn = false;
-		GameWorld.WheelPrint.Position(this.Target, this.Heading + 3.14159274f, 1f);
+		GameWorld.Player.Teleport(this.Target, this.Heading + 3.14159274f, 1f);
 	}
 }

@@ -53,13 +53,13 @@ sealed class DualEmitterBomber : Turret
         emittorComet = new PersonalParticleEmittor(60.0f, ParticleEffectManager.GetParticleSystem(2), position, Vector2.Zero, false);
         emittorSpark = new PersonalParticleEmittor(60.0f, ParticleEffectManager.GetParticleSystem(2), position, Vector2.Zero, false);
 
-        ef = 1;
-        eg = 0;
-        eh = 0.15f;
+        BurstSize = 1;
+        VolleyCount = 0;
+        ShotInterval = 0.15f;
         // The counters are copied from their settings here and again in Initialize, so a reused
         // bomber starts with a full count.
-        BurstRemaining = ef;
-        VolleysRemaining = eg;
+        BurstRemaining = BurstSize;
+        VolleysRemaining = VolleyCount;
 
         EngageRange = 100.0f;
         BaseSpeed = 600.0f;
@@ -74,8 +74,8 @@ sealed class DualEmitterBomber : Turret
     {
         // Runs the base reset first, then restores the counters that the base reset does not set.
         base.Initialize(position, velocity);
-        this.BurstRemaining = ef;
-        this.VolleysRemaining = eg;
+        this.BurstRemaining = BurstSize;
+        this.VolleysRemaining = VolleyCount;
     }
 
     /// <summary>
@@ -110,6 +110,6 @@ sealed class DualEmitterBomber : Turret
     protected override void Fire()
     {
         // The bomb is spawned by the battlefield at the current position and heading.
-        battlefield.a(Position, Heading, ProjectileKind.Bomb);
+        battlefield.Spawn(Position, Heading, ProjectileKind.Bomb);
     }
 }

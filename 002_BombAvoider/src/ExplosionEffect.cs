@@ -67,9 +67,9 @@ sealed class ExplosionEffect : GameObject
 
                 // While ParticleTime is above 0, the shake target is jittered each frame by up to
                 // ±6 horizontally and ±2 vertically, scaled by pixel scale.
-                Vector2 parentPos = new Vector2(RandomHelper.NextFloat(-6f, 6f) * GameWorld.PixelScale, RandomHelper.NextFloat(-2f, 2f) * GameWorld.PixelScale);
+                Vector2 parentPos = new Vector2(RandomHelper.NextFloat(-6f, 6f) * GameWorld.ScreenShake, RandomHelper.NextFloat(-2f, 2f) * GameWorld.ScreenShake);
 
-                ((SceneItem)GameWorld.ShakeTarget).Position = position + parentPos;
+                ((SceneItem)GameWorld.Camera).Position = position + parentPos;
             }
 
             Particle.UpdateAll(time);
@@ -114,7 +114,7 @@ sealed class ExplosionEffect : GameObject
             SoundManager.PlayOnce(SoundCue.Effect, "EndlessSound1");
             SoundManager.PlayOnce(SoundCue.Effect, "EndlessSound2");
 
-            GameWorld.Popups.Enqueue(new TimedCommand("ENDLESS_TITLE"));
+            GameWorld.Notifications.Add(new TimedCommand("ENDLESS_TITLE"));
         }
         else
         {
@@ -125,33 +125,33 @@ sealed class ExplosionEffect : GameObject
                 case 0:
                     if (GameWorld.CurrentMap.Name == "Mountain")
                     {
-                        GameWorld.Popups.Enqueue(new MenuPanel(
-                            "Score:Avoided Bombs", 7f, InfoStyle.Counter));
+                        GameWorld.Notifications.Add(new MenuPanel(
+                            "Score:Avoided Bombs", 7f, MenuPanel.InfoStyle.Counter));
                     }
                     else if (GameWorld.CurrentMap.Name == "Cola")
                     {
-                        Animator popText = new MenuButton("Popup:Cola", 4f, ButtonKind.Popup);
+                        Animator popText = new MenuButton("Popup:Cola", 4f, MenuButton.ButtonKind.Popup);
                         popText.delay = 6;
-                        GameWorld.Popups.Enqueue(popText);
-                        popText = new MenuButton("WIN", 4f, ButtonKind.Popup);
+                        GameWorld.Notifications.Add(popText);
+                        popText = new MenuButton("WIN", 4f, MenuButton.ButtonKind.Popup);
                         popText.delay = 10;
-                        GameWorld.Popups.Enqueue(popText);
-                        GameWorld.Popups.Enqueue(new TimedCommand("ENDLESS_TITLE"));
+                        GameWorld.Notifications.Add(popText);
+                        GameWorld.Notifications.Add(new TimedCommand("ENDLESS_TITLE"));
                     }
                     else if (GameWorld.CurrentMap.Name == "Episode")
                     {
-                        Animator countText = new MenuPanel("Popup:Episode", 8f, InfoStyle.Counter);
+                        Animator countText = new MenuPanel("Popup:Episode", 8f, MenuPanel.InfoStyle.Counter);
                         countText.delay = 6;
-                        GameWorld.Popups.Enqueue(countText);
-                        GameWorld.Popups.Enqueue(new WaveSpawner());
-                        countText = new MenuButton("Point", 4f, ButtonKind.Popup);
+                        GameWorld.Notifications.Add(countText);
+                        GameWorld.Notifications.Add(new WaveSpawner());
+                        countText = new MenuButton("Point", 4f, MenuButton.ButtonKind.Popup);
                         countText.delay = 5;
-                        GameWorld.Popups.Enqueue(countText);
+                        GameWorld.Notifications.Add(countText);
                     }
                     else
                     {
-                        GameWorld.Popups.Enqueue(new MenuButton(
-                            "OTHER_BONUS", 2f, ButtonKind.Popup));
+                        GameWorld.Notifications.Add(new MenuButton(
+                            "OTHER_BONUS", 2f, MenuButton.ButtonKind.Popup));
                     }
                     break;
             }

@@ -84,7 +84,7 @@ internal abstract class HazardBase {
   public virtual void Render(float a, SpriteBatch b) {
     Vector2 a1 = this.Position;
     // Culling uses half the sprite width; SourceRect must be set or .Value throws.
-    if (!GameWorld.hu.OnScreen(a1, (float) ((double) this.Sprite.SourceRect.Value.Width * 0.5))) {
+    if (!GameWorld.Camera.OnScreen(a1, (float) ((double) this.Sprite.SourceRect.Value.Width * 0.5))) {
       this.DrawOffscreen(a, b);
     } else {
       // Shadow starts offset (-50, 50) and transparent, and converges under the sprite at full
@@ -126,7 +126,7 @@ internal abstract class HazardBase {
 
   protected virtual void PlayExplosion() {
     this.Owner.Spawn(this.Position);
-    if (GameWorld.hu.OnScreen(this.Position, this.Radius * 16f)) {
+    if (GameWorld.Camera.OnScreen(this.Position, this.Radius * 16f)) {
       FloodedRenderEngine.ParticleSystem particleSystem1 = FloodedRenderEngine.SceneManager.ParticleEffectManager.GetParticleSystem(6);
       int num1 = 0;
       do {
@@ -142,7 +142,7 @@ internal abstract class HazardBase {
     }
     // Sound and shake fall off with listener distance: none beyond 1600 px; e.g. at 600 px volume
     // is (1 - 500*0.00066)*0.8, about 0.54.
-    float num = Microsoft.Xna.Framework.Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.Position);
+    float num = Microsoft.Xna.Framework.Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position);
     if ((double) num < 1600.0) {
       float num3 = Math.Min(1f, 1f - Math.Min(1f, (float) (((double) num - 100.0) * 0.000659999970905483))) * 0.8f;
       if ((double) num3 > 0.0) {
@@ -158,8 +158,8 @@ internal abstract class HazardBase {
         // Shake only raises the global level, never lowers it; at 400 px it is 1 - 300*0.00033,
         // about 0.90.
         float num4 = Math.Min(1f, 1f - Math.Min(1f, (float) (((double) num - 100.0) * 0.000330000016513467)));
-        if ((double) GameWorld.hv < (double) num4)
-          GameWorld.hv = num4;
+        if ((double) GameWorld.ScreenShake < (double) num4)
+          GameWorld.ScreenShake = num4;
       }
     }
   }

@@ -62,7 +62,7 @@ internal sealed class Helicopter2 : Turret
     public override void Update2(float elapsed)
     {
         float maxSpeed = BaseSpeed;
-        if ((!Suppressed && AttackWaveList.SpawnTimer < 0f) || IsDone | (!GameWorld.hx.IsActive))
+        if ((!Suppressed && AttackWaveList.SpawnTimer < 0f) || IsDone | (!GameWorld.Player.IsActive))
         {
             maxSpeed = BaseSpeed * 1.5f;
             AlertLevel = Math.Max(0f, AlertLevel - elapsed * 2f);
@@ -70,7 +70,7 @@ internal sealed class Helicopter2 : Turret
             {
                 IsDone = true;
             }
-            if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
+            if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
             {
                 Deactivate();
             }
@@ -81,34 +81,34 @@ internal sealed class Helicopter2 : Turret
             // approaches.
             if (!GameWorld.G)
             {
-                GameWorld.hx.SetPixelVelocity(Vector2.Zero);
+                GameWorld.Player.SetPixelVelocity(Vector2.Zero);
             }
             // The helicopter only moves in while the player is nearly stopped (10 px/s or less);
             // otherwise it hovers in place.
-            if ((GameWorld.hx.GetPixelVelocity().Length() > 10f))
+            if ((GameWorld.Player.GetPixelVelocity().Length() > 10f))
             {
                 maxSpeed = 0f;
             }
             else
             {
                 AlertLevel = Math.Max(0f, AlertLevel + elapsed * 2f);
-                Vector2 playerPosition = GameWorld.hx.GetPixelPosition();
+                Vector2 playerPosition = GameWorld.Player.GetPixelPosition();
                 float angle = (float)Math.Atan2((playerPosition.Y - Position.Y), (playerPosition.X - Position.X));
                 angle -= (float)(Math.PI / 2.0);
                 float delta = AngleMath.AngleDifference(angle, this.Heading);
                 maxSpeed = BaseSpeed;
                 float turn = elapsed * 1.2f;
-                if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), Position) <= EngageRange)
+                if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), Position) <= EngageRange)
                 {
                     // Inside EngageRange the speed slows linearly with distance, for example to
                     // 125 at 75 of 150 pixels, so it eases onto the player.
-                    maxSpeed = BaseSpeed * (Vector2.Distance(GameWorld.hx.GetPixelPosition(), Position) / EngageRange);
+                    maxSpeed = BaseSpeed * (Vector2.Distance(GameWorld.Player.GetPixelPosition(), Position) / EngageRange);
                 }
-                if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), Position) <= 2)
+                if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), Position) <= 2)
                 {
                     // Within two pixels it rotates at one radian per second to match the player's
                     // heading, and only then begins the lift countdown.
-                    float headingDelta = AngleMath.AngleDifference(GameWorld.hx.GetRotation(), Heading);
+                    float headingDelta = AngleMath.AngleDifference(GameWorld.Player.GetRotation(), Heading);
                     if (headingDelta > 0.05)
                     {
                         this.Heading += elapsed;
@@ -119,7 +119,7 @@ internal sealed class Helicopter2 : Turret
                     }
                     else
                     {
-                        this.Heading = GameWorld.hx.GetRotation();
+                        this.Heading = GameWorld.Player.GetRotation();
                         this.liftTimer -= elapsed;
                         float scale = 1f;
                         // The sprite scale dips from about 0.999 down to 0.925 at mid-countdown
@@ -139,13 +139,13 @@ internal sealed class Helicopter2 : Turret
                         {
                             scale = 1f;
                             GameWorld.Da = true;
-                            if (GameWorld.Q.Name == StringTable.a(68820306))
+                            if (GameWorld.CurrentMap.Name == StringTable.a(68820306))
                             {
-                                GameWorld.n.a(new MenuPanel(StringTable.a(68820317), 8f, MenuPanel.InfoStyle.Good));
+                                GameWorld.Notifications.Add(new MenuPanel(StringTable.a(68820317), 8f, MenuPanel.InfoStyle.Good));
                             }
-                            else if (GameWorld.Q.Name == StringTable.a(68819568))
+                            else if (GameWorld.CurrentMap.Name == StringTable.a(68819568))
                             {
-                                GameWorld.n.a(new MenuButton(StringTable.a(68819580), 4.5f, MenuButton.ButtonKind.Warning));
+                                GameWorld.Notifications.Add(new MenuButton(StringTable.a(68819580), 4.5f, MenuButton.ButtonKind.Warning));
                             }
                             IsDone = true;
                         }
@@ -208,7 +208,7 @@ internal sealed class Helicopter2 : Turret
         Vector2 position = this.Position;
         float lift, scale;
 
-        if (GameWorld.hu.OnScreen(position, BodySprite.SourceRect.Value.Height * .6f))
+        if (GameWorld.Camera.OnScreen(position, BodySprite.SourceRect.Value.Height * .6f))
         {
             // The extra shadow offset and scale only apply during the first half of the lift
             // countdown, and are derived from the current sprite scale.
@@ -216,7 +216,7 @@ internal sealed class Helicopter2 : Turret
             scale = liftTimer > 0.75 ? this.rotorSprite.Origin.X * 1.08f : 1f;
             if (!GameWorld.Da)
             {
-                spriteBatch.Draw(this.rotorSprite.Texture, Position + new Vector2(-(5 + (5 * lift)) + 2, (5 + (5 * lift))), GameWorld.Fa, Color.Black * .4f * GameWorld.hx.GetOpacity(), Heading + (float)Math.PI, new Vector2(GameWorld.Fa.Width * 0.5f, GameWorld.Fa.Height * 0.5f), scale, SpriteEffects.None, 0);
+                spriteBatch.Draw(this.rotorSprite.Texture, Position + new Vector2(-(5 + (5 * lift)) + 2, (5 + (5 * lift))), GameWorld.Fa, Color.Black * .4f * GameWorld.Player.GetOpacity(), Heading + (float)Math.PI, new Vector2(GameWorld.Fa.Width * 0.5f, GameWorld.Fa.Height * 0.5f), scale, SpriteEffects.None, 0);
                 spriteBatch.Draw(this.rotorSprite.Texture, Position + new Vector2(2, 0), GameWorld.Fa, this.rotorSprite.Tint, Heading + (float)Math.PI, new Vector2(GameWorld.Fa.Width * 0.5f, GameWorld.Fa.Height * 0.5f), scale, SpriteEffects.None, 0);
             }
         }

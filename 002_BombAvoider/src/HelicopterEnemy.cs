@@ -21,7 +21,7 @@ internal class HelicopterEnemy : Turret
 	}
 
 	/// <summary>
-	/// Loads sprite rects and sets the stats. ef and eg are kept so Initialize can restore the
+	/// Loads sprite rects and sets the stats. BurstSize and VolleyCount are kept so Initialize can restore the
 	/// burst and volley counts. Body and shadow pivot at 66% of their height.
 	/// </summary>
 	protected void IsSuppressed()
@@ -58,11 +58,11 @@ internal class HelicopterEnemy : Turret
 		tileByName = OptionsScreen.ShallowMaterial.GetTileByName(this.overlayTile);
 		this.TargetMarker.Offset = new Vector2((float)tileByName.SourceRectangle.Width * 0.5f, (float)tileByName.SourceRectangle.Height * 0.5f);
 		this.TargetMarker.SourceRect = new Rectangle?(tileByName.SourceRectangle);
-		this.ef = 1;
-		this.eg = 0;
-		this.eh = 0.15f;
-		base.BurstRemaining = this.ef;
-		base.VolleysRemaining = this.eg;
+		this.BurstSize = 1;
+		this.VolleyCount = 0;
+		this.ShotInterval = 0.15f;
+		base.BurstRemaining = this.BurstSize;
+		base.VolleysRemaining = this.VolleyCount;
 		this.EngageRange = 325f;
 		this.BaseSpeed = 200f;
 		this.MaxHealth = 80f;
@@ -77,8 +77,8 @@ internal class HelicopterEnemy : Turret
 	public override void Initialize(Vector2 position, Vector2 velocity)
 	{
 		base.Initialize(position, velocity);
-		base.BurstRemaining = this.ef;
-		base.VolleysRemaining = this.eg;
+		base.BurstRemaining = this.BurstSize;
+		base.VolleysRemaining = this.VolleyCount;
 		this.Health = this.MaxHealth;
 	}
 
@@ -89,7 +89,7 @@ internal class HelicopterEnemy : Turret
 		// The helicopter leaves when the spawn timer has run out and it is not suppressed, when it
 		// is done, or when the player is inactive. It then speeds up to 1.5 times base and is
 		// deactivated beyond one screen width from the player.
-		if (!this.Suppressed && AttackWaveList.SpawnTimer < 0f || (this.IsDone || !GameWorld.hx.IsActive))
+		if (!this.Suppressed && AttackWaveList.SpawnTimer < 0f || (this.IsDone || !GameWorld.Player.IsActive))
 		{
 			targetSpeed = this.BaseSpeed * 1.5f;
 			this.AlertLevel = Math.Max(0f, this.AlertLevel - num * 2f);
@@ -99,7 +99,7 @@ internal class HelicopterEnemy : Turret
 				this.IsDone = true;
 				OptionsScreen.SetTarget(OptionsScreen.GetTarget() + 1);
 			}
-			if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
+			if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
 			{
 				this.Deactivate();
 			}
@@ -112,20 +112,20 @@ internal class HelicopterEnemy : Turret
 			this.Health -= num;
 			if (this.Health < 0f)
 			{
-				if (GameWorld.n.jp == 0)
+				if (GameWorld.Notifications.ActiveCount == 0)
 				{
 					if (this.ExplosionKind == 0)
 					{
-						GameWorld.n.a(new MenuButton(StringTable.LookupString(68826813), 1.3f, this.ExplosionKind));
+						GameWorld.Notifications.Add(new MenuButton(StringTable.Get(68826813), 1.3f, this.ExplosionKind));
 					}
 					else
 					{
-						GameWorld.n.a(new MenuButton(StringTable.LookupString(68826854), 1.3f, this.ExplosionKind));
+						GameWorld.Notifications.Add(new MenuButton(StringTable.Get(68826854), 1.3f, this.ExplosionKind));
 					}
 				}
 				this.IsDone = true;
 			}
-			Vector2 k = GameWorld.hx.GetPixelPosition();
+			Vector2 k = GameWorld.Player.GetPixelPosition();
 			float num3 = (float)Math.Atan2((double)(k.Y - this.Position.Y), (double)(k.X - this.Position.X));
 			// Heading 0 points along +Y, since the forward vector uses Heading + π/2. The atan2
 			// angle is shifted by π/2 to match.
@@ -148,13 +148,13 @@ internal class HelicopterEnemy : Turret
 				this.Heading += -num * this.TurnRate;
 			}
 			float num5 = this.EngageRange;
-			float num6 = AngleMath.AngleOfVector(GameWorld.hx.GetPixelVelocity(), AngleMath.Heading.Local);
+			float num6 = AngleMath.AngleOfVector(GameWorld.Player.GetPixelVelocity(), AngleMath.Heading.Local);
 			float num7 = Math.Abs(AngleMath.AngleDifference(this.Heading + 3.14159274f, num6));
 			// Range scales with the angle between the reversed heading and the player's velocity.
 			// A difference of π gives full range, and the floor is a quarter. With EngageRange
 			// 325, a π/2 difference gives 162.5.
 			num5 = Math.Max(this.EngageRange * 0.25f, num7 / 3.14159274f * this.EngageRange);
-			if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.Position) <= num5)
+			if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position) <= num5)
 			{
 				if (this.FireCooldown < 0f)
 				{
@@ -162,8 +162,8 @@ internal class HelicopterEnemy : Turret
 					{
 						this.Fire();
 						base.BurstRemaining--;
-						this.FireCooldown = this.eh;
-						// When VolleysRemaining is already zero, this shot ends the run, so eg of
+						this.FireCooldown = this.ShotInterval;
+						// When VolleysRemaining is already zero, this shot ends the run, so VolleyCount of
 						// 0 allows exactly one shot.
 						if (base.VolleysRemaining <= 0)
 						{
@@ -184,7 +184,7 @@ internal class HelicopterEnemy : Turret
 						// damage only within half the sprite height of the player, and only when
 						// the body at that point is the player's.
 						this.hasStruck = true;
-						this.FireCooldown = this.eh;
+						this.FireCooldown = this.ShotInterval;
 						Vector2 value = new Vector2((float)Math.Cos((double)(this.Heading + 1.57079637f)), (float)Math.Sin((double)(this.Heading + 1.57079637f)));
 						value.Normalize();
 						this.strikePoint = this.Position + value * this.EngageRange;
@@ -195,13 +195,13 @@ internal class HelicopterEnemy : Turret
 							particleSystem.AddParticle(new Vector3(this.strikePoint, 0f), Vector3.Zero);
 							i++;
 						}
-						if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.strikePoint) < GameWorld.hx.GetSpriteHeight() * 0.5f)
+						if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.strikePoint) < GameWorld.Player.GetSpriteHeight() * 0.5f)
 						{
 							// Physics coordinates are pixels divided by 16.
 							Fixture fixture = BombAvoiderGame.physicsWorld.TestPoint(this.strikePoint / 16f);
 							if (fixture != null && fixture.Body != null && fixture.Body.UserData is PlayerVehicle)
 							{
-								GameWorld.hx.ApplyDamage(5f);
+								GameWorld.Player.ApplyDamage(5f);
 							}
 						}
 					}
@@ -280,15 +280,15 @@ internal class HelicopterEnemy : Turret
 
 	Vector2 strikePoint;
 
-	protected string bodyTile = StringTable.LookupString(68815185);
+	protected string bodyTile = StringTable.Get(68815185);
 
-	protected string shadowTile = StringTable.LookupString(68820280);
+	protected string shadowTile = StringTable.Get(68820280);
 
-	protected string overlayTile = StringTable.LookupString(68826791);
+	protected string overlayTile = StringTable.Get(68826791);
 
-	protected string rotorTile = StringTable.LookupString(68820245);
+	protected string rotorTile = StringTable.Get(68820245);
 
-	protected string trailTile = StringTable.LookupString(68820336);
+	protected string trailTile = StringTable.Get(68820336);
 
 	protected bool hasRotor = true;
 };

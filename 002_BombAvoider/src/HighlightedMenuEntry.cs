@@ -34,7 +34,7 @@ sealed class HighlightedMenuEntry : Button
             Color color = Color.Black;
             // The prop is drawn as a black silhouette unless a player is active and its
             // achievement is unlocked.
-            if (SaveableGameComponent.ActivePlayerIndex >= 0 && MainGame.Achievements.IsUnlocked(prop.Kind))
+            if (SaveableGameComponent.ActivePlayerIndex >= 0 && MainGame.Hud.IsUnlocked(prop.Kind))
             {
                 color = Color.White;
             }

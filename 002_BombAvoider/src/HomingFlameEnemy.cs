@@ -49,7 +49,7 @@ sealed class HomingFlameEnemy : Mine
 
         // Body positions are in physics units and 16 pixels make one unit, so the body is scaled
         // to pixels before it is compared with the player's pixel position.
-        Vector2 direction = new Vector2(GameWorld.hx.GetPixelPosition().X - body.Position.X * 16.0f, GameWorld.hx.GetPixelPosition().Y - body.Position.Y * 16.0f);
+        Vector2 direction = new Vector2(GameWorld.Player.GetPixelPosition().X - body.Position.X * 16.0f, GameWorld.Player.GetPixelPosition().Y - body.Position.Y * 16.0f);
         direction.Normalize();
 
         // The speed is a fixed 10 units per second straight at the player, set again each frame,
@@ -72,7 +72,7 @@ sealed class HomingFlameEnemy : Mine
             particleSystem.AddParticle(new Vector3(body.Position * 16.0f, 0.0f), Vector3.Zero);
         }
 
-        float distance = Vector2.Distance(GameWorld.hx.GetPixelPosition(), body.Position * 16.0f);
+        float distance = Vector2.Distance(GameWorld.Player.GetPixelPosition(), body.Position * 16.0f);
 
         if (distance < 1600.0f)
         {
@@ -90,8 +90,8 @@ sealed class HomingFlameEnemy : Mine
 
                 if (proximitySound != null)
                 {
-                    proximitySound.c(volume);
-                    proximitySound.lx();
+                    proximitySound.SetVolumeScale(volume);
+                    proximitySound.Start();
                 }
             }
 
@@ -103,9 +103,9 @@ sealed class HomingFlameEnemy : Mine
 
                 // The shake is only ever raised here, so a far blast cannot weaken the shake from
                 // a nearer one in the same frame.
-                if (GameWorld.hv < shake)
+                if (GameWorld.ScreenShake < shake)
                 {
-                    GameWorld.hv = shake;
+                    GameWorld.ScreenShake = shake;
                 }
             }
         }

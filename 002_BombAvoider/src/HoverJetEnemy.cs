@@ -14,11 +14,11 @@ internal sealed class HoverJetEnemy : TripleBomberVehicle
         this.BaseSpeed2 = 700f;
         this.IsSuppressed();
         this.EngageRange = 70f;
-        eh = 0.1f;
+        ShotInterval = 0.1f;
         this.TurnRate = 2f;
         this.RetreatDistance = 100f;
         this.ReengageDistance = 300f;
-        el = 175f;
+        Acceleration = 175f;
     }
 
     protected override void DrawHealthBar(SpriteBatch spriteBatch)
@@ -48,6 +48,6 @@ internal sealed class HoverJetEnemy : TripleBomberVehicle
     protected override void Fire()
     {
         // The rocket starts at the vehicle centre, pointing along its heading.
-        Controller.a(this.Position, this.Heading, ProjectileKind.Rocket);
+        Controller.Spawn(this.Position, this.Heading, ProjectileKind.Rocket);
     }
 }

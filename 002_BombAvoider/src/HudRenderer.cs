@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 /// <summary>
 /// Registers the award definitions and banner colours for this game.
 /// </summary>
-public sealed class HudRenderer : MessageBanner
+public sealed class HudRenderer : BombAvoider.MessageBanner
 {
 	public HudRenderer(ContentManager content, SpriteFont font) : base(content, font)
 	{

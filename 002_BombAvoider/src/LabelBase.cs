@@ -102,10 +102,10 @@ internal abstract class LabelBase {
         // Selected labels draw red, others black, scaled by the screen's transition value.
         Color color = c ? Color.Red : Color.Black;
         color = this.activated != null
-            ? color * a.d()
-            : color * Math.Min(1f, (float) a.d());
+            ? color * a.GetTransitionAlpha()
+            : color * Math.Min(1f, (float) a.GetTransitionAlpha());
         float num1 = 1f;
-        ScreenManager kt = a.kt();
+        ScreenManager kt = a.GetScreenManager();
         SpriteBatch spriteBatch = kt.GetSpriteBatch();
         SpriteFont lf = kt.GetFont();
         float num2 = 0.7f * num1;

@@ -32,8 +32,8 @@ sealed class LevelSelectScreen : SceneHolder
     {
         // Exit transition settings; Draw turns the exit amount into a downward slide of up to 80%
         // of the base height.
-        this.setExitTransitionAmount(0.5f);
-        this.setExitTransitionPower(0.5f);
+        this.SetTransitionOffTime(0.5f);
+        this.SetTransitionOnTime(0.5f);
 
         mSelectedIndex = 0;
         showHighlight = true;
@@ -75,7 +75,7 @@ sealed class LevelSelectScreen : SceneHolder
     protected override void OnSelectionConfirmed()
     {
         // If we want to try to cancel we should make sure that we are not doing the transition to the next screen
-        if (isTransitioning())
+        if (IsExiting())
             return;
 
         ExitScreen();
@@ -194,9 +194,9 @@ sealed class LevelSelectScreen : SceneHolder
     // Draws the menu.
     public override void Draw(float delta_time)
     {
-        if (!isActive())
+        if (!IsActive())
         {
-            base.DrawInactive(delta_time);
+            base.DrawLoadingText(delta_time);
             return;
         }
 
@@ -205,14 +205,14 @@ sealed class LevelSelectScreen : SceneHolder
         Vector2 currOffset = new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f - mOffset.X, SaveableGameComponent.BaseResolution.Y * 0.5f);
         // SmoothStep eases the exit slide; at full exit amount the row drops by 0.8 of the base
         // height.
-        float currHeightOffset = MathHelper.SmoothStep(0, 1, getExitTransitionAmount());
+        float currHeightOffset = MathHelper.SmoothStep(0, 1, GetTransitionPosition());
         float totalHeightOffset = SaveableGameComponent.BaseResolution.Y * 0.8f;
         currOffset.Y += currHeightOffset * totalHeightOffset;
 
-        Renderer.GetSpriteBatch().Begin();
+        GetScreenManager().GetSpriteBatch().Begin();
 
         // Draw the background of the buttons
-        Renderer.GetSpriteBatch().Draw(mBlueButtonBackgroundTexture, new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f, currOffset.Y + SaveableGameComponent.BaseResolution.Y * 0.3f), null, Color.White * getTransitionAlpha(), 0, new Vector2(mBlueButtonBackgroundTexture.Width * 0.5f, mBlueButtonBackgroundTexture.Height * 0.5f), new Vector2(SaveableGameComponent.BaseResolution.X / (float)mBlueButtonBackgroundTexture.Width, 1.0f), SpriteEffects.None, 0f);
+        GetScreenManager().GetSpriteBatch().Draw(mBlueButtonBackgroundTexture, new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f, currOffset.Y + SaveableGameComponent.BaseResolution.Y * 0.3f), null, Color.White * GetTransitionAlpha(), 0, new Vector2(mBlueButtonBackgroundTexture.Width * 0.5f, mBlueButtonBackgroundTexture.Height * 0.5f), new Vector2(SaveableGameComponent.BaseResolution.X / (float)mBlueButtonBackgroundTexture.Width, 1.0f), SpriteEffects.None, 0f);
 
         // Draw each menu entry in turn.
         foreach (LevelSelectScreen.LevelItem menuEntry in mMenuEntries)
@@ -223,13 +223,13 @@ sealed class LevelSelectScreen : SceneHolder
             // IndexOf makes this O(n) per entry, so the loop is O(n²) in the number of entries.
             if (mSelectedIndex == mMenuEntries.IndexOf(menuEntry))
             {
-                Renderer.GetSpriteBatch().Draw(mButtonBlue, currOffset, null, Color.White * buttonSize, 0,
+                GetScreenManager().GetSpriteBatch().Draw(mButtonBlue, currOffset, null, Color.White * buttonSize, 0,
                     new Vector2(mBlueBoxTexture.Width * 0.5f, mBlueBoxTexture.Height * 0.5f), 1.0f,
                     SpriteEffects.None, 0);
             }
             else
             {
-                Renderer.GetSpriteBatch().Draw(mBlueBoxTexture, currOffset, null, Color.White * buttonSize, 0,
+                GetScreenManager().GetSpriteBatch().Draw(mBlueBoxTexture, currOffset, null, Color.White * buttonSize, 0,
                     new Vector2(mBlueBoxTexture.Width * 0.5f, mBlueBoxTexture.Height * 0.5f), 1.0f,
                     SpriteEffects.None, 0);
             }
@@ -250,27 +250,27 @@ sealed class LevelSelectScreen : SceneHolder
             // Draw the level images
             if (menuEntry.Preview != null)
             {
-                Renderer.GetSpriteBatch().Draw(menuEntry.Preview, currOffset,
+                GetScreenManager().GetSpriteBatch().Draw(menuEntry.Preview, currOffset,
                     null, Color.White * buttonSize, 0,
                     new Vector2(menuEntry.Preview.Width * 0.5f, menuEntry.Preview.Height * 0.5f),
                     1.0f, SpriteEffects.None, 0);
             }
 
 
-            Color textColor = new Color(102, 113, 37) * getTransitionAlpha();
+            Color textColor = new Color(102, 113, 37) * GetTransitionAlpha();
             if (menuEntry.IsCompleted)
             {
-                textColor = new Color(152, 163, 87) * getTransitionAlpha();
+                textColor = new Color(152, 163, 87) * GetTransitionAlpha();
             }
 
             // Draw the title
-            Renderer.GetSpriteBatch().DrawString(BombAvoiderGame.mainScene.ExitAllScreens(), letterOne, currOffset + new Vector2(0, SaveableGameComponent.BaseResolution.Y * 0.3f), textColor, 0, textSize, letterOneSize,
+            GetScreenManager().GetSpriteBatch().DrawString(BombAvoiderGame.mainScene.ExitAllScreens(), letterOne, currOffset + new Vector2(0, SaveableGameComponent.BaseResolution.Y * 0.3f), textColor, 0, textSize, letterOneSize,
                 SpriteEffects.None, 0);
 
             // The trial lock icon replaces the star display.
             if (SaveableGameComponent.IsTrialModeActive && menuEntry.IsLocked)
             {
-                Renderer.GetSpriteBatch().Draw(mIncomplete, currOffset,
+                GetScreenManager().GetSpriteBatch().Draw(mIncomplete, currOffset,
                     null, Color.White * buttonSize, 0,
                     new Vector2(mIncomplete.Width * 0.5f, mIncomplete.Height * 0.5f),
                     1.0f, SpriteEffects.None, 0);
@@ -284,34 +284,34 @@ sealed class LevelSelectScreen : SceneHolder
                     // 0, 1 or 2, otherwise an empty pink spot.
                     if (menuEntry.Stars > 0)
                     {
-                        Renderer.GetSpriteBatch().Draw(mStarFilled, currOffset + new Vector2((-mPinkBoxTexture.Width), -mBlueBoxTexture.Height * 0.5f), null, Color.White, 0,
+                        GetScreenManager().GetSpriteBatch().Draw(mStarFilled, currOffset + new Vector2((-mPinkBoxTexture.Width), -mBlueBoxTexture.Height * 0.5f), null, Color.White, 0,
                             new Vector2(mStarFilled.Width * 0.5f, mStarFilled.Height * 0.8f), 1.0f, SpriteEffects.None, 0);
                     }
                     else
                     {
-                        Renderer.GetSpriteBatch().Draw(mPinkBoxTexture, currOffset + new Vector2((-mPinkBoxTexture.Width), -mBlueBoxTexture.Height * 0.5f), null, Color.White, 0,
+                        GetScreenManager().GetSpriteBatch().Draw(mPinkBoxTexture, currOffset + new Vector2((-mPinkBoxTexture.Width), -mBlueBoxTexture.Height * 0.5f), null, Color.White, 0,
                             new Vector2(mPinkBoxTexture.Width * 0.5f, mPinkBoxTexture.Height * 0.8f), 1.0f, SpriteEffects.None, 0);
                     }
 
                     if (menuEntry.Stars > 1)
                     {
-                        Renderer.GetSpriteBatch().Draw(mStarFilled, currOffset + new Vector2(0, -(mBlueBoxTexture.Height * 0.5f + mPinkBoxTexture.Height * 0.5f)), null, Color.White, 0,
+                        GetScreenManager().GetSpriteBatch().Draw(mStarFilled, currOffset + new Vector2(0, -(mBlueBoxTexture.Height * 0.5f + mPinkBoxTexture.Height * 0.5f)), null, Color.White, 0,
                             new Vector2(mStarFilled.Width * 0.5f, mStarFilled.Height * 0.8f), 1.0f, SpriteEffects.None, 0);
                     }
                     else
                     {
-                        Renderer.GetSpriteBatch().Draw(mPinkBoxTexture, currOffset + new Vector2(0, -(mBlueBoxTexture.Height * 0.5f + mPinkBoxTexture.Height * 0.5f)), null, Color.White, 0,
+                        GetScreenManager().GetSpriteBatch().Draw(mPinkBoxTexture, currOffset + new Vector2(0, -(mBlueBoxTexture.Height * 0.5f + mPinkBoxTexture.Height * 0.5f)), null, Color.White, 0,
                             new Vector2(mPinkBoxTexture.Width * 0.5f, mPinkBoxTexture.Height * 0.8f), 1.0f, SpriteEffects.None, 0);
                     }
 
                     if (menuEntry.Stars > 2)
                     {
-                        Renderer.GetSpriteBatch().Draw(mStarFilled, currOffset + new Vector2((mPinkBoxTexture.Width), -mBlueBoxTexture.Height * 0.5f), null, Color.White, 0,
+                        GetScreenManager().GetSpriteBatch().Draw(mStarFilled, currOffset + new Vector2((mPinkBoxTexture.Width), -mBlueBoxTexture.Height * 0.5f), null, Color.White, 0,
                             new Vector2(mStarFilled.Width * 0.5f, mStarFilled.Height * 0.8f), 1.0f, SpriteEffects.None, 0);
                     }
                     else
                     {
-                        Renderer.GetSpriteBatch().Draw(mPinkBoxTexture, currOffset + new Vector2((mPinkBoxTexture.Width), -mBlueBoxTexture.Height * 0.5f), null, Color.White, 0,
+                        GetScreenManager().GetSpriteBatch().Draw(mPinkBoxTexture, currOffset + new Vector2((mPinkBoxTexture.Width), -mBlueBoxTexture.Height * 0.5f), null, Color.White, 0,
                             new Vector2(mPinkBoxTexture.Width * 0.5f, mPinkBoxTexture.Height * 0.8f), 1.0f, SpriteEffects.None, 0);
                     }
 
@@ -320,13 +320,13 @@ sealed class LevelSelectScreen : SceneHolder
                     {
                         if (menuEntry.Stars > 0)
                         {
-                            Renderer.GetSpriteBatch().Draw(mButtonPink, currOffset + new Vector2(0, mBlueBoxTexture.Height * 0.3f), null, Color.White, 0,
+                            GetScreenManager().GetSpriteBatch().Draw(mButtonPink, currOffset + new Vector2(0, mBlueBoxTexture.Height * 0.3f), null, Color.White, 0,
                                 new Vector2(mButtonPink.Width * 0.5f, mButtonPink.Height * 0.5f), 1.0f, SpriteEffects.None, 0);
                         }
                     }
                     else
                     {
-                        Renderer.GetSpriteBatch().Draw(mRocketTexture, currOffset + new Vector2(0, mBlueBoxTexture.Height * 0.3f), null, Color.White, 0,
+                        GetScreenManager().GetSpriteBatch().Draw(mRocketTexture, currOffset + new Vector2(0, mBlueBoxTexture.Height * 0.3f), null, Color.White, 0,
                             new Vector2(mRocketTexture.Width * 0.5f, mRocketTexture.Height * 0.5f), 1.0f, SpriteEffects.None, 0);
                     }
                 }
@@ -335,7 +335,7 @@ sealed class LevelSelectScreen : SceneHolder
             {
                 if (menuEntry.Stars == -1)
                 {
-                    Renderer.GetSpriteBatch().Draw(mRocketTexture, currOffset + new Vector2(0, mBlueBoxTexture.Height * 0.3f), null, Color.White, 0,
+                    GetScreenManager().GetSpriteBatch().Draw(mRocketTexture, currOffset + new Vector2(0, mBlueBoxTexture.Height * 0.3f), null, Color.White, 0,
                        new Vector2(mRocketTexture.Width * 0.5f, mRocketTexture.Height * 0.5f), 1.0f, SpriteEffects.None, 0);
                 }
             }
@@ -354,7 +354,7 @@ sealed class LevelSelectScreen : SceneHolder
             menuEntry.IsCompleted = false;
             if (mSelectedIndex == mMenuEntries.IndexOf(menuEntry))
             {
-                Renderer.GetSpriteBatch().Draw(ScreenManager.PixelTexture, currOffset + new Vector2(0, -mBlueBoxTexture.Height * 0.5f), null, Color.White * getTransitionAlpha(), 0,
+                GetScreenManager().GetSpriteBatch().Draw(ScreenManager.PixelTexture, currOffset + new Vector2(0, -mBlueBoxTexture.Height * 0.5f), null, Color.White * GetTransitionAlpha(), 0,
                     new Vector2(ScreenManager.PixelTexture.Width * 0.5f, ScreenManager.PixelTexture.Height * 0.1f), OptionsScreen.ScaleFactor2, SpriteEffects.None, 0);
             }
 
@@ -362,7 +362,7 @@ sealed class LevelSelectScreen : SceneHolder
             currOffset.X += mBlueBoxTexture.Width;
         }
 
-        Renderer.GetSpriteBatch().End();
+        GetScreenManager().GetSpriteBatch().End();
 
         base.Draw(delta_time);
 
@@ -412,21 +412,21 @@ sealed class LevelSelectScreen : SceneHolder
                 // unlocked.
                 if (customLevel == OptionsScreen.Reset().OptionItems[1])
                 {
-                    if (!MainGame.Achievements.IsUnlocked(AchievementId.CargoShipFlagged))
+                    if (!MainGame.Hud.IsUnlocked(AchievementId.CargoShipFlagged))
                     {
                         isSpecial = true;
                     }
                 }
                 else if (customLevel == OptionsScreen.Reset().OptionItems[2])
                 {
-                    if (!MainGame.Achievements.IsUnlocked(AchievementId.CargoShipLuxury))
+                    if (!MainGame.Hud.IsUnlocked(AchievementId.CargoShipLuxury))
                     {
                         isSpecial = true;
                     }
                 }
                 else if (customLevel == OptionsScreen.Reset().OptionItems[3])
                 {
-                    if (!MainGame.Achievements.IsUnlocked(AchievementId.CargoShipVader))
+                    if (!MainGame.Hud.IsUnlocked(AchievementId.CargoShipVader))
                     {
                         isSpecial = true;
                     }
@@ -474,7 +474,7 @@ sealed class LevelSelectScreen : SceneHolder
                     mMenuEntries[index].Stars = -1;
                     if (OptionsScreen.Reset().GetCurrentSaves().ContainsKey(mMenuEntries[index].LevelFile))
                     {
-                        mMenuEntries[index].Stars = OptionsScreen.Reset().GetCurrentSaves()[mMenuEntries[index].LevelFile].Stars;
+                        mMenuEntries[index].Stars = OptionsScreen.Reset().GetCurrentSaves()[mMenuEntries[index].LevelFile].Score;
                         if (mMenuEntries[index].Stars > 0)
                         {
                             unlocked = true;
@@ -485,7 +485,7 @@ sealed class LevelSelectScreen : SceneHolder
                     {
                         // An entry with RequiredStars of 2 also needs stars on the level named by
                         // that string key.
-                        if (mMenuEntries[index].RequiredStars != 2 || (OptionsScreen.Reset().GetCurrentSaves().ContainsKey(StringTable.Get(68819842)) && OptionsScreen.Reset().GetCurrentSaves()[StringTable.Get(68819842)].Stars > 0))
+                        if (mMenuEntries[index].RequiredStars != 2 || (OptionsScreen.Reset().GetCurrentSaves().ContainsKey(StringTable.Get(68819842)) && OptionsScreen.Reset().GetCurrentSaves()[StringTable.Get(68819842)].Score > 0))
                         {
                             mMenuEntries[index].Stars = 0;
                         }

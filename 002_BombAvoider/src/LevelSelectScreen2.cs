@@ -26,7 +26,7 @@ internal sealed class LevelSelectScreen2 : MenuBase {
       bool locked = false;
       // Stages 1 to 3 stay locked until their matching achievement is earned; stage 0 is always
       // open.
-      if (item == OptionsScreen.Reset().OptionItems[1] && !MainGame.Achievements.a(AchievementId.QuadBomber) || item == OptionsScreen.Reset().OptionItems[2] && !MainGame.Achievements.a(AchievementId.TripleBomber) || item == OptionsScreen.Reset().OptionItems[3] && !MainGame.Achievements.a(AchievementId.BombBomber))
+      if (item == OptionsScreen.Reset().OptionItems[1] && !MainGame.Hud.IsUnlocked(AchievementId.QuadBomber) || item == OptionsScreen.Reset().OptionItems[2] && !MainGame.Hud.IsUnlocked(AchievementId.TripleBomber) || item == OptionsScreen.Reset().OptionItems[3] && !MainGame.Hud.IsUnlocked(AchievementId.BombBomber))
         locked = true;
       // Each button's image is loaded by a fixed path prefix plus the stage key.
       Button button = (Button) new LevelButton(item, locked, a.Load<Texture2D>(StringTable.a(68825873) + item.Key));
@@ -46,7 +46,7 @@ internal sealed class LevelSelectScreen2 : MenuBase {
       // Unlocked stages open the title menu for that stage and close this screen; locked ones only
       // show a message.
       if (button.LockState >= 0) {
-        this.cursor.kt().AddScreen((GameScreen) new TitleMenuScreen(button.Stage));
+        this.cursor.GetScreenManager().AddScreen((GameScreen) new TitleMenuScreen(button.Stage));
         this.cursor.ExitScreen();
       } else {
         OptionsScreen.Reset().ShowMessage(StringTable.a(68825763));

@@ -56,7 +56,7 @@ public sealed class MainGame : ScreenManager
 		SceneManager.ActiveScene = scene;
 	}
 
-	public SpriteFont GetContent()
+	public SpriteFont GetSmallFont()
 	{
 		return embeddedSmallFont;
 	}
@@ -64,6 +64,11 @@ public sealed class MainGame : ScreenManager
 	public SpriteFont ExitAllScreens()
 	{
 		return embeddedLargeFont;
+	}
+
+	public Texture2D GetCurrentSky()
+	{
+		return BackgroundTexture;
 	}
 
 	public override void Initialize()
@@ -190,7 +195,7 @@ public sealed class MainGame : ScreenManager
 	public void ShowNextScene()
 	{
 		MarketplaceScreen marketplaceScreen = new MarketplaceScreen();
-		marketplaceScreen.Initialize(this);
+		marketplaceScreen.SetScreen(this);
 		AddScreen(marketplaceScreen);
 	}
 
@@ -223,7 +228,7 @@ public sealed class MainGame : ScreenManager
 	public override void OnExit()
 	{
 		base.OnExit();
-		Hud.Reset();
+		Hud.Clear();
 		AddScreen(new TitleScreen());
 	}
 
@@ -236,7 +241,7 @@ public sealed class MainGame : ScreenManager
 		base.OnSignedOut(sender, e);
 		if (dirty)
 		{
-			Hud.Reset();
+			Hud.Clear();
 			AddScreen(new TitleScreen());
 		}
 	}

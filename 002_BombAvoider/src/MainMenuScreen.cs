@@ -144,6 +144,6 @@ sealed class MainMenuScreen : SceneHolder
 
     private void loadContentThreadStart()
     {
-        loadContentThreadFunction(Renderer.GetContent());
+        loadContentThreadFunction(GetScreenManager().GetContent());
     }
 }

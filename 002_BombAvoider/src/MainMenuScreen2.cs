@@ -69,13 +69,13 @@ internal sealed class MainMenuScreen2 : MenuBase
     /// </summary>
     private void StartClicked(object sender, EventArgs e)
     {
-        // Clicks are ignored unless mainScene.li() returns 1.
-        if (BombAvoiderGame.mainScene.li() == 1)
+        // Clicks are ignored unless mainScene holds exactly one screen.
+        if (BombAvoiderGame.mainScene.GetScreenCount() == 1)
         {
-            // During the trial a selectable entry takes the ln() path and opens no level screen.
+            // During the trial a selectable entry opens the marketplace and no level screen.
             if (SaveableGameComponent.IsTrialModeActive && item.IsSelectable)
             {
-                BombAvoiderGame.mainScene.ln();
+                BombAvoiderGame.mainScene.ShowNextScene();
                 return;
             }
 
@@ -83,11 +83,11 @@ internal sealed class MainMenuScreen2 : MenuBase
             // that enum; a negative index opens the options screen instead.
             if (item.Index >= 0)
             {
-                cursor.kt().Gb9dUda(new LevelTransitionScreen(item, item.Value, GameMode.Campaign, (Difficulty)item.Index, -1, false));
+                cursor.GetScreenManager().AddScreen(new LevelTransitionScreen(item, item.Value, GameMode.Campaign, (Difficulty)item.Index, -1, false));
             }
             else
             {
-                cursor.kt().Gb9dUda(new LevelOptionsScreen(item, item.Value, GameMode.Campaign));
+                cursor.GetScreenManager().AddScreen(new LevelOptionsScreen(item, item.Value, GameMode.Campaign));
             }
 
             // The carousel exits only after the next screen is pushed, whichever branch ran.

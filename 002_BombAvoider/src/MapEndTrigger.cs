@@ -28,19 +28,19 @@ internal sealed class MapEndTrigger : ContactSensor
             {
                 if (!OptionsScreen.IsTutorialShown && !GameWorld.S)
                 {
-                    if (GameWorld.Q.MapType == MapTypes.c)
+                    if (GameWorld.CurrentMap.MapType == MapTypes.c)
                     {
                         GameWorld.a(true);
                         Triggered = true;
                     }
                     else if (PlayerContactFilter.PlayerHit)
                     {
-                        if (GameWorld.Q.MapType == MapTypes.d)
+                        if (GameWorld.CurrentMap.MapType == MapTypes.d)
                         {
                             // On this map type each qualifying contact clears the hit flag and
                             // moves the selected index on by one. The map ends once the index
                             // passes 2.
-                            if (GameWorld.lb)
+                            if (GameWorld.IsExitOpen)
                             {
                                 PlayerContactFilter.PlayerHit = false;
                                 OptionsScreen.SetSelectedIndex(OptionsScreen.GetSelectedIndex() + 1);
@@ -49,9 +49,9 @@ internal sealed class MapEndTrigger : ContactSensor
                                     GameWorld.a(true);
                                     Triggered = true;
                                 }
-                                else if (OptionsScreen.GetSelectedIndex() == 1 && GameWorld.Q.Name.ToLower() == StringTable.a(68819853))
+                                else if (OptionsScreen.GetSelectedIndex() == 1 && GameWorld.CurrentMap.Name.ToLower() == StringTable.a(68819853))
                                 {
-                                    GameWorld.n.a(new MenuButton(StringTable.a(68813708), 3f, MenuButton.ButtonKind.Warning));
+                                    GameWorld.Notifications.Add(new MenuButton(StringTable.a(68813708), 3f, MenuButton.ButtonKind.Warning));
                                 }
                             }
                         }
@@ -60,14 +60,14 @@ internal sealed class MapEndTrigger : ContactSensor
                             // The other map types end on the first qualifying contact and notify
                             // every status overlay in the world list.
                             Triggered = true;
-                            foreach (GameObject item in GameWorld.l)
+                            foreach (GameObject item in GameWorld.GameObjects)
                             {
                                 if (item is StatusOverlay)
                                 {
-                                    ((StatusOverlay)item).a();
+                                    ((StatusOverlay)item).Close();
                                 }
                             }
-                            GameWorld.n.a(new MenuPanel(StringTable.a(68813814), 8f, MenuPanel.InfoStyle.Highlight));
+                            GameWorld.Notifications.Add(new MenuPanel(StringTable.a(68813814), 8f, MenuPanel.InfoStyle.Highlight));
                         }
                     }
                 }

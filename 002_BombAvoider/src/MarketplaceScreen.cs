@@ -19,8 +19,8 @@ sealed class MarketplaceScreen : ScreenHost
     private EventHandler<EventArgs> confirmed;
     private EventHandler<EventArgs> cancelled;
     private SelectableItemList mShowMenu;
-    private AnimatedBanner mSubtitle;
-    private StaticBanner mTitle;
+    private FlickeringBeam mSubtitle;
+    private RandomBlinkSprite mTitle;
     private bool mOutIsOpened;
 
     #region Constructor
@@ -169,9 +169,9 @@ sealed class MarketplaceScreen : ScreenHost
     {
         // Only when this active screen is the last one left does the main menu come back, so
         // leaving never ends on an empty stack.
-        if (!IsExiting() && GetScreenState() == ScreenState.Active && Renderer.GetScreenCount() == 1)
+        if (!IsExiting() && GetScreenState() == ScreenState.Active && GetScreenManager().GetScreenCount() == 1)
         {
-            Renderer.AddScreen(new MainMenuScreen());
+            GetScreenManager().AddScreen(new MainMenuScreen());
         }
 
         base.ExitScreen();
@@ -221,38 +221,38 @@ sealed class MarketplaceScreen : ScreenHost
         float transitionPercent = (float)Math.Pow(GetTransitionPosition(), 2);
         float transitionOff = -transitionPercent * 20;
 
-        Renderer.GetSpriteBatch().Begin();
+        GetScreenManager().GetSpriteBatch().Begin();
 
         if (BombAvoider.BackgroundScreen.Hidden && GetEntries() != null && GetEntries().BackgroundTexture != null)
         {
-            Renderer.GetSpriteBatch().Draw(GetEntries().BackgroundTexture,
+            GetScreenManager().GetSpriteBatch().Draw(GetEntries().BackgroundTexture,
                 new Rectangle(0, 0, SaveableGameComponent.BaseResolution.X, SaveableGameComponent.BaseResolution.Y),
                 Color.White * GetTransitionAlpha());
         }
 
-        Renderer.GetSpriteBatch().Draw(mMainBackground,
+        GetScreenManager().GetSpriteBatch().Draw(mMainBackground,
             new Vector2((SaveableGameComponent.BaseResolution.X * 0.5f), (SaveableGameComponent.BaseResolution.Y * 0.5f) +
                 transitionOff), null,
             Color.White * GetTransitionAlpha(), 0, new Vector2(mMainBackground.Width * 0.5f, mMainBackground.Height * 0.5f),
             1, SpriteEffects.None, 0);
 
-        Renderer.GetSpriteBatch().DrawString(GetEntries().GetFont(), StringTable.Get(68827231),
+        GetScreenManager().GetSpriteBatch().DrawString(GetEntries().GetFont(), StringTable.Get(68827231),
             new Vector2((SaveableGameComponent.BaseResolution.X * 0.5f) - 440, (SaveableGameComponent.BaseResolution.Y * 0.5f) + transitionOff - 160),
             Color.White * GetTransitionAlpha(), 0, Vector2.Zero, 0.8f, SpriteEffects.None, 0);
         // The offset is applied for drawing only, and the stored positions are restored
         // afterwards.
         Vector2 vec = mTitle.GetPosition();
         mTitle.SetPosition(vec + new Vector2(0, transitionOff));
-        mTitle.Draw(GetTransitionAlpha(), Renderer.GetSpriteBatch());
+        mTitle.Draw(GetTransitionAlpha(), GetScreenManager().GetSpriteBatch());
         mTitle.SetPosition(vec);
         vec = mSubtitle.GetPosition();
         mSubtitle.SetPosition(vec + new Vector2(0, transitionOff));
-        mSubtitle.Draw(GetTransitionAlpha(), Renderer.GetSpriteBatch());
+        mSubtitle.Draw(GetTransitionAlpha(), GetScreenManager().GetSpriteBatch());
         mSubtitle.SetPosition(vec);
 
-        mShowMenu.DrawItems(GetTransitionAlpha(), Renderer.GetSpriteBatch());
+        mShowMenu.DrawItems(GetTransitionAlpha(), GetScreenManager().GetSpriteBatch());
 
-        Renderer.GetSpriteBatch().End();
+        GetScreenManager().GetSpriteBatch().End();
     }
     #endregion
 
@@ -281,8 +281,8 @@ sealed class MarketplaceScreen : ScreenHost
         Rectangle titleRect = OptionsScreen.DeepMaterial.GetTileByName(StringTable.Get(68814808)).SourceRectangle;
         float speed = 20f;
 
-        mSubtitle = new AnimatedBanner(subtitleRect, new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f - 359f, SaveableGameComponent.BaseResolution.Y * 0.5f - 212f), speed);
-        mTitle = new StaticBanner(titleRect, new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f - 360f, SaveableGameComponent.BaseResolution.Y * 0.5f - 238f));
+        mSubtitle = new FlickeringBeam(subtitleRect, new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f - 359f, SaveableGameComponent.BaseResolution.Y * 0.5f - 212f), speed);
+        mTitle = new RandomBlinkSprite(titleRect, new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f - 360f, SaveableGameComponent.BaseResolution.Y * 0.5f - 238f));
 
         // Cleared so a reload does not add the buttons twice. PositionButtons expects exactly
         // items 0 and 1.

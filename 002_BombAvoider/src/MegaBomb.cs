@@ -33,7 +33,7 @@ internal sealed class MegaBomb : HazardBase
 				particleSystem.AddParticle(new Vector3(this.Position, 0f), Vector3.Zero);
 			}
 		}
-		float num = Vector2.Distance(GameWorld.Player.GetPosition(), this.Position);
+		float num = Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position);
 		if (num < 1600f)
 		{
 			// Volume falls with distance: full 0.8 up to 100 units, then about 0.4 at 856 and 0
@@ -46,8 +46,8 @@ internal sealed class MegaBomb : HazardBase
 				{
 					this.Aura = SoundManager.PlayPersistent(SoundCue.Effects, StringTable.Get(68817614), false, true);
 				}
-				this.Aura.SetVolume(num2);
-				this.Aura.Play();
+				this.Aura.SetVolumeScale(num2);
+				this.Aura.Start();
 			}
 			if (num < 800f)
 			{
@@ -55,9 +55,9 @@ internal sealed class MegaBomb : HazardBase
 				// applied.
 				float num3 = Math.Min(1f, 1f - Math.Min(1f, (num - 100f) * 0.00033f));
 				// An existing stronger shake is never lowered.
-				if (GameWorld.Earthquake < num3)
+				if (GameWorld.ScreenShake < num3)
 				{
-					GameWorld.Earthquake = num3;
+					GameWorld.ScreenShake = num3;
 					return;
 				}
 			}

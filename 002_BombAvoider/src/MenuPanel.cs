@@ -5,6 +5,14 @@ using Microsoft.Xna.Framework.Graphics;
 
 internal sealed partial class MenuPanel : Animator
 {
+	public enum InfoStyle
+	{
+		Info,
+		Warning,
+		Counter,
+		a = Info, Good = Info, Highlight = Warning
+	}
+
 	/// <summary>
 	/// Source rectangles are cached in statics; a width of 0 marks one not yet loaded.
 	/// </summary>
@@ -74,20 +82,20 @@ internal sealed partial class MenuPanel : Animator
 		}
 		// Sweep covers the header and panel height together.
 		this.sweepHeight = (float)header.Height + (float)MenuPanel.PanelSource.Height;
-		this.sweepCenter = GameWorld.hu.ScreenCenter;
-		this.AddSprite(GameWorld.hu.ScreenCenter + new Vector2(0f, -(float)MenuPanel.PanelSource.Height * 0.5f), header, true, OptionsScreen.DeepMaterial.Texture);
+		this.sweepCenter = GameWorld.Camera.ScreenCenter;
+		this.AddSprite(GameWorld.Camera.ScreenCenter + new Vector2(0f, -(float)MenuPanel.PanelSource.Height * 0.5f), header, true, OptionsScreen.DeepMaterial.Texture);
 		// Icon and footer positions are measured from the header's top-left corner, then shifted
 		// by half their own size to centre them.
-		this.AddSprite(new ba(icon, GameWorld.hu.ScreenCenter + new Vector2((float)(-(float)header.Width) * 0.5f + iconOffset.X + (float)icon.Width * 0.5f, (float)(-(float)MenuPanel.PanelSource.Height) * 0.5f - (float)header.Height * 0.5f + iconOffset.Y + (float)icon.Height * 0.5f)));
-		this.AddSprite(new ca(footer, GameWorld.hu.ScreenCenter + new Vector2((float)(-(float)header.Width) * 0.5f + footerOffset.X + (float)footer.Width * 0.5f, (float)(-(float)MenuPanel.PanelSource.Height) * 0.5f - (float)header.Height * 0.5f + footerOffset.Y), duration));
-		this.AddSprite(GameWorld.hu.ScreenCenter + new Vector2(0f, (float)header.Height * 0.5f), MenuPanel.PanelSource, true, OptionsScreen.DeepMaterial.Texture);
-		this.AddText(new Vector2(GameWorld.hu.ScreenCenter.X - (float)MenuPanel.PanelSource.Width * 0.425f, GameWorld.hu.ScreenCenter.Y - (float)(MenuPanel.PanelSource.Height + header.Height) * 0.205f), text, 0.8f, BombAvoiderGame.mainScene.GetFont());
+		this.AddSprite(new RandomBlinkSprite(icon, GameWorld.Camera.ScreenCenter + new Vector2((float)(-(float)header.Width) * 0.5f + iconOffset.X + (float)icon.Width * 0.5f, (float)(-(float)MenuPanel.PanelSource.Height) * 0.5f - (float)header.Height * 0.5f + iconOffset.Y + (float)icon.Height * 0.5f)));
+		this.AddSprite(new FlickeringBeam(footer, GameWorld.Camera.ScreenCenter + new Vector2((float)(-(float)header.Width) * 0.5f + footerOffset.X + (float)footer.Width * 0.5f, (float)(-(float)MenuPanel.PanelSource.Height) * 0.5f - (float)header.Height * 0.5f + footerOffset.Y), duration));
+		this.AddSprite(GameWorld.Camera.ScreenCenter + new Vector2(0f, (float)header.Height * 0.5f), MenuPanel.PanelSource, true, OptionsScreen.DeepMaterial.Texture);
+		this.AddText(new Vector2(GameWorld.Camera.ScreenCenter.X - (float)MenuPanel.PanelSource.Width * 0.425f, GameWorld.Camera.ScreenCenter.Y - (float)(MenuPanel.PanelSource.Height + header.Height) * 0.205f), text, 0.8f, BombAvoiderGame.mainScene.GetFont());
 		this.SetPaused(true);
 		this.IsVisible2 = true;
-		this.enterTransition = Animator.b.ShowIn;
-		this.exitTransition = Animator.b.ShowIn;
+		this.enterTransition = Animator.TransitionState.Receding;
+		this.exitTransition = Animator.TransitionState.Receding;
 		// Pixel texture drawn at the bottom edge of the panel.
-		this.AddSprite(GameWorld.hu.ScreenCenter + new Vector2(0f, (float)header.Height * 0.5f + (float)MenuPanel.PanelSource.Height * 0.5f - (float)((int)(ScreenManager.PixelTexture.Height * 0.5f))), new Rectangle(0, 0, ScreenManager.PixelTexture.Width, ScreenManager.PixelTexture.Height), true, ScreenManager.PixelTexture);
+		this.AddSprite(GameWorld.Camera.ScreenCenter + new Vector2(0f, (float)header.Height * 0.5f + (float)MenuPanel.PanelSource.Height * 0.5f - (float)((int)(ScreenManager.PixelTexture.Height * 0.5f))), new Rectangle(0, 0, ScreenManager.PixelTexture.Width, ScreenManager.PixelTexture.Height), true, ScreenManager.PixelTexture);
 	}
 	
 	public override void Draw(float deltaTime, float alpha, SpriteBatch spriteBatch)

@@ -199,7 +199,7 @@ internal abstract class MenuScreen : GameScreen
         {
             // Only the focused screen marks an entry as selected, so a menu behind another screen
             // shows no highlight.
-            bool isSelected = HasFocus() && i == selectedIndex;
+            bool isSelected = IsActive() && i == selectedIndex;
 
             entries[i].UpdateAlpha(this, isSelected, time);
         }
@@ -232,15 +232,15 @@ internal abstract class MenuScreen : GameScreen
 
         // The sign of the slide depends on the transition direction. Forward transitions push the
         // entries down, and a plain transition-on pulls them up.
-        if ((GetScreenState() == ScreenState.TransitionOn || GetScreenState() == ScreenState.TransitionOff) && IsForwardTransition())
+        if ((GetScreenState() == ScreenState.TransitionOn || GetScreenState() == ScreenState.TransitionOff) && IsExiting())
         {
             position.Y += transitionOffset * vertTransitionOffset;
         }
-        else if (GetScreenState() == ScreenState.TransitionOff && !IsForwardTransition())
+        else if (GetScreenState() == ScreenState.TransitionOff && !IsExiting())
         {
             position.Y -= transitionOffset * vertTransitionOffset;
         }
-        else if (GetScreenState() == ScreenState.TransitionOn && IsBackwardTransition())
+        else if (GetScreenState() == ScreenState.TransitionOn && IsJustLoaded())
         {
             position.Y += transitionOffset * vertTransitionOffset;
         }
@@ -253,7 +253,7 @@ internal abstract class MenuScreen : GameScreen
         {
             LabelBase menuEntry = entries[i];
 
-            bool isSelected = HasFocus() && (i == selectedIndex);
+            bool isSelected = IsActive() && (i == selectedIndex);
 
             menuEntry.Draw2(this, position, isSelected, time);
 

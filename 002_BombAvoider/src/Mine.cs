@@ -228,9 +228,9 @@ abstract class Mine
                 // never lowers it.
                 float vol2 = Math.Min(1.0f, 1.0f - Math.Min(1.0f, (point - 100.0f) * 0.00033f));
 
-                if (GameWorld.RotTiltTimer < vol2)
+                if (GameWorld.ScreenShake < vol2)
                 {
-                    GameWorld.RotTiltTimer = vol2;
+                    GameWorld.ScreenShake = vol2;
                 }
             }
         }

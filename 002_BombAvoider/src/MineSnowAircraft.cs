@@ -6,7 +6,7 @@ internal sealed class MineSnowAircraft : MinePlaneEntity
 	public MineSnowAircraft(ProjectileList projectiles, Vector2 position, Vector2 velocity) : base(position, velocity, VehicleModel.MineSnowPlane)
 	{
 		this.launcher = projectiles;
-		this.bodyTileName = StringTable.LookupString(68825287);
+		this.bodyTileName = StringTable.Get(68825287);
 		this.IsSuppressed();
 	}
 };

@@ -96,12 +96,12 @@ class MultiBomber2 : Turret
         BurstSize = 40;
         VolleyCount = 0;
 
-        FireDelay = 0.2f;
+        ShotInterval = 0.2f;
 
         BurstRemaining = BurstSize;
         VolleysRemaining = VolleyCount;
         // Range is the whole map width, so the target is always in range.
-        EngageRange = GameWorld.TileGrid.TileSize.X * GameWorld.TileGrid.MapDimensions.X;
+        EngageRange = GameWorld.CurrentMap.TileSize.X * GameWorld.CurrentMap.MapDimensions.X;
         BaseSpeed = 600f;
 
         IsIdle = true;
@@ -184,7 +184,7 @@ class MultiBomber2 : Turret
     #region Draw
 
 
-    protected override void DrawPlane(float timestep, SpriteBatch RenderTarget)
+    protected override void DrawOffscreenMarker(float timestep, SpriteBatch RenderTarget)
     {
     }
 
@@ -213,7 +213,7 @@ class MultiBomber2 : Turret
 
     protected override void Fire()
     {
-        Spawner.SpawnProjectile(this.Position, Heading, ProjectileKind.SmokeBomb);
+        Spawner.Spawn(this.Position, Heading, ProjectileKind.SmokeBomb);
     }
     #endregion
 

@@ -12,7 +12,7 @@ internal sealed class MultiBomberEnemy : MultiBomber2
         // Set twice in a row, so only the second value is kept.
         this.HighlightTileName = StringTable.a(68825149);
         this.HighlightTileName = StringTable.a(68825569);
-        this.IsSuppressed();
+        this.ConstructLightAvoider();
         this.ExplosionKind = 0;
         this.ShadowSprite.Origin = new Vector2(1f, 1f);
         this.Emitters = new FloodedRenderEngine.PersonalParticleEmittor[1];
@@ -24,6 +24,6 @@ internal sealed class MultiBomberEnemy : MultiBomber2
 
     protected override void Fire()
     {
-        Spawner.a(this.Position, this.Heading, ProjectileKind.MultiBomb);
+        Spawner.Spawn(this.Position, this.Heading, ProjectileKind.MultiBomb);
     }
 }

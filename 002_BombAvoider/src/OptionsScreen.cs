@@ -419,7 +419,7 @@ internal sealed class OptionsScreen : SaveableGameComponent
     {
         // Throws if no gamer is signed in at ActivePlayerIndex.
         this.GamerTag = ((Microsoft.Xna.Framework.GamerServices.Gamer)Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[(PlayerIndex)SaveableGameComponent.ActivePlayerIndex]).Gamertag;
-        MainGame.Achievements.kp();
+        MainGame.Hud.ResetCurrent();
         // The map is rebuilt with only the current tag before the session starts; ReadState clears
         // and refills it.
         this.SaveSlots = new Dictionary<string, Dictionary<string, OptionsScreen.SaveEntry>>();
@@ -474,7 +474,7 @@ internal sealed class OptionsScreen : SaveableGameComponent
                     writer.Write(entry.Score);
                 }
             }
-            MainGame.Achievements.a(writer);
+            MainGame.Hud.Save(writer);
             writer.Write(this.OptionItems.Count);
             foreach (MenuItem item in this.OptionItems)
             {
@@ -531,7 +531,7 @@ internal sealed class OptionsScreen : SaveableGameComponent
                     });
                 }
             }
-            MainGame.Achievements.a(reader);
+            MainGame.Hud.Load(reader);
             int recordCount = reader.ReadInt32();
             for (int k = 0; k < recordCount; k++)
             {

@@ -88,7 +88,7 @@ internal class CarouselScreen : MenuScreen
 		float travel = (float)SaveableGameComponent.BaseResolution.Y * 0.8f;
 		// The row slides downward while it is being covered or leaving without exiting, and upward
 		// in every other case, so the direction shows which way the menu stack is moving.
-		if (GetScreenState() == ScreenState.TransitionOn && true == IsCovered() && !IsTransitioning || GetScreenState() == ScreenState.TransitionOff && false == IsExiting() && !IsTransitioning)
+		if (GetScreenState() == ScreenState.TransitionOn && true == IsJustLoaded() && !IsTransitioning || GetScreenState() == ScreenState.TransitionOff && false == IsExiting() && !IsTransitioning)
 		{
 			position.Y += progress * travel;
 		}
@@ -96,10 +96,10 @@ internal class CarouselScreen : MenuScreen
 		{
 			position.Y -= progress * travel;
 		}
-		Renderer.GetSpriteBatch().Begin();
+		GetScreenManager().GetSpriteBatch().Begin();
 		// The banner is centred 30% of the screen height below the row and stretched horizontally
 		// to the full base width, while its height is left unscaled.
-		Renderer.GetSpriteBatch().Draw(bannerTexture, new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, position.Y + (float)SaveableGameComponent.BaseResolution.Y * 0.3f), null, Microsoft.Xna.Framework.Color.White * GetTransitionAlpha(), 0f, new Microsoft.Xna.Framework.Vector2((float)bannerTexture.Width * 0.5f, (float)bannerTexture.Height * 0.5f), new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X / (float)bannerTexture.Width, 1f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().Draw(bannerTexture, new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, position.Y + (float)SaveableGameComponent.BaseResolution.Y * 0.3f), null, Microsoft.Xna.Framework.Color.White * GetTransitionAlpha(), 0f, new Microsoft.Xna.Framework.Vector2((float)bannerTexture.Width * 0.5f, (float)bannerTexture.Height * 0.5f), new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X / (float)bannerTexture.Width, 1f), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 		for (int i = 0; i < entries.Count; i++)
 		{
 			TextButton button = (TextButton)entries[i];
@@ -109,7 +109,7 @@ internal class CarouselScreen : MenuScreen
 			// Each entry is placed right after the previous one, using that entry's own width.
 			position.X += button.GetSize().X;
 		}
-		Renderer.GetSpriteBatch().End();
+		GetScreenManager().GetSpriteBatch().End();
 	}
 }
 /// <summary>
@@ -138,7 +138,7 @@ internal sealed class PlayerContactFilter : ContactSensor
 			// On escape maps, touching the sensor counts only while the exit is open. The sensor
 			// is not marked as triggered there, so it can still count after an earlier touch while
 			// the exit was closed.
-			if (GameWorld.MapInfo.MapType == BombAvoiderData.MapTypes.Escape)
+			if (GameWorld.CurrentMap.MapType == BombAvoiderData.MapTypes.Escape)
 			{
 				if (GameWorld.IsExitOpen)
 				{
@@ -207,11 +207,11 @@ internal sealed class LevelTransitionScreen : ScreenHost
 	public override void Draw(float elapsed)
 	{
 		base.Draw(elapsed);
-		Renderer.GetSpriteBatch().Begin();
+		GetScreenManager().GetSpriteBatch().Begin();
 		string text = StringTable.Get(68815259);
-		Renderer.GetSpriteBatch().Draw(GetEntries().BackgroundTexture, new Microsoft.Xna.Framework.Rectangle(0, 0, SaveableGameComponent.BaseResolution.X, SaveableGameComponent.BaseResolution.Y), Microsoft.Xna.Framework.Color.White * GetTransitionAlpha());
-		Renderer.GetSpriteBatch().DrawString(GetEntries().ExitAllScreens(), text, new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, (float)SaveableGameComponent.BaseResolution.Y * 0.5f), new Microsoft.Xna.Framework.Color(85, 109, 31) * GetTransitionAlpha(), 0f, GetEntries().ExitAllScreens().MeasureString(text) * 0.5f, 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-		Renderer.GetSpriteBatch().End();
+		GetScreenManager().GetSpriteBatch().Draw(GetEntries().BackgroundTexture, new Microsoft.Xna.Framework.Rectangle(0, 0, SaveableGameComponent.BaseResolution.X, SaveableGameComponent.BaseResolution.Y), Microsoft.Xna.Framework.Color.White * GetTransitionAlpha());
+		GetScreenManager().GetSpriteBatch().DrawString(GetEntries().ExitAllScreens(), text, new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, (float)SaveableGameComponent.BaseResolution.Y * 0.5f), new Microsoft.Xna.Framework.Color(85, 109, 31) * GetTransitionAlpha(), 0f, GetEntries().ExitAllScreens().MeasureString(text) * 0.5f, 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().End();
 		// The faded-in flag is set from Draw, so the switch to the level waits for at least one
 		// frame drawn at full alpha.
 		if (GetTransitionAlpha() == 1f)
@@ -257,9 +257,9 @@ internal sealed class RandomLevelSelectScreen : MenuBase
 		this.items.Add(button);
 		global::System.Collections.Generic.List<PropDefinition> list = new global::System.Collections.Generic.List<PropDefinition>();
 		global::System.Collections.Generic.List<PropDefinition> list2 = new global::System.Collections.Generic.List<PropDefinition>();
-		foreach (PropDefinition value in MainGame.Achievements.GetAll().Values)
+		foreach (PropDefinition value in MainGame.Hud.GetDefinitions().Values)
 		{
-			if (MainGame.Achievements.IsUnlocked(value.Kind))
+			if (MainGame.Hud.IsUnlocked(value.Kind))
 			{
 				list.Add(value);
 			}
@@ -324,11 +324,11 @@ internal sealed class SpeedBomberVehicle : TripleBomberVehicle
 		this.IsSuppressed();
 		this.ExplosionKind = MenuButton.ButtonKind.Boss;
 		this.EngageRange = 100f;
-		FireInterval = 0.1f;
+		ShotInterval = 0.1f;
 		this.TurnRate = 2f;
 		this.RetreatDistance = 100f;
 		this.ReengageDistance = 300f;
-		DetectionRange = 1250f;
+		Acceleration = 1250f;
 		this.CanLeadTarget = true;
 	}
 
@@ -337,7 +337,7 @@ internal sealed class SpeedBomberVehicle : TripleBomberVehicle
 	/// </summary>
 	protected override void Fire()
 	{
-		Controller.SpawnProjectile(this.Position, this.Heading, ProjectileKind.SpeedBomb);
+		Controller.Spawn(this.Position, this.Heading, ProjectileKind.SpeedBomb);
 	}
 }
 internal sealed class SelectableItemList : global::System.Collections.Generic.List<GamepadButton>
@@ -540,20 +540,20 @@ internal sealed class LevelOptionsScreen : CarouselScreen
 
 	public override void LoadContent()
 	{
-		((MenuScreen)this).GetEntries().Clear();
+		this.entries.Clear();
 		bool flag = OptionsScreen.Reset().GetCurrentSaves().ContainsKey(StringTable.Get(68819842)) && OptionsScreen.Reset().GetCurrentSaves()[StringTable.Get(68819842)].Score > 0;
 		bool flag2 = OptionsScreen.Reset().GetCurrentSaves().ContainsKey(StringTable.Get(68819853)) && OptionsScreen.Reset().GetCurrentSaves()[StringTable.Get(68819853)].Score > 0;
 		// The easy button appears only when at least one other difficulty is unlocked. Otherwise
 		// the menu is skipped and easy starts straight away.
 		if (flag || flag2)
 		{
-			TextButton button = new TextButton(StringTable.Get(68819865), Renderer.GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68819940)));
+			TextButton button = new TextButton(StringTable.Get(68819865), GetScreenManager().GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68819940)));
 			button.AddActivated(new global::System.EventHandler<ValueEventArgs>(this.OnFirstOptionSelected));
-			((MenuScreen)this).GetEntries().Add(button);
+			this.entries.Add(button);
 			// The icon texture is static and loaded only once, then reused by later instances.
 			if (iconTexture == null)
 			{
-				iconTexture = Renderer.GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68819910));
+				iconTexture = GetScreenManager().GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68819910));
 			}
 			this.iconBounds.Width = (int)(iconTexture.Width * OptionsScreen.ScaleFactor2);
 			this.iconBounds.Height = (int)(iconTexture.Height * OptionsScreen.ScaleFactor2);
@@ -564,19 +564,19 @@ internal sealed class LevelOptionsScreen : CarouselScreen
 		}
 		if (flag)
 		{
-			TextButton button2 = new TextButton(StringTable.Get(68819747), Renderer.GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68819760)));
+			TextButton button2 = new TextButton(StringTable.Get(68819747), GetScreenManager().GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68819760)));
 			button2.AddActivated(new global::System.EventHandler<ValueEventArgs>(this.OnSecondOptionSelected));
-			((MenuScreen)this).GetEntries().Add(button2);
+			this.entries.Add(button2);
 		}
 		if (flag2)
 		{
-			TextButton button3 = new TextButton(StringTable.Get(68819730), Renderer.GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68819741)));
+			TextButton button3 = new TextButton(StringTable.Get(68819730), GetScreenManager().GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68819741)));
 			button3.AddActivated(new global::System.EventHandler<ValueEventArgs>(this.OnThirdOptionSelected));
-			((MenuScreen)this).GetEntries().Add(button3);
+			this.entries.Add(button3);
 		}
 		// The saved selection is restored only if it is still in range, since the number of
 		// buttons depends on which scores exist.
-		if (lastSelectedIndex < ((MenuScreen)this).GetEntries().Count)
+		if (lastSelectedIndex < this.entries.Count)
 		{
 			SetSelectedIndex(lastSelectedIndex);
 		}
@@ -659,9 +659,9 @@ internal sealed class LevelOptionsScreen : CarouselScreen
 		// The icon is drawn in its own batch after the carousel, so it sits on top.
 		if (iconTexture != null)
 		{
-			Renderer.GetSpriteBatch().Begin(Microsoft.Xna.Framework.Graphics.SpriteSortMode.Immediate, Microsoft.Xna.Framework.Graphics.BlendState.AlphaBlend);
-			Renderer.GetSpriteBatch().Draw(iconTexture, this.iconBounds, this.isIconDimmed ? Microsoft.Xna.Framework.Color.Black * GetTransitionAlpha() : Microsoft.Xna.Framework.Color.White * GetTransitionAlpha());
-			Renderer.GetSpriteBatch().End();
+			GetScreenManager().GetSpriteBatch().Begin(Microsoft.Xna.Framework.Graphics.SpriteSortMode.Immediate, Microsoft.Xna.Framework.Graphics.BlendState.AlphaBlend);
+			GetScreenManager().GetSpriteBatch().Draw(iconTexture, this.iconBounds, this.isIconDimmed ? Microsoft.Xna.Framework.Color.Black * GetTransitionAlpha() : Microsoft.Xna.Framework.Color.White * GetTransitionAlpha());
+			GetScreenManager().GetSpriteBatch().End();
 		}
 	}
 }
@@ -755,9 +755,9 @@ internal sealed class SpawnTriggerFilter : ContactSensor
 					{
 						// A boss shows a four second warning before it spawns. Models not matched
 						// above keep a zero target.
-						GameWorld.Notifications.Show(new MenuButton(StringTable.Get(68813651), 4f, MenuButton.ButtonKind.Warning));
+						GameWorld.Notifications.Add(new MenuButton(StringTable.Get(68813651), 4f, MenuButton.ButtonKind.Warning));
 					}
-					GameWorld.EnemySpawner.Spawn(spawnPoint.Position, target, vehicleModel);
+					GameWorld.EnemySpawner.AddVehicle(spawnPoint.Position, target, vehicleModel);
 				}
 			}
 		}
@@ -952,7 +952,7 @@ internal sealed class IntroScreen : ScreenHost
 		{
 			return;
 		}
-		Renderer.GetSpriteBatch().Begin();
+		GetScreenManager().GetSpriteBatch().Begin();
 		// Raising progress to the fourth power keeps both pieces far off screen for most of the
 		// slide and snaps them in at the end. At half progress they are still 750 pixels away.
 		float num = (float)global::System.Math.Pow(slideProgress, 4.0);
@@ -972,14 +972,14 @@ internal sealed class IntroScreen : ScreenHost
 		float num3 = vector.Y * 18f;
 		// The subtitle comes up from 800 pixels below its rest point.
 		Microsoft.Xna.Framework.Vector2 position = new Microsoft.Xna.Framework.Vector2(-5f + (float)SaveableGameComponent.BaseResolution.X * 0.5f, -10f + num3 + (int)num2 + (float)SaveableGameComponent.BaseResolution.Y * 0.5f + (1f - num) * 800f);
-		Renderer.GetSpriteBatch().Draw(subtitleTexture, position, null, new Microsoft.Xna.Framework.Color(255, 255, 255) * foregroundAlpha, 0f, new Microsoft.Xna.Framework.Vector2((float)subtitleTexture.Width * 0.5f, 0f), new Microsoft.Xna.Framework.Vector2(SaveableGameComponent.ScaleFactor), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-		Renderer.GetSpriteBatch().Draw(backgroundTexture, new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, (float)SaveableGameComponent.BaseResolution.Y * 0.5f + num2), null, new Microsoft.Xna.Framework.Color(255, 255, 255) * global::System.Math.Max(global::System.Math.Min(backgroundAlpha, 1f), 0f), 0f, new Microsoft.Xna.Framework.Vector2((float)backgroundTexture.Width * 0.5f, 0f), vector, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().Draw(subtitleTexture, position, null, new Microsoft.Xna.Framework.Color(255, 255, 255) * foregroundAlpha, 0f, new Microsoft.Xna.Framework.Vector2((float)subtitleTexture.Width * 0.5f, 0f), new Microsoft.Xna.Framework.Vector2(SaveableGameComponent.ScaleFactor), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().Draw(backgroundTexture, new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, (float)SaveableGameComponent.BaseResolution.Y * 0.5f + num2), null, new Microsoft.Xna.Framework.Color(255, 255, 255) * global::System.Math.Max(global::System.Math.Min(backgroundAlpha, 1f), 0f), 0f, new Microsoft.Xna.Framework.Vector2((float)backgroundTexture.Width * 0.5f, 0f), vector, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 		// The title comes down from 800 pixels above. Its bottom edge rests at a quarter of the
 		// screen height plus the shared offset.
 		position = new Microsoft.Xna.Framework.Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, num3 + (int)num2 + (float)SaveableGameComponent.BaseResolution.Y * 0.5f * 0.5f - (1f - num) * 800f);
-		Renderer.GetSpriteBatch().Draw(titleTexture, position, null, new Microsoft.Xna.Framework.Color(255, 255, 255) * foregroundAlpha, 0f, new Microsoft.Xna.Framework.Vector2((float)titleTexture.Width * 0.5f, titleTexture.Height), new Microsoft.Xna.Framework.Vector2(SaveableGameComponent.ScaleFactor), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-		Renderer.GetSpriteBatch().End();
-		FloodedRenderEngine.SceneManager.ParticleEffectManager.Draw(Renderer.GetSpriteBatch(), Microsoft.Xna.Framework.Graphics.BlendState.AlphaBlend, base.GetEntries().MainCamera);
+		GetScreenManager().GetSpriteBatch().Draw(titleTexture, position, null, new Microsoft.Xna.Framework.Color(255, 255, 255) * foregroundAlpha, 0f, new Microsoft.Xna.Framework.Vector2((float)titleTexture.Width * 0.5f, titleTexture.Height), new Microsoft.Xna.Framework.Vector2(SaveableGameComponent.ScaleFactor), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().End();
+		FloodedRenderEngine.SceneManager.ParticleEffectManager.Draw(GetScreenManager().GetSpriteBatch(), Microsoft.Xna.Framework.Graphics.BlendState.AlphaBlend, base.GetEntries().MainCamera);
 	}
 
 	private void GoToTitle()

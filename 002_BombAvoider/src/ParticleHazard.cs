@@ -26,7 +26,7 @@ internal sealed class ParticleHazard : HazardBase
 
 		// Particles are spawned only when the blast is near the screen, padded by 16 times the
 		// radius.
-		if (GameWorld.hu.OnScreen(Position, this.Radius * 16f))
+		if (GameWorld.Camera.OnScreen(Position, this.Radius * 16f))
 		{
 			ParticleSystem particles = SceneManager.ParticleEffectManager.GetParticleSystem(18);
 			for (int i = 0; i < 30; i++)
@@ -35,7 +35,7 @@ internal sealed class ParticleHazard : HazardBase
 			}
 		}
 
-		float distance = Vector2.Distance(GameWorld.hx.ke(), Position);
+		float distance = Vector2.Distance(GameWorld.Player.GetPixelPosition(), Position);
 		if (distance < 1600f)
 		{
 			// Volume is full (0.8) within 100 units and drops to 0 near 1615; at 850 units it is
@@ -48,18 +48,18 @@ internal sealed class ParticleHazard : HazardBase
 					this.Aura = SoundManager.PlayPersistent(SoundCue.Hazard, StringTable.a(68817614), false, true);
 				}
 				// The persistent sound is created once and reused on later explosions.
-				this.Aura.c(volume);
-				this.Aura.lx();
+				this.Aura.SetVolumeScale(volume);
+				this.Aura.Start();
 			}
 
 			if (distance < 800f)
 			{
 				// Shake falls from 1 at 100 units to about 0.77 at 800; it only raises
-				// GameWorld.hv and never lowers a stronger shake.
+				// GameWorld.ScreenShake and never lowers a stronger shake.
 				float shake = Math.Min(1f, 1f - Math.Min(1f, (distance - 100f) * 0.00033f));
-				if (GameWorld.hv < shake)
+				if (GameWorld.ScreenShake < shake)
 				{
-					GameWorld.hv = shake;
+					GameWorld.ScreenShake = shake;
 				}
 			}
 		}

@@ -12,6 +12,8 @@ using BombAvoiderData;
 
 public sealed partial class PathFinder
 {
+    public enum SearchState { Idle, Searching, Found, Failed }
+    public enum SearchStrategy { FirstOpen, GreedyBestFirst, AStar }
     /// <summary>
     /// One frontier entry of the tile search: the tile, its estimated steps to the target, and how
     /// many steps it lies from the start tile.
@@ -56,7 +58,7 @@ public sealed partial class PathFinder
     private bool retrying;
     public PathFinder()
     {
-        vehicle = GameWorld.hx;
+        vehicle = GameWorld.Player;
         openList = new List<PathFinder.SearchNode>();
         closedList = new List<PathFinder.SearchNode>();
         cameFrom = new Dictionary<Point, Point>();
@@ -130,12 +132,12 @@ public sealed partial class PathFinder
             openList.Add(
               new PathFinder.SearchNode(
               new Point(
-              System.Convert.ToInt32((vehicle.GetPixelPosition().X - (float)GameWorld.Q.TileSize.X * 0.5f) / (float)GameWorld.Q.TileSize.X),
-              System.Convert.ToInt32((vehicle.GetPixelPosition().Y - (float)GameWorld.Q.TileSize.X * 0.5f) / (float)GameWorld.Q.TileSize.X)),
+              System.Convert.ToInt32((vehicle.GetPixelPosition().X - (float)GameWorld.CurrentMap.TileSize.X * 0.5f) / (float)GameWorld.CurrentMap.TileSize.X),
+              System.Convert.ToInt32((vehicle.GetPixelPosition().Y - (float)GameWorld.CurrentMap.TileSize.X * 0.5f) / (float)GameWorld.CurrentMap.TileSize.X)),
               BombAvoiderData.Map.StepDistance(
               new Point(
-              System.Convert.ToInt32((vehicle.GetPixelPosition().X - (float)GameWorld.Q.TileSize.Y * 0.5f) / (float)GameWorld.Q.TileSize.Y),
-              System.Convert.ToInt32((vehicle.GetPixelPosition().Y - (float)GameWorld.Q.TileSize.Y * 0.5f) / (float)GameWorld.Q.TileSize.Y)),
+              System.Convert.ToInt32((vehicle.GetPixelPosition().X - (float)GameWorld.CurrentMap.TileSize.Y * 0.5f) / (float)GameWorld.CurrentMap.TileSize.Y),
+              System.Convert.ToInt32((vehicle.GetPixelPosition().Y - (float)GameWorld.CurrentMap.TileSize.Y * 0.5f) / (float)GameWorld.CurrentMap.TileSize.Y)),
               target),
               0));
             arrivalRadius = 64f;
@@ -181,7 +183,7 @@ public sealed partial class PathFinder
                         {
                             foreach (Point current in linkedList)
                             {
-                                if ((float)(current.X * GameWorld.Q.TileSize.X) + (float)GameWorld.Q.TileSize.X * 0.5f >= vehicle.GetPixelPosition().X)
+                                if ((float)(current.X * GameWorld.CurrentMap.TileSize.X) + (float)GameWorld.CurrentMap.TileSize.X * 0.5f >= vehicle.GetPixelPosition().X)
                                 {
                                     break;
                                 }
@@ -192,7 +194,7 @@ public sealed partial class PathFinder
                         {
                             foreach (Point current2 in linkedList)
                             {
-                                if ((float)(current2.X * GameWorld.Q.TileSize.X) + (float)GameWorld.Q.TileSize.X * 0.5f <= vehicle.GetPixelPosition().X)
+                                if ((float)(current2.X * GameWorld.CurrentMap.TileSize.X) + (float)GameWorld.CurrentMap.TileSize.X * 0.5f <= vehicle.GetPixelPosition().X)
                                 {
                                     break;
                                 }
@@ -206,7 +208,7 @@ public sealed partial class PathFinder
                         {
                             foreach (Point current3 in linkedList)
                             {
-                                if ((float)(current3.Y * GameWorld.Q.TileSize.Y) + (float)GameWorld.Q.TileSize.Y * 0.5f >= vehicle.GetPixelPosition().Y)
+                                if ((float)(current3.Y * GameWorld.CurrentMap.TileSize.Y) + (float)GameWorld.CurrentMap.TileSize.Y * 0.5f >= vehicle.GetPixelPosition().Y)
                                 {
                                     break;
                                 }
@@ -217,7 +219,7 @@ public sealed partial class PathFinder
                         {
                             foreach (Point current4 in linkedList)
                             {
-                                if ((float)(current4.Y * GameWorld.Q.TileSize.Y) + (float)GameWorld.Q.TileSize.Y * 0.5f <= vehicle.GetPixelPosition().Y)
+                                if ((float)(current4.Y * GameWorld.CurrentMap.TileSize.Y) + (float)GameWorld.CurrentMap.TileSize.Y * 0.5f <= vehicle.GetPixelPosition().Y)
                                 {
                                     break;
                                 }
@@ -239,8 +241,8 @@ public sealed partial class PathFinder
                     if (linkedList.Count > 1)
                     {
                         Point point = Enumerable.ElementAt<Point>(linkedList, 0);
-                        Vector2 b = new Vector2((float)(point.X * GameWorld.Q.TileSize.X) + (float)GameWorld.Q.TileSize.X * 0.5f, (float)(point.Y * GameWorld.Q.TileSize.Y) + (float)GameWorld.Q.TileSize.Y * 0.5f);
-                        if (Vector2.Distance(b, vehicle.GetPixelPosition()) < (float)GameWorld.Q.TileSize.X * 0.5f)
+                        Vector2 b = new Vector2((float)(point.X * GameWorld.CurrentMap.TileSize.X) + (float)GameWorld.CurrentMap.TileSize.X * 0.5f, (float)(point.Y * GameWorld.CurrentMap.TileSize.Y) + (float)GameWorld.CurrentMap.TileSize.Y * 0.5f);
+                        if (Vector2.Distance(b, vehicle.GetPixelPosition()) < (float)GameWorld.CurrentMap.TileSize.X * 0.5f)
                         {
                             num2++;
                         }
@@ -256,7 +258,7 @@ public sealed partial class PathFinder
                     }
                     else
                     {
-                        waypoints.Enqueue(new Vector2((float)(current5.X * GameWorld.Q.TileSize.X) + (float)GameWorld.Q.TileSize.X * 0.5f, (float)(current5.Y * GameWorld.Q.TileSize.Y) + (float)GameWorld.Q.TileSize.Y * 0.5f));
+                        waypoints.Enqueue(new Vector2((float)(current5.X * GameWorld.CurrentMap.TileSize.X) + (float)GameWorld.CurrentMap.TileSize.X * 0.5f, (float)(current5.Y * GameWorld.CurrentMap.TileSize.Y) + (float)GameWorld.CurrentMap.TileSize.Y * 0.5f));
                     }
                 }
                 pendingTiles.Clear();
@@ -315,9 +317,9 @@ public sealed partial class PathFinder
         if (found)
         {
             Point tile = node.Tile;
-            foreach (Point current in GameWorld.Q.OpenMapTiles(tile, level, flag))
+            foreach (Point current in GameWorld.CurrentMap.OpenMapTiles(tile, level, flag))
             {
-                PathFinder.SearchNode item = new PathFinder.SearchNode(current, GameWorld.Q.StepDistanceToEnd(current, target), node.Depth + 1);
+                PathFinder.SearchNode item = new PathFinder.SearchNode(current, GameWorld.CurrentMap.StepDistanceToEnd(current, target), node.Depth + 1);
                 // A tile already queued or already expanded keeps its first parent, so each tile
                 // is linked to its parent only once.
                 if (!PathFinder.Contains(openList, current) && !PathFinder.Contains(closedList, current))

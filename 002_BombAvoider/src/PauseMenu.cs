@@ -20,10 +20,10 @@ internal sealed class PauseMenu : CarouselScreen
     public PauseMenu()
     {
         isTransitioning = true;
-        a(true);
+        SetPopup(true);
         playerIndex = -1;
-        a(0.5f);
-        b(0.5f);
+        SetTransitionOnTime(0.5f);
+        SetTransitionOffTime(0.5f);
     }
     
     public PauseMenu(int player) : this()
@@ -89,10 +89,10 @@ internal sealed class PauseMenu : CarouselScreen
 
     public override void LoadContent()
     {
-        ((MenuScreen)this).GetEntries().Clear();
+        this.entries.Clear();
         TextButton resumeButton = new TextButton(StringTable.a(68825557));
         resumeButton.AddActivated(new EventHandler<ValueEventArgs>(HandleBack));
-        ((MenuScreen)this).GetEntries().Add(resumeButton);
+        this.entries.Add(resumeButton);
         TextButton chooseButton;
         // The choose entry is shown only to the active player, and only once a handler exists.
         // Handlers added after LoadContent do not add it.
@@ -100,11 +100,11 @@ internal sealed class PauseMenu : CarouselScreen
         {
             chooseButton = new TextButton(StringTable.a(68825378));
             chooseButton.AddActivated(new EventHandler<ValueEventArgs>(HandleChoose));
-            ((MenuScreen)this).GetEntries().Add(chooseButton);
+            this.entries.Add(chooseButton);
         }
         TextButton quitButton = new TextButton(StringTable.a(68825390));
         quitButton.AddActivated(new EventHandler<ValueEventArgs>(HandleCancel));
-        ((MenuScreen)this).GetEntries().Add(quitButton);
+        this.entries.Add(quitButton);
         base.LoadContent();
     }
     
@@ -134,7 +134,7 @@ internal sealed class PauseMenu : CarouselScreen
     protected void HandleDismiss(object sender, ValueEventArgs e)
     {
         // While this check holds, quitting does nothing.
-        if (kv())
+        if (IsExiting())
         {
             return;
         }
@@ -145,11 +145,11 @@ internal sealed class PauseMenu : CarouselScreen
         BombAvoider.BackgroundScreen.Hidden = false;
         if (GameWorld.xb == GameMode.Campaign)
         {
-            kt().Gb9dUda(new LevelSelectScreen(GameMode.Campaign));
+            GetScreenManager().AddScreen(new LevelSelectScreen(GameMode.Campaign));
         }
         else
         {
-            kt().Gb9dUda(new MainMenuScreen());
+            GetScreenManager().AddScreen(new MainMenuScreen());
         }
         ExitScreen();
     }

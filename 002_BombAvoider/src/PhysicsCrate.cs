@@ -98,15 +98,15 @@ internal sealed class PhysicsCrate
     private void UpdateDamping()
     {
         int num = 0;
-        if (GameWorld.Q.GroundMaterialBlocks.Length > 10)
+        if (GameWorld.CurrentMap.GroundMaterialBlocks.Length > 10)
         {
-            Point blockSize = new Point(GameWorld.Q.TileSize.X / 2, GameWorld.Q.TileSize.Y / 2);
+            Point blockSize = new Point(GameWorld.CurrentMap.TileSize.X / 2, GameWorld.CurrentMap.TileSize.Y / 2);
             Point block = new Point((int)(body.Position.X * 16f / (float)blockSize.X), (int)(body.Position.Y * 16f / (float)blockSize.Y));
             // Block 0 on each axis is treated as out of range, as well as blocks past twice the
             // map size.
-            if (block.X > 0 && block.X < GameWorld.Q.MapDimensions.X * 2 && block.Y > 0 && block.Y < GameWorld.Q.MapDimensions.Y * 2)
+            if (block.X > 0 && block.X < GameWorld.CurrentMap.MapDimensions.X * 2 && block.Y > 0 && block.Y < GameWorld.CurrentMap.MapDimensions.Y * 2)
             {
-                num = GameWorld.Q.GroundMaterialBlockTiles[block.X, block.Y];
+                num = GameWorld.CurrentMap.GroundMaterialBlockTiles[block.X, block.Y];
             }
         }
         // Damping is only set again when the ground type changes. groundType starts at -1 so the
@@ -144,7 +144,7 @@ internal sealed class PhysicsCrate
     public void Draw(float elapsed, SpriteBatch spriteBatch)
     {
         Vector2 vector2 = body.Position * 16f;
-        if (!GameWorld.hu.OnScreen(vector2, sprite.SourceRect.Value.Width * 0.5f))
+        if (!GameWorld.Camera.OnScreen(vector2, sprite.SourceRect.Value.Width * 0.5f))
         {
             return;
         }

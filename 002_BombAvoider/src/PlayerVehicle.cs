@@ -452,7 +452,7 @@ internal sealed class PlayerVehicle
 					particles.Spawn(chassis.Position * 16f, i + 1);
 				}
 				isDestroyed = true;
-				GameWorld.ShakeTime = 4f;
+				GameWorld.ScreenShake = 4f;
 				GameWorld.Rumble[SaveableGameComponent.ActivePlayerIndex].X = 2f;
 			}
 		}
@@ -819,7 +819,7 @@ internal sealed class PlayerVehicle
 			{
 				// With SkipCountdown set, the first eligible frame jumps straight to zero and
 				// starts the engine loops. This only happens when no messages are queued.
-				if (GameWorld.SkipCountdown && countdown == 2f && GameWorld.Messages.Count == 0)
+				if (GameWorld.SkipCountdown && countdown == 2f && GameWorld.Notifications.ActiveCount == 0)
 				{
 					countdown = 0f;
 					engineSound.Start();

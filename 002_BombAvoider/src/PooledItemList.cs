@@ -2,6 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;
 partial class PooledItemList : List<KeyframeTween>{
+	public enum SpawnInfo { Primary, Secondary, Supply, a = Primary, b = Secondary }
 
 	
 	public PooledItemList()

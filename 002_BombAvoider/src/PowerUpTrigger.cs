@@ -1,5 +1,4 @@
 using BombAvoider;
-using BombAvoider.EditorClasses;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Dynamics.Contacts;
 using Microsoft.Xna.Framework;
@@ -24,9 +23,9 @@ sealed class PowerUpTrigger : ContactSensor
 			switch (this.action)
 			{
 				case "NukeRadioButton":
-					for (int i = 0; i < GameWorld.h.Count; i++)
+					for (int i = 0; i < GameWorld.EnemySpawner.Count; i++)
 					{
-						Turret turret = GameWorld.h[i];
+						Turret turret = GameWorld.EnemySpawner[i];
 						if (turret.IsActive && turret is BossUfo)
 						{
 							BossUfo j = (BossUfo)turret;
@@ -37,8 +36,8 @@ sealed class PowerUpTrigger : ContactSensor
 					}
 					break;
 				case "ClearRadioButton":
-					GameWorld.hx.Finish();
-					GameWorld.hx.SetPixelVelocity(Vector2.Zero);
+					GameWorld.Player.Finish();
+					GameWorld.Player.SetPixelVelocity(Vector2.Zero);
 					break;
 				case "QuickQuitButton":
                     // Offers the purchase screen only in trial mode and only when no other screen
@@ -54,55 +53,55 @@ sealed class PowerUpTrigger : ContactSensor
 					// Each WaveGroup is queued in order; the spawn counts give the number of
 					// vehicles of each model in that wave.
 					WaveGroup wave = new WaveGroup();
-					wave.a(new VehicleSpawn(2, VehicleModel.QuadBomberSpace));
-					GameWorld.m.Add(wave);
+					wave.AddItem(new VehicleSpawn(2, VehicleModel.QuadBomberSpace));
+					GameWorld.AttackWaves.Add(wave);
 					wave = new WaveGroup();
-					wave.a(new VehicleSpawn(3, VehicleModel.QuadBomberSpace));
-					GameWorld.m.Add(wave);
+					wave.AddItem(new VehicleSpawn(3, VehicleModel.QuadBomberSpace));
+					GameWorld.AttackWaves.Add(wave);
 					wave = new WaveGroup();
-					wave.a(new VehicleSpawn(5, VehicleModel.TripleBomberSpace));
-					GameWorld.m.Add(wave);
+					wave.AddItem(new VehicleSpawn(5, VehicleModel.TripleBomberSpace));
+					GameWorld.AttackWaves.Add(wave);
 					break;
 				case "SpaceButton2":
 					WaveGroup wave2 = new WaveGroup();
-					wave2.a(new VehicleSpawn(3, VehicleModel.TripleBomberSpace));
-					GameWorld.m.Add(wave2);
+					wave2.AddItem(new VehicleSpawn(3, VehicleModel.TripleBomberSpace));
+					GameWorld.AttackWaves.Add(wave2);
 					wave2 = new WaveGroup();
-					wave2.a(new VehicleSpawn(3, VehicleModel.QuadBomberSpace));
-					GameWorld.m.Add(wave2);
+					wave2.AddItem(new VehicleSpawn(3, VehicleModel.QuadBomberSpace));
+					GameWorld.AttackWaves.Add(wave2);
 					wave2 = new WaveGroup();
-					wave2.a(new VehicleSpawn(2, VehicleModel.TripleBomberSpace));
-					wave2.a(new VehicleSpawn(2, VehicleModel.QuadBomberSpace));
-					wave2.a(new VehicleSpawn(1, VehicleModel.HeavyBomberSpace));
-					GameWorld.m.Add(wave2);
+					wave2.AddItem(new VehicleSpawn(2, VehicleModel.TripleBomberSpace));
+					wave2.AddItem(new VehicleSpawn(2, VehicleModel.QuadBomberSpace));
+					wave2.AddItem(new VehicleSpawn(1, VehicleModel.HeavyBomberSpace));
+					GameWorld.AttackWaves.Add(wave2);
 					break;
 				case "SpaceButton3":
 					WaveGroup wave3 = new WaveGroup();
-					wave3.a(new VehicleSpawn(3, VehicleModel.TripleBomberSpace));
-					GameWorld.m.Add(wave3);
+					wave3.AddItem(new VehicleSpawn(3, VehicleModel.TripleBomberSpace));
+					GameWorld.AttackWaves.Add(wave3);
 					wave3 = new WaveGroup();
-					wave3.a(new VehicleSpawn(3, VehicleModel.QuadBomberSpace));
-					GameWorld.m.Add(wave3);
+					wave3.AddItem(new VehicleSpawn(3, VehicleModel.QuadBomberSpace));
+					GameWorld.AttackWaves.Add(wave3);
 					wave3 = new WaveGroup();
-					wave3.a( new VehicleSpawn(2, VehicleModel.SpeedBomberSpace));
-					wave3.a(new VehicleSpawn(2, VehicleModel.TripleFormationSpace));
-					GameWorld.m.Add(wave3);
+					wave3.AddItem( new VehicleSpawn(2, VehicleModel.SpeedBomberSpace));
+					wave3.AddItem(new VehicleSpawn(2, VehicleModel.TripleFormationSpace));
+					GameWorld.AttackWaves.Add(wave3);
 					break;
 				case "ArcadeButton":
-					GameWorld.n.a(new MenuButton("Arcade Level", 2f, MenuButton.ButtonKind.Banner));
+					GameWorld.Notifications.Add(new MenuButton("Arcade Level", 2f, MenuButton.ButtonKind.Banner));
 					break;
 				case "BurritoButton":
-					GameWorld.n.a(new MenuButton("Burrito Level", 2f, MenuButton.ButtonKind.Banner));
+					GameWorld.Notifications.Add(new MenuButton("Burrito Level", 2f, MenuButton.ButtonKind.Banner));
 					break;
 				case "VoltageButton":
-					GameWorld.n.a(new MenuButton("Voltage Level", 2f, MenuButton.ButtonKind.Banner));
+					GameWorld.Notifications.Add(new MenuButton("Voltage Level", 2f, MenuButton.ButtonKind.Banner));
 					break;
 				case "IonButton":
-					GameWorld.n.a(new MenuButton("Ion Level", 2f, MenuButton.ButtonKind.Banner));
+					GameWorld.Notifications.Add(new MenuButton("Ion Level", 2f, MenuButton.ButtonKind.Banner));
 					break;
 				case "DecoyButton":
 					// Decoy banner stays up for 8 seconds where the others use 2.
-					GameWorld.n.a(new MenuButton("Decoy Level", 8f, MenuButton.ButtonKind.Banner));
+					GameWorld.Notifications.Add(new MenuButton("Decoy Level", 8f, MenuButton.ButtonKind.Banner));
 					break;
 			}
 		}

@@ -37,7 +37,7 @@ sealed class ProximityHazard : HazardBase
             }
         }
 
-        float distance = Vector2.Distance(GameWorld.Player.GetPosition(), Position);
+        float distance = Vector2.Distance(GameWorld.Player.GetPixelPosition(), Position);
         if (distance < 1600f)
         {
             // Volume is full within 100 units and reaches zero near 1615, then is scaled by 0.8;
@@ -49,8 +49,8 @@ sealed class ProximityHazard : HazardBase
                 if (Aura == null)
                     Aura = SoundManager.PlayPersistent(SoundCue.Explosion, StringTable.Get(68817614), false, true);
 
-                Aura.SetVolume(volume);
-                Aura.Play();
+                Aura.SetVolumeScale(volume);
+                Aura.Start();
             }
 
             if (distance < 800f)

@@ -10,11 +10,11 @@ internal class SceneHolder : CarouselMenu
     /// </summary>
     public MainGame GetEntries()
     {
-        return (MainGame)cn;
+        return (MainGame)screenManager;
     }
 
     internal void SetScene(MainGame scene)
     {
-        cn = scene;
+        screenManager = scene;
     }
 }

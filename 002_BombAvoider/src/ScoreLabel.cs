@@ -27,10 +27,10 @@ internal sealed class ScoreLabel : Button
 
         // The label is rebuilt only when the counter changes, so a new string isn't formatted
         // every frame.
-        if (this.displayString == null || MainGame.Achievements.d != this.storedItems)
+        if (this.displayString == null || MainGame.Hud.UnlockedCount != this.storedItems)
         {
-            this.storedItems = MainGame.Achievements.d;
-            this.displayString = string.Format(StringTable.a(68814911), MainGame.Achievements.d, MainGame.Achievements.a().Count);
+            this.storedItems = MainGame.Hud.UnlockedCount;
+            this.displayString = string.Format(StringTable.a(68814911), MainGame.Hud.UnlockedCount, MainGame.Hud.GetDefinitions().Count);
         }
 
         // The origin is the full text size, so the count is right-aligned to the bottom-right

@@ -12,8 +12,8 @@ internal sealed class ScoreboardScreen : SceneHolder
         this.scrollVelocity = Vector2.Zero;
         this.scrollOffset = Vector2.Zero;
         this.showHighlight = true;
-        base.a(0.5f);
-        this.b(0.5f);
+        base.SetTransitionOnTime(0.5f);
+        this.SetTransitionOffTime(0.5f);
     }
 
     private Vector2 scrollOffset;
@@ -41,17 +41,17 @@ internal sealed class ScoreboardScreen : SceneHolder
     {
         base.HandleInput(input);
         // Scrolling works only when there are at least two achievements.
-        if (MainGame.Achievements.a().Values.Count > 1)
+        if (MainGame.Hud.GetDefinitions().Values.Count > 1)
         {
             // Stick or pad input sets a fixed speed, and Update then lets it decay.
             this.isDragging = false;
-            if (input.b(Buttons.LeftThumbstickDown, SaveableGameComponent.ActivePlayerIndex) || input.b(Buttons.DPadDown, SaveableGameComponent.ActivePlayerIndex))
+            if (input.IsPadButtonDown(Buttons.LeftThumbstickDown, SaveableGameComponent.ActivePlayerIndex) || input.IsPadButtonDown(Buttons.DPadDown, SaveableGameComponent.ActivePlayerIndex))
             {
                 this.scrollVelocity.Y = 10f;
             }
             else
             {
-                if (input.b(Buttons.LeftThumbstickUp, SaveableGameComponent.ActivePlayerIndex) || input.b(Buttons.DPadUp, SaveableGameComponent.ActivePlayerIndex))
+                if (input.IsPadButtonDown(Buttons.LeftThumbstickUp, SaveableGameComponent.ActivePlayerIndex) || input.IsPadButtonDown(Buttons.DPadUp, SaveableGameComponent.ActivePlayerIndex))
                 {
                     this.scrollVelocity.Y = -10f;
                 }
@@ -83,13 +83,13 @@ internal sealed class ScoreboardScreen : SceneHolder
                     this.scrollOffset = new Vector2((float)((int)this.scrollOffset.X), (float)((int)this.scrollOffset.Y));
                 }
             }
-            if (MainGame.Achievements.a().Values.Count > 1)
+            if (MainGame.Hud.GetDefinitions().Values.Count > 1)
             {
                 // Limits the scroll so the last row can rise to half the screen height, e.g. 10
                 // rows × 103 − 360 = 670 on a 720-high screen.
-                if (this.scrollOffset.Y > this.rowSize.Y * MainGame.Achievements.a().Values.Count - SaveableGameComponent.BaseResolution.Y * 0.5f)
+                if (this.scrollOffset.Y > this.rowSize.Y * MainGame.Hud.GetDefinitions().Values.Count - SaveableGameComponent.BaseResolution.Y * 0.5f)
                 {
-                    this.scrollOffset.Y = this.rowSize.Y * MainGame.Achievements.a().Values.Count - SaveableGameComponent.BaseResolution.Y * 0.5f;
+                    this.scrollOffset.Y = this.rowSize.Y * MainGame.Hud.GetDefinitions().Values.Count - SaveableGameComponent.BaseResolution.Y * 0.5f;
                 }
                 else
                 {
@@ -104,42 +104,42 @@ internal sealed class ScoreboardScreen : SceneHolder
 
     public override void Draw(float elapsed)
     {
-        if (!MainGame.Achievements.k)
+        if (!MainGame.Hud.IsHidden)
         {
-            Color color = new Color(42, 54, 15) * this.d();
-            Color color2 = new Color(85, 109, 31) * this.d();
-            Color color3 = new Color(162, 186, 105) * this.d();
-            Color color4 = new Color(38, 43, 27) * this.d();
-            Color color5 = new Color(76, 86, 54) * this.d();
-            Color color6 = new Color(177, 188, 146) * this.d();
+            Color color = new Color(42, 54, 15) * this.GetTransitionAlpha();
+            Color color2 = new Color(85, 109, 31) * this.GetTransitionAlpha();
+            Color color3 = new Color(162, 186, 105) * this.GetTransitionAlpha();
+            Color color4 = new Color(38, 43, 27) * this.GetTransitionAlpha();
+            Color color5 = new Color(76, 86, 54) * this.GetTransitionAlpha();
+            Color color6 = new Color(177, 188, 146) * this.GetTransitionAlpha();
             // Centers the 700-wide card on the screen and moves it opposite to the scroll offset.
             Vector2 vector = new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f - 350f, -this.scrollOffset.Y);
-            Renderer.le().Begin();
-            foreach (PropDefinition definition in MainGame.Achievements.a().Values)
+            GetScreenManager().GetSpriteBatch().Begin();
+            foreach (PropDefinition definition in MainGame.Hud.GetDefinitions().Values)
             {
-                Color color7 = Color.White * this.d();
+                Color color7 = Color.White * this.GetTransitionAlpha();
                 Color print = color;
                 Color task = color2;
                 Color bomb = color3;
                 // Cards for achievements not unlocked use the darker palette and a dimmed icon.
-                if (!MainGame.Achievements.a(definition.Kind))
+                if (!MainGame.Hud.IsUnlocked(definition.Kind))
                 {
-                    color7 = Color.Black * this.d() * 0.7f;
+                    color7 = Color.Black * this.GetTransitionAlpha() * 0.7f;
                     print = color4;
                     task = color5;
                     bomb = color6;
                 }
                 // A 3-pixel border around the 700×78 card; each row moves down 103, which leaves a
                 // gap of about 22.
-                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X - 3, (int)vector.Y - 3, 706, 84), print * this.d(), true, Renderer.le());
-                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X, (int)vector.Y, 700, 78), task * this.d(), true, Renderer.le());
-                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X + 84, (int)vector.Y, 616, 29), print * this.d(), true, Renderer.le());
-                Renderer.le().Draw(definition.Texture, vector + new Vector2(10f, 39f), null, color7, 0f, new Vector2(0f, (float)definition.Texture.Height * 0.5f), 1f, SpriteEffects.None, 0f);
-                Renderer.le().DrawString(BombAvoiderGame.mainScene.b(), definition.Name, vector + new Vector2(90f, 14.5f), bomb, 0f, BombAvoiderGame.mainScene.b().MeasureString(definition.Name) * new Vector2(0f, 0.5f), 0.7f, SpriteEffects.None, 0f);
-                Renderer.le().DrawString(BombAvoiderGame.mainScene.b(), definition.Label, vector + new Vector2(90f, 50f), bomb, 0f, BombAvoiderGame.mainScene.b().MeasureString(definition.Label) * new Vector2(0f, 0.5f), 0.65f, SpriteEffects.None, 0f);
+                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X - 3, (int)vector.Y - 3, 706, 84), print * this.GetTransitionAlpha(), true, GetScreenManager().GetSpriteBatch());
+                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X, (int)vector.Y, 700, 78), task * this.GetTransitionAlpha(), true, GetScreenManager().GetSpriteBatch());
+                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X + 84, (int)vector.Y, 616, 29), print * this.GetTransitionAlpha(), true, GetScreenManager().GetSpriteBatch());
+                GetScreenManager().GetSpriteBatch().Draw(definition.Texture, vector + new Vector2(10f, 39f), null, color7, 0f, new Vector2(0f, (float)definition.Texture.Height * 0.5f), 1f, SpriteEffects.None, 0f);
+                GetScreenManager().GetSpriteBatch().DrawString(BombAvoiderGame.mainScene.GetSmallFont(), definition.Name, vector + new Vector2(90f, 14.5f), bomb, 0f, BombAvoiderGame.mainScene.GetSmallFont().MeasureString(definition.Name) * new Vector2(0f, 0.5f), 0.7f, SpriteEffects.None, 0f);
+                GetScreenManager().GetSpriteBatch().DrawString(BombAvoiderGame.mainScene.GetSmallFont(), definition.Label, vector + new Vector2(90f, 50f), bomb, 0f, BombAvoiderGame.mainScene.GetSmallFont().MeasureString(definition.Label) * new Vector2(0f, 0.5f), 0.65f, SpriteEffects.None, 0f);
                 vector.Y += this.rowSize.Y;
             }
-            Renderer.le().End();
+            GetScreenManager().GetSpriteBatch().End();
         }
         base.Draw(elapsed);
     }

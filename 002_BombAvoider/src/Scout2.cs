@@ -92,7 +92,7 @@ sealed class Scout2 : Turret
         BurstSize = 0;
         VolleyCount = 0;
 
-        FireDelay = 0.2f;
+        ShotInterval = 0.2f;
 
         BurstRemaining = BurstSize;
         VolleysRemaining = VolleyCount;
@@ -149,14 +149,14 @@ sealed class Scout2 : Turret
         }
 
         // Player within 700 units matches the radius of the drawn sight circle.
-        if (Vector2.Distance(GameWorld.Player.GetPosition(), this.Position) <= 700f)
+        if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position) <= 700f)
         {
             if (IsDone == false)
             {
                 // Standing still or drifting at 5 or less does not trigger the alarm.
-                if (GameWorld.Player.GetVelocity().Length() > 5f)
+                if (GameWorld.Player.GetPixelVelocity().Length() > 5f)
                 {
-                    GameWorld.Radio.PlayEffect(new MenuButton(Strings.RadioEffects.Paper_Shuffling1, 6f, ExplosionKind));
+                    GameWorld.Notifications.Add(new MenuButton(Strings.RadioEffects.Paper_Shuffling1, 6f, ExplosionKind));
 
                     // Set before spawning so the wave is called only once per scout.
                     IsDone = true;
@@ -169,25 +169,25 @@ sealed class Scout2 : Turret
 
                     // Four single bombers followed by three triple bombers, all spawned with a
                     // zero destination.
-                    GameWorld.MapHandler.GenerateEnemyPlane(new Vector2(x, y), Vector2.Zero, VehicleModel.SingleBomber);
+                    GameWorld.EnemySpawner.AddVehicle(new Vector2(x, y), Vector2.Zero, VehicleModel.SingleBomber);
                     GameWorld.AttackWaves.PickEdgePosition(ref x, ref y);
 
-                    GameWorld.MapHandler.GenerateEnemyPlane(new Vector2(x, y), Vector2.Zero, VehicleModel.SingleBomber);
+                    GameWorld.EnemySpawner.AddVehicle(new Vector2(x, y), Vector2.Zero, VehicleModel.SingleBomber);
                     GameWorld.AttackWaves.PickEdgePosition(ref x, ref y);
 
-                    GameWorld.MapHandler.GenerateEnemyPlane(new Vector2(x, y), Vector2.Zero, VehicleModel.SingleBomber);
+                    GameWorld.EnemySpawner.AddVehicle(new Vector2(x, y), Vector2.Zero, VehicleModel.SingleBomber);
                     GameWorld.AttackWaves.PickEdgePosition(ref x, ref y);
 
-                    GameWorld.MapHandler.GenerateEnemyPlane(new Vector2(x, y), Vector2.Zero, VehicleModel.SingleBomber);
+                    GameWorld.EnemySpawner.AddVehicle(new Vector2(x, y), Vector2.Zero, VehicleModel.SingleBomber);
                     GameWorld.AttackWaves.PickEdgePosition(ref x, ref y);
 
-                    GameWorld.MapHandler.GenerateEnemyPlane(new Vector2(x, y), Vector2.Zero, VehicleModel.TripleBomber);
+                    GameWorld.EnemySpawner.AddVehicle(new Vector2(x, y), Vector2.Zero, VehicleModel.TripleBomber);
                     GameWorld.AttackWaves.PickEdgePosition(ref x, ref y);
 
-                    GameWorld.MapHandler.GenerateEnemyPlane(new Vector2(x, y), Vector2.Zero, VehicleModel.TripleBomber);
+                    GameWorld.EnemySpawner.AddVehicle(new Vector2(x, y), Vector2.Zero, VehicleModel.TripleBomber);
                     GameWorld.AttackWaves.PickEdgePosition(ref x, ref y);
 
-                    GameWorld.MapHandler.GenerateEnemyPlane(new Vector2(x, y), Vector2.Zero, VehicleModel.TripleBomber);
+                    GameWorld.EnemySpawner.AddVehicle(new Vector2(x, y), Vector2.Zero, VehicleModel.TripleBomber);
                 }
             }
         }
@@ -224,9 +224,9 @@ sealed class Scout2 : Turret
 
     #region Draw
 
-    protected override void DrawPlane(float timestep, SpriteBatch RenderTarget)
+    protected override void DrawOffscreenMarker(float timestep, SpriteBatch RenderTarget)
     {
-        base.DrawPlane(timestep, RenderTarget);
+        base.DrawOffscreenMarker(timestep, RenderTarget);
     }
 
 

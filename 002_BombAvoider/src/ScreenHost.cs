@@ -15,11 +15,11 @@ internal class ScreenHost : GameScreen
     /// </summary>
     public MainGame GetEntries()
     {
-        return (MainGame)this.cn;
+        return (MainGame)this.screenManager;
     }
 
     internal void SetScreen(MainGame game)
     {
-        this.cn = game;
+        this.screenManager = game;
     }
 }

@@ -76,7 +76,7 @@ public abstract class ScreenManager : DrawableGameComponent
 
         foreach (GameScreen screen in Screens)
         {
-            if (!screen.co())
+            if (!screen.IsContentLoaded())
             {
                 screen.LoadContent();
             }
@@ -108,7 +108,7 @@ public abstract class ScreenManager : DrawableGameComponent
 	{
 		SaveableGameComponent.IsSessionActive = Game.IsActive;
 
-		Input.a(elapsed);
+		Input.UpdateInput(elapsed);
 
 		UpdateScreenInput(elapsed);
 	}
@@ -117,7 +117,7 @@ public abstract class ScreenManager : DrawableGameComponent
 	{
 		// The overlay updates first and is never removed from the regular screen list walk because
 		// it is not in it.
-		if (_OverlayScreen != null && _OverlayScreen.co())
+		if (_OverlayScreen != null && _OverlayScreen.IsContentLoaded())
 		{
 			_OverlayScreen.Update(elapsed, true, true);
 		}
@@ -136,7 +136,7 @@ public abstract class ScreenManager : DrawableGameComponent
 		{
 			// The remembered index is dropped when it is out of range or that screen no longer
 			// reports f().
-			if (_lastActiveScreen >= m_ScreensToUpdate.Count || !m_ScreensToUpdate[_lastActiveScreen].f())
+			if (_lastActiveScreen >= m_ScreensToUpdate.Count || !m_ScreensToUpdate[_lastActiveScreen].IsOverlay())
 			{
 				_lastActiveScreen = -1;
 			}
@@ -144,11 +144,11 @@ public abstract class ScreenManager : DrawableGameComponent
 			{
 				GameScreen priorityScreen = m_ScreensToUpdate[_lastActiveScreen];
 				{
-					if (priorityScreen.co())
+					if (priorityScreen.IsContentLoaded())
 					{
 						priorityScreen.Update(elapsed, otherScreenHasFocus, coveredByOtherScreen);
 					}
-					if (priorityScreen.c() == 0f && !priorityScreen.kv())
+					if (priorityScreen.GetTransitionPosition() == 0f && !priorityScreen.IsExiting())
 					{
 						priorityScreen.HandleInput(Input);
 					}
@@ -177,18 +177,18 @@ public abstract class ScreenManager : DrawableGameComponent
 			m_ScreensToUpdate.RemoveAt(m_ScreensToUpdate.Count - 1);
 
 			// Update the screen.
-			if (screen.co())
+			if (screen.IsContentLoaded())
 			{
 				screen.Update(elapsed, otherScreenHasFocus, coveredByOtherScreen);
 			}
 
-			if (screen.ks() == ScreenState.TransitionOn || screen.ks() == ScreenState.Active)
+			if (screen.GetScreenState() == ScreenState.TransitionOn || screen.GetScreenState() == ScreenState.Active)
 			{
 				// If this is the first active screen we came across,
 				// give it a chance to handle input.
-				if (!otherScreenHasFocus && coveredByOtherScreen == false && screen.c() == 0f)
+				if (!otherScreenHasFocus && coveredByOtherScreen == false && screen.GetTransitionPosition() == 0f)
 				{
-					if (screen.co() && !screen.kv())
+					if (screen.IsContentLoaded() && !screen.IsExiting())
 					{
 						screen.HandleInput(Input);
 					}
@@ -218,7 +218,7 @@ public abstract class ScreenManager : DrawableGameComponent
 		// gather any screen targets.
 		foreach (GameScreen screen in Screens)
 		{
-			if (screen.ks() != ScreenState.Hidden && screen.co())
+			if (screen.GetScreenState() != ScreenState.Hidden && screen.IsContentLoaded())
 				screen.PreRender(elapsed);
 		}
 
@@ -230,7 +230,7 @@ public abstract class ScreenManager : DrawableGameComponent
 	
     protected virtual void DrawActiveScreens(float delta)
     {
-        if (_OverlayScreen != null && _OverlayScreen.co())
+        if (_OverlayScreen != null && _OverlayScreen.IsContentLoaded())
         {
             _OverlayScreen.Draw(delta);
         }
@@ -240,24 +240,24 @@ public abstract class ScreenManager : DrawableGameComponent
         {
 			// The first screen reporting f() is remembered here and drawn last, on top of the
 			// others.
-			if (_lastActiveScreen == -1 && screen.f())
+			if (_lastActiveScreen == -1 && screen.IsOverlay())
 				_lastActiveScreen = index;
 
 			index++;
 
-            if (screen.ks() != ScreenState.Hidden)
+            if (screen.GetScreenState() != ScreenState.Hidden)
             {
-                if (screen.co())
+                if (screen.IsContentLoaded())
                 {
-					if(!screen.f())
+					if(!screen.IsOverlay())
                         screen.Draw(delta);
                 }                        
                 else
-                    screen.d(delta);
+                    screen.DrawLoadingText(delta);
             }
         }
 
-        if (_lastActiveScreen != -1 && _lastActiveScreen < Screens.Count && Screens[_lastActiveScreen].co())
+        if (_lastActiveScreen != -1 && _lastActiveScreen < Screens.Count && Screens[_lastActiveScreen].IsContentLoaded())
         {
             Screens[_lastActiveScreen].Draw(delta);
         }
@@ -314,8 +314,8 @@ public abstract class ScreenManager : DrawableGameComponent
 
 	public virtual void AddScreen(GameScreen screen)
 	{
-        screen.a(this);
-		screen.c(false);
+        screen.SetScreenManager(this);
+		screen.SetExiting(false);
         screen.LoadContent();
         
 		// A screen whose name contains this marker becomes the overlay instead of joining the
@@ -330,8 +330,8 @@ public abstract class ScreenManager : DrawableGameComponent
 
 	public void InsertScreen(GameScreen screen)
 	{
-        screen.a(this);
-		screen.c(false);
+        screen.SetScreenManager(this);
+		screen.SetExiting(false);
 		screen.LoadContent();
         // Inserting at index 0 puts the screen at the bottom of the stack.
         Screens.Insert(0, screen);
@@ -367,7 +367,7 @@ public abstract class ScreenManager : DrawableGameComponent
             foreach (GameScreen screen in GetScreens())
             {
                 screen.ExitScreen();
-                if (screen.kv())
+                if (screen.IsExiting())
                     RemoveScreen(screen);
             }
         }

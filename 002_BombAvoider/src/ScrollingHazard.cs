@@ -139,14 +139,14 @@ class ScrollingHazard : GameObject
             this.location.Y -= elapsed * 1000f;
             if (this.location.Y + this.totalHeight * 0.5f < 0f)
             {
-                this.location.Y = (float)GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y;
+                this.location.Y = (float)GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y;
             }
         }
         else if (this.direction == 1)
         {
             this.location.Y += elapsed * 1000f;
 
-            if (this.location.Y - this.totalHeight * 0.5f > (float)GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y)
+            if (this.location.Y - this.totalHeight * 0.5f > (float)GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y)
             {
                 // Restarts a full column height above the top so it enters from off-map.
                 this.location.Y = 0f - this.totalHeight;
@@ -170,7 +170,7 @@ class ScrollingHazard : GameObject
             Rectangle segment = this.segments[i];
             float opacity = this.segmentOpacities[i];
 
-            if (segmentCenter.X > 0f && segmentCenter.Y > 0f && segmentCenter.X < (float)GameWorld.Q.MapDimensions.X * GameWorld.Q.TileSize.X && segmentCenter.Y < (float)GameWorld.Q.MapDimensions.Y * GameWorld.Q.TileSize.Y)
+            if (segmentCenter.X > 0f && segmentCenter.Y > 0f && segmentCenter.X < (float)GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X && segmentCenter.Y < (float)GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y)
             {
                 // Fades at 6 per second, so a segment goes from hidden to fully shown in about
                 // 0.17 s.
@@ -183,7 +183,7 @@ class ScrollingHazard : GameObject
 
             this.segmentOpacities[i] = opacity;
 
-            float distance = Vector2.Distance(GameWorld.hx.GetPixelPosition(), segmentCenter);
+            float distance = Vector2.Distance(GameWorld.Player.GetPixelPosition(), segmentCenter);
             if ((this.direction == 0 && i == 0) || (this.direction == 1 && i == this.segments.Count - 1))
             {
                 headDistance = distance;
@@ -209,7 +209,7 @@ class ScrollingHazard : GameObject
                 this.farSound.SetVolumeScale(farVolume);
             }
 
-            if (GameWorld.hx != null && GameWorld.hx.IsActive)
+            if (GameWorld.Player != null && GameWorld.Player.IsActive)
             {
                 this.farSound.Start();
             }
@@ -257,7 +257,7 @@ class ScrollingHazard : GameObject
         for (int i = 0; i < this.segments.Count; i++)
         {
             Rectangle segment = this.segments[i];
-            if (GameWorld.hu.OnScreen(segmentCenter, (float)segment.Height))
+            if (GameWorld.Camera.OnScreen(segmentCenter, (float)segment.Height))
             {
                 float opacity = this.segmentOpacities[i];
 

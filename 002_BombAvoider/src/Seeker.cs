@@ -51,11 +51,11 @@ internal sealed class Seeker : Mine
         }
 
         //move towards the player when near
-        if (Vector2.Distance(this.pixelPosition, GameWorld.hx.GetPixelPosition()) < 200f)
+        if (Vector2.Distance(this.pixelPosition, GameWorld.Player.GetPixelPosition()) < 200f)
         {
-            Vector2 towardsPlayer = new Vector2(GameWorld.hx.GetPixelPosition().X - this.pixelPosition.X, GameWorld.hx.GetPixelPosition().Y - this.pixelPosition.Y);
+            Vector2 towardsPlayer = new Vector2(GameWorld.Player.GetPixelPosition().X - this.pixelPosition.X, GameWorld.Player.GetPixelPosition().Y - this.pixelPosition.Y);
             towardsPlayer.Normalize();
-            this.body.LinearVelocity = towardsPlayer * (200f - Vector2.Distance(this.pixelPosition, GameWorld.hx.GetPixelPosition())) * 0.07f;
+            this.body.LinearVelocity = towardsPlayer * (200f - Vector2.Distance(this.pixelPosition, GameWorld.Player.GetPixelPosition())) * 0.07f;
             // Returning here skips the stop below, so the mine keeps its chase velocity while the
             // player is in range.
             return;

@@ -57,7 +57,7 @@ internal sealed class ShockWaveBlast : HazardBase
 	protected override void PlayExplosion()
 	{
 		// Adds a screen ripple, a burst of 30 particles and two sound cues at the blast position.
-		GameWorld.o.ShockWaves.Add(new AShockWave(0f, this.Position));
+		GameWorld.Effects.ShockWaves.Add(new AShockWave(0f, this.Position));
 		ParticleSystem particleSystem = ParticleEffectManager.GetParticleSystem(14);
 		for (int i = 0; i < 30; i++)
 		{
@@ -74,9 +74,9 @@ internal sealed class ShockWaveBlast : HazardBase
 		Vector2 edgePoint;
 		// Pointer is drawn only where the camera-to-hazard segment crosses the view bounds, at the
 		// crossing point.
-		if (this.pointerAlpha > 0f && Turret.TrySegmentHitsBounds(GameWorld.hu.Position, this.Position, out edgePoint))
+		if (this.pointerAlpha > 0f && Turret.TrySegmentHitsBounds(GameWorld.Camera.Position, this.Position, out edgePoint))
 		{
-			Rectangle boundingRect = GameWorld.hu.BoundingRect;
+			Rectangle boundingRect = GameWorld.Camera.BoundingRect;
 			// Clamps the crossing point inward by half the pointer size on each axis so the whole
 			// pointer stays visible.
 			if (edgePoint.X < (float)boundingRect.X + (float)this.pointer.SourceRect.Value.Width * 0.5f)

@@ -9,12 +9,12 @@ sealed class SnowBomber : Bomber
 	/// </summary>
 	public SnowBomber(Battlefield battlefield, Vector2 start, Vector2 target) : base(start, target, VehicleModel.SingleBomberSnow)
 	{
-		this.cf = battlefield;
-		this.IsDone = "Single Gunship AI";
-		this.VolleysRemaining = 750f;
+		this.battlefield = battlefield;
+		this.bodyTileName = "Single Gunship AI";
+		this.baseSpeed = 750f;
 		base.IsSuppressed();
 		this.EngageRange = 220f;
-		this.el = 700f;
+		this.Acceleration = 700f;
 		this.TurnRate = 1.05f;
 	}
 }

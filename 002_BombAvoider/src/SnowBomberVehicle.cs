@@ -9,8 +9,8 @@ internal sealed class SnowBomberVehicle : MultiBomber2
 		: base(pos, expire, VehicleModel.MultiBomberSnow)
 	{
 		Spawner = parent;
-		// The tile name must be set before IsSuppressed reads it.
+		// The tile name must be set before ConstructLightAvoider reads it.
 		BodyTileName = StringTable.a(68825478);
-		IsSuppressed();
+		ConstructLightAvoider();
 	}
 }

@@ -6,23 +6,23 @@ sealed class SnowDoubleBomber : Bomber
     #region Constructors
 
     /// <summary>
-    /// Snow variant of the double bomber, lighter than the desert one at 800.
+    /// Snow variant of the double bomber, slower than the desert one at 800.
     /// </summary>
     public SnowDoubleBomber(Battlefield Gamescene, Vector2 Position, Vector2 Destination)
         : base(Position, Destination, VehicleModel.DoubleBomberSnow)
     {
-        _Gamescene = Gamescene;
+        battlefield = Gamescene;
 
-        PlaneTileName = StringTable.Get(68814262);
-        LeftEngineTileName = StringTable.Get(68813889);
-        RightEngineTileName = StringTable.Get(68813912);
+        bodyTileName = StringTable.Get(68814262);
+        shadowTileName = StringTable.Get(68813889);
+        markerTileName = StringTable.Get(68813912);
 
-        BasePlaneMass = 800f;
-        // Must follow BasePlaneMass so the 800 mass is used.
-        SetPhysicalProperties();
+        baseSpeed = 800f;
+        // Must follow baseSpeed so the 800 speed is used.
+        IsSuppressed();
 
         EngageRange = 220f;
-        TopSpeed = 750f;
+        Acceleration = 750f;
         TurnRate = 1.05f;
 
         BurstSize = 2;

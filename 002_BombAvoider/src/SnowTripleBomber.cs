@@ -14,7 +14,7 @@ sealed class SnowTripleBomber : TripleBomberVehicle
         IsSuppressed();
         CanLeadTarget = true;
         EngageRange = 150;
-        DetectionRange = 750;
+        Acceleration = 750;
         TurnRate = 1.05f;
     }
 }

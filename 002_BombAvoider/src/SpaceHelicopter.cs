@@ -3,26 +3,26 @@ using Microsoft.Xna.Framework;
 using BombAvoider;
 
 /// <summary>
-/// Helicopter that drops mines instead of bombs; only its right rotor can be destroyed.
+/// Helicopter that drops mines instead of bombs; it has no rotor and its body wobbles.
 /// </summary>
-sealed class SpaceHelicopter : LightAvoiderEnemy
+sealed class SpaceHelicopter : HelicopterEnemy
 {
     public SpaceHelicopter(Battlefield GameScene, Vector2 Position, Vector2 Waypoint)
         : base(Position, Waypoint, VehicleModel.HelicopterSpace)
     {
-        this._Gamescene = GameScene;
+        this.entities = GameScene;
 
-        PlaneTileName = Strings.Tiles.Planes.Helicopter4;
-        LeftRotorTileName = StringTable.Get(68826720);
-        RightRotorTileName = StringTable.Get(68826691);
-        LeftRotorDestructable = false;
-        RightRotorDestructable = true;
+        bodyTile = Strings.Tiles.Planes.Helicopter4;
+        shadowTile = StringTable.Get(68826720);
+        overlayTile = StringTable.Get(68826691);
+        hasRotor = false;
+        isWobbling = true;
 
-        SetPhysicalProperties();
+        IsSuppressed();
 
         ExplosionKind = MenuButton.ButtonKind.Normal;
         // SourceRect.Value throws if the source rect was never set, so this relies on
-        // SetPhysicalProperties or the base constructor filling it.
+        // IsSuppressed or the base constructor filling it.
         BodySprite.Offset = new Vector2(BodySprite.SourceRect.Value.Width * 0.5f, BodySprite.SourceRect.Value.Height * 0.5f);
         ShadowSprite.Offset = new Vector2(ShadowSprite.SourceRect.Value.Width * 0.5f, ShadowSprite.SourceRect.Value.Height * 0.5f);
         EngageRange = 475f;
@@ -34,6 +34,6 @@ sealed class SpaceHelicopter : LightAvoiderEnemy
     /// </summary>
     protected override void Fire()
     {
-        _Gamescene.SpawnProjectile(this.Position, Heading, ProjectileKind.Mine);
+        entities.Spawn(this.Position, Heading, ProjectileKind.Mine);
     }
 }

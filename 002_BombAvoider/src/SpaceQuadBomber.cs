@@ -19,7 +19,7 @@ internal sealed class SpaceQuadBomber : TripleBomberVehicle
 		this.ExplosionKind = MenuButton.ButtonKind.Default;
 		this.CanLeadTarget = true;
 		this.EngageRange = 150f;
-		this.AttackRange = 800f;
+		this.Acceleration = 800f;
 		this.TurnRate = 1.5f;
 		this.BurstSize = 4;
 		this.BurstRemaining = this.BurstSize;
@@ -28,6 +28,6 @@ internal sealed class SpaceQuadBomber : TripleBomberVehicle
 	protected override void Fire()
 	{
 		// Fires plasma rather than the base projectile kind.
-		this.Controller.SpawnProjectile(this.Position, this.Heading, ProjectileKind.Plasma);
+		this.Controller.Spawn(this.Position, this.Heading, ProjectileKind.Plasma);
 	}
 }

@@ -20,13 +20,13 @@ sealed class SparkleEffect
 	{
 		this.sprite = default(DrawRequest);
 		this.sprite.Texture = OptionsScreen.ShallowMaterial.Texture;
-		if (GameWorld.hx.GetKind() == Difficulty.Hard)
+		if (GameWorld.Player.GetKind() == Difficulty.Hard)
 		{
 			this.tint = new Color(135, 62, 41);
 		}
 		else
 		{
-			if (GameWorld.hx.GetKind() == Difficulty.Normal)
+			if (GameWorld.Player.GetKind() == Difficulty.Normal)
 			{
                 this.tint = new Color(78,89,114);
 			}

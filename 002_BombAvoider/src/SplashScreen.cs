@@ -21,7 +21,7 @@ sealed class SplashScreen : MenuBase
     void handlePlay(object sender, EventArgs e)
     {
         base.cursor.ExitScreen();
-        base.cursor.getStateController().AddScreen(new LevelSelectScreen(GameMode.mPlayMenu));
+        base.cursor.GetScreenManager().AddScreen(new LevelSelectScreen(GameMode.mPlayMenu));
     }
 
     public override void OnLoad(ContentManager content)

@@ -227,6 +227,11 @@ internal static class StringTable
         }
     }
 
+    // The resource is not shipped, so a string is its id's decimal text (e.g. "68826086").
+    internal static string Get(int id) => id.ToString();
+
+    internal static string a(int id) => Get(id);
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal static string LookupString(int num)
     {
@@ -393,7 +398,7 @@ internal static class StringTable
             bool flag4 = (flags & -212127045 - seed - mix) != 0;
             bool isCompressed = (flags & (seed + -177748469 ^ mix)) != 0;
             flags &= (2056833594 ^ seed) - mix;
-            byte[] array = Bc.a(key, reader.ReadBytes(flags));
+            byte[] array = StringCipher.Decrypt(key, reader.ReadBytes(flags));
             if ((keySelByte != null) != (check != -894385541 - seed + mix))
             {
                 for (int i = 0; i < flags; i++)

@@ -110,12 +110,12 @@ internal sealed class TankEnemy : Turret
         this.DrawOrder = 5;
 
         #region attack params
-        this.ef = 1;
-        this.eg = 5;
-        this.eh = 0.5f;
-        this.ej = 10f;
-        this.BurstRemaining = this.ef;
-        this.VolleysRemaining = this.eg;
+        this.BurstSize = 1;
+        this.VolleyCount = 5;
+        this.ShotInterval = 0.5f;
+        this.VolleyDelay = 10f;
+        this.BurstRemaining = this.BurstSize;
+        this.VolleysRemaining = this.VolleyCount;
 
         this.leadTime = 1f;
         // A shell's flight lasts leadTime seconds, so it lands when the player, moving at constant
@@ -140,13 +140,13 @@ internal sealed class TankEnemy : Turret
         this.shotProgress = 0f;
         this.isFiring = false;
 
-        // The first volley waits between half and one and a half times ej; with ej at 10 that is 5
+        // The first volley waits between half and one and a half times VolleyDelay; with VolleyDelay at 10 that is 5
         // to 15 seconds.
-        this.VolleyPause = RandomHelper.NextFloat(this.ej * 0.5f, this.ej * 1.5f);
+        this.VolleyPause = RandomHelper.NextFloat(this.VolleyDelay * 0.5f, this.VolleyDelay * 1.5f);
         this.warningAlpha = 0f;
 
-        this.BurstRemaining = this.ef;
-        this.VolleysRemaining = this.eg;
+        this.BurstRemaining = this.BurstSize;
+        this.VolleysRemaining = this.VolleyCount;
     }
 
     public override void Update2(float elapsedSeconds)
@@ -155,7 +155,7 @@ internal sealed class TankEnemy : Turret
 
         // Retreat when the spawn timer has run out and the tank isn't suppressed, or when the tank
         // is done, or when the player is inactive.
-        if (!this.Suppressed && AttackWaveList.SpawnTimer < 0f || (this.IsDone || !GameWorld.hx.IsActive))
+        if (!this.Suppressed && AttackWaveList.SpawnTimer < 0f || (this.IsDone || !GameWorld.Player.IsActive))
         {
             //drive away
             float idealHeading = MathHelper.WrapAngle(this.driveAngle + MathHelper.Pi);
@@ -181,7 +181,7 @@ internal sealed class TankEnemy : Turret
             }
 
             // The tank is removed once it is more than a screen width away from the player.
-            if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
+            if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
             {
                 this.Deactivate();
             }
@@ -212,12 +212,12 @@ internal sealed class TankEnemy : Turret
 
                 if (this.shotProgress == 1f)
                 {
-                    this.battlefield.a(this.shotTarget, this.Heading, ProjectileKind.Shell);
+                    this.battlefield.Spawn(this.shotTarget, this.Heading, ProjectileKind.Shell);
                     this.isFiring = false;
                     this.shotProgress = 0f;
 
                     // Once the last shell of a burst lands, either the tank finishes or the next
-                    // volley is scheduled after a pause of ej seconds.
+                    // volley is scheduled after a pause of VolleyDelay seconds.
                     if (this.BurstRemaining == 0)
                     {
                         if (this.VolleysRemaining <= 0)
@@ -226,17 +226,17 @@ internal sealed class TankEnemy : Turret
                             {
                                 OptionsScreen.SetTarget(OptionsScreen.GetTarget() + 1);
                             }
-                            if (GameWorld.n.jp == 0)
+                            if (GameWorld.Notifications.ActiveCount == 0)
                             {
-                                GameWorld.n.a(new MenuButton(StringTable.a(68827381), 1.3f, MenuButton.ButtonKind.Notice));
+                                GameWorld.Notifications.Add(new MenuButton(StringTable.a(68827381), 1.3f, MenuButton.ButtonKind.Notice));
                             }
                             this.IsDone = true;
                         }
                         else
                         {
-                            this.BurstRemaining = this.ef;
+                            this.BurstRemaining = this.BurstSize;
                             this.VolleysRemaining--;
-                            this.VolleyPause = this.ej;
+                            this.VolleyPause = this.VolleyDelay;
                         }
                     }
                 }
@@ -250,7 +250,7 @@ internal sealed class TankEnemy : Turret
                 }
 
                 //turn the turret towards where the player is heading
-                float desiredAngle = AngleMath.AngleBetween(this.Position, GameWorld.hx.GetPixelPosition() + GameWorld.hx.GetPixelVelocity() * this.leadTime) - MathHelper.PiOver2;
+                float desiredAngle = AngleMath.AngleBetween(this.Position, GameWorld.Player.GetPixelPosition() + GameWorld.Player.GetPixelVelocity() * this.leadTime) - MathHelper.PiOver2;
                 float difference = AngleMath.AngleDifference(desiredAngle, this.turretAngle);
                 // The turret turns at most 1.5 radians per second. Small differences are closed
                 // exactly so the turret doesn't oscillate around the target angle.
@@ -275,13 +275,13 @@ internal sealed class TankEnemy : Turret
                     {
                         // The target is fixed at launch, so the shell lands where the player was
                         // predicted to be, not where the player is at landing.
-                        this.shotTarget = GameWorld.hx.GetPixelPosition() + GameWorld.hx.GetPixelVelocity() * this.leadTime;
+                        this.shotTarget = GameWorld.Player.GetPixelPosition() + GameWorld.Player.GetPixelVelocity() * this.leadTime;
                         this.targetOuterSprite.Position = this.shotTarget;
                         this.targetInnerSprite.Position = this.shotTarget;
                         this.isFiring = true;
                         this.shotProgress = 0f;
                         this.BurstRemaining--;
-                        this.FireCooldown = this.eh;
+                        this.FireCooldown = this.ShotInterval;
                         this.shellShadow.Rotation = AngleMath.AngleBetween(this.Position, this.shotTarget) - MathHelper.PiOver2;
                         this.shellSprite.Rotation = this.shellShadow.Rotation;
                     }
@@ -317,9 +317,9 @@ internal sealed class TankEnemy : Turret
     public void DrawAimLaser(float ElapsedTime, SpriteBatch renderer)
     {
         Vector2 edgePoint;
-        if (this.arrowAlpha > 0f && Turret.TrySegmentHitsBounds(((FloodedRenderEngine.SceneItem)GameWorld.hu).Position, this.shotTarget, out edgePoint))
+        if (this.arrowAlpha > 0f && Turret.TrySegmentHitsBounds(((FloodedRenderEngine.SceneItem)GameWorld.Camera).Position, this.shotTarget, out edgePoint))
         {
-            Rectangle bounds = ((FloodedRenderEngine.SceneItem)GameWorld.hu).BoundingRect;
+            Rectangle bounds = ((FloodedRenderEngine.SceneItem)GameWorld.Camera).BoundingRect;
             // The crossing point is pulled in by half the arrow's size so the whole arrow stays
             // inside the view.
             if (edgePoint.X < bounds.X + this.offscreenArrowSprite.SourceRect.Value.Width * 0.5f)
@@ -355,7 +355,7 @@ internal sealed class TankEnemy : Turret
         Vector2 chassisPosition = this.Position;
         // Off-screen tanks defer to the base draw, but the shell and target markers below still
         // draw.
-        if (!GameWorld.hu.OnScreen(chassisPosition, this.BodySprite.SourceRect.Value.Height * 0.6f))
+        if (!GameWorld.Camera.OnScreen(chassisPosition, this.BodySprite.SourceRect.Value.Height * 0.6f))
         {
             base.Draw(ElapsedTime, renderer);
             onScreen = false;
@@ -382,7 +382,7 @@ internal sealed class TankEnemy : Turret
 
             // The arrow alpha is reset whenever the target marker is visible, so the edge arrow
             // fades in again each time the target leaves the screen.
-            if (GameWorld.hu.OnScreen(this.shotTarget, this.targetOuterSprite.SourceRect.Value.Height * 0.5f))
+            if (GameWorld.Camera.OnScreen(this.shotTarget, this.targetOuterSprite.SourceRect.Value.Height * 0.5f))
             {
                 this.targetOuterSprite.Rotation = -OptionsScreen.Offset;
                 this.targetOuterSprite.Tint = Color.Red * this.warningAlpha;
@@ -399,7 +399,7 @@ internal sealed class TankEnemy : Turret
                 this.DrawAimLaser(ElapsedTime, renderer);
             }
 
-            if (GameWorld.hu.OnScreen(shellPosition, this.BodySprite.SourceRect.Value.Height * 0.5f))
+            if (GameWorld.Camera.OnScreen(shellPosition, this.BodySprite.SourceRect.Value.Height * 0.5f))
             {
                 // Higher shells are drawn fainter, further up and to the left, and larger than
                 // their shadow.

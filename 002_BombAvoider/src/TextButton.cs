@@ -61,7 +61,7 @@ internal sealed class TextButton : LabelBase
 	{
 		base.elapsed += elapsedTime;
 		float alpha = 1f;
-		ScreenManager screenManager = menu.kt();
+		ScreenManager screenManager = menu.GetScreenManager();
 		Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch = screenManager.GetSpriteBatch();
 		Microsoft.Xna.Framework.Graphics.SpriteFont font = ((MainGame)screenManager).ExitAllScreens();
 		Microsoft.Xna.Framework.Vector2 origin = font.MeasureString(base.Label) * 0.5f;
@@ -79,11 +79,11 @@ internal sealed class TextButton : LabelBase
 		{
 			spriteBatch.Draw(TextButton.BackgroundTexture, position, default(Microsoft.Xna.Framework.Rectangle?), Microsoft.Xna.Framework.Color.White * alpha, 0f, new Microsoft.Xna.Framework.Vector2((float)TextButton.BackgroundTexture.Width * 0.5f, (float)TextButton.BackgroundTexture.Height * 0.5f), 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 		}
-		Microsoft.Xna.Framework.Color color = new Microsoft.Xna.Framework.Color(102, 113, 37) * menu.d();
+		Microsoft.Xna.Framework.Color color = new Microsoft.Xna.Framework.Color(102, 113, 37) * menu.GetTransitionAlpha();
 		// NeedsLayout switches to the lighter label colour.
 		if (base.NeedsLayout)
 		{
-			color = new Microsoft.Xna.Framework.Color(152, 163, 87) * menu.d();
+			color = new Microsoft.Xna.Framework.Color(152, 163, 87) * menu.GetTransitionAlpha();
 		}
 		// Label sits 30% of the base resolution height below the button centre.
 		spriteBatch.DrawString(font, base.Label, position + new Microsoft.Xna.Framework.Vector2(0f, SaveableGameComponent.BaseResolution.Y * 0.3f), color, 0f, origin, this.textScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
@@ -91,7 +91,7 @@ internal sealed class TextButton : LabelBase
 		{
 			// When selected, a pixel-texture bar is drawn at the button's top edge, scaled by
 			// ScaleFactor2.
-			screenManager.GetSpriteBatch().Draw(ScreenManager.PixelTexture, position + new Microsoft.Xna.Framework.Vector2(0f, (float)(-(float)TextButton.BackgroundTexture.Height) * 0.5f), default(Microsoft.Xna.Framework.Rectangle?), Microsoft.Xna.Framework.Color.White * menu.d(), 0f, new Microsoft.Xna.Framework.Vector2((float)ScreenManager.PixelTexture.Width * 0.5f, (float)ScreenManager.PixelTexture.Height * 0.1f), OptionsScreen.ScaleFactor2, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+			screenManager.GetSpriteBatch().Draw(ScreenManager.PixelTexture, position + new Microsoft.Xna.Framework.Vector2(0f, (float)(-(float)TextButton.BackgroundTexture.Height) * 0.5f), default(Microsoft.Xna.Framework.Rectangle?), Microsoft.Xna.Framework.Color.White * menu.GetTransitionAlpha(), 0f, new Microsoft.Xna.Framework.Vector2((float)ScreenManager.PixelTexture.Width * 0.5f, (float)ScreenManager.PixelTexture.Height * 0.1f), OptionsScreen.ScaleFactor2, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 		}
 	}
 

@@ -15,8 +15,8 @@ class TitleMenuScreen : SceneHolder
         this.items.Add(new MainMenuScreen2(menuItem, this));
         this.items.Add(new LeaderboardPanel(menuItem, MenuLayout.a, false, this));
 
-        this.a(0.5f);
-        this.b(0.5f);
+        this.SetTransitionOnTime(0.5f);
+        this.SetTransitionOffTime(0.5f);
     }
     public override void Update(float elapsed, bool otherScreenHasFocus, bool coveredByOtherScreen)
     {
@@ -25,8 +25,8 @@ class TitleMenuScreen : SceneHolder
 
     protected override void OnSelectionConfirmed()
     {
-        // While kv() returns true, a confirmation does nothing.
-        if (this.kv())
+        // While the screen is exiting, a confirmation does nothing.
+        if (this.IsExiting())
         {
             return;
         }

@@ -44,8 +44,8 @@ sealed class TitleScreen : ScreenHost
         this.activePlayer = -1;
         // One flag per burst: three cloud bursts and one initial off-screen burst.
         this.burstsDone = new bool[4];
-        base.a(1f);
-        base.b(0.5f);
+        base.SetTransitionOnTime(1f);
+        base.SetTransitionOffTime(0.5f);
         this.exitDelay = 2f;
         this.fadeProgress = 0f;
         this.isFadingIn = true;
@@ -61,7 +61,7 @@ sealed class TitleScreen : ScreenHost
         this.cloudOffsets[1] = new Vector2(555f, 55f);
         this.cloudOffsets[2] = new Vector2(270f, 255f);
         this.UpdateLayout();
-        base.a(true);
+        base.SetPopup(true);
         this.elapsedTime = 0f;
 	}
 
@@ -108,7 +108,7 @@ sealed class TitleScreen : ScreenHost
 			this.exitDelay -= elapsed;
 			// exitDelay only counts down after storage is chosen, giving 2 seconds before the menu
 			// appears.
-			if (this.exitDelay < 0f && !kv())
+			if (this.exitDelay < 0f && !IsExiting())
 			{ 
                 if (!this.exitRequested)
                 {
@@ -192,7 +192,7 @@ sealed class TitleScreen : ScreenHost
         {
             this.pressingPlayer = -1;
             int num;
-            if (input.a(Buttons.A, out num) || input.a(Buttons.Start, out num))
+            if (input.TryGetPressedPad(Buttons.A, out num) || input.TryGetPressedPad(Buttons.Start, out num))
             {
                 if (this.activePlayer < 0)
                 {
@@ -222,7 +222,7 @@ sealed class TitleScreen : ScreenHost
 	}
 	public override void Draw(float elapsed)
 	{
-		Renderer.GetSpriteBatch().Begin();
+		GetScreenManager().GetSpriteBatch().Begin();
 		float num;
 		//Calculate fade
 		if (this.isFadingIn)
@@ -233,16 +233,16 @@ sealed class TitleScreen : ScreenHost
 		}
 		else
 		{
-			num = MathHelper.Clamp(this.fadeProgress * (1f - base.c()), 0f, 1f);
+			num = MathHelper.Clamp(this.fadeProgress * (1f - base.GetTransitionPosition()), 0f, 1f);
 		}
-		Renderer.GetSpriteBatch().Draw(base.GetEntries().c, new Rectangle(0, 0, SaveableGameComponent.BaseResolution.X, SaveableGameComponent.BaseResolution.Y), Color.White * base.d());
+		GetScreenManager().GetSpriteBatch().Draw(base.GetEntries().BackgroundTexture, new Rectangle(0, 0, SaveableGameComponent.BaseResolution.X, SaveableGameComponent.BaseResolution.Y), Color.White * base.GetTransitionAlpha());
 		Color value = new Color(1f, 1f, 1f) * num;
-		Renderer.GetSpriteBatch().Draw(this.titleTexture, this.center, new Rectangle?(new Rectangle(0, 0, this.titleTexture.Width, this.splitHeight)), value, 0f, new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f))), SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().Draw(this.titleTexture, this.center, new Rectangle?(new Rectangle(0, 0, this.titleTexture.Width, this.splitHeight)), value, 0f, new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f))), SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
 		if (!this.isSaving && !this.exitRequested)
 		{
 			if (SaveableGameComponent.IsInputEnabled || SaveableGameComponent.HasSaveData)
 			{
-				Renderer.GetSpriteBatch().Draw(this.promptTexture, new Vector2((float)SaveableGameComponent.BaseResolution.X - (float)(150 + this.promptTexture.Width) * SaveableGameComponent.ScaleFactor, (float)SaveableGameComponent.BaseResolution.Y - (float)(100 + this.promptTexture.Height) * SaveableGameComponent.ScaleFactor), null, value, 0f, Vector2.Zero, SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
+				GetScreenManager().GetSpriteBatch().Draw(this.promptTexture, new Vector2((float)SaveableGameComponent.BaseResolution.X - (float)(150 + this.promptTexture.Width) * SaveableGameComponent.ScaleFactor, (float)SaveableGameComponent.BaseResolution.Y - (float)(100 + this.promptTexture.Height) * SaveableGameComponent.ScaleFactor), null, value, 0f, Vector2.Zero, SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
 			}
 		}
 		// Reveal factor starts at progress 0.25 and reaches 1 at about 0.58.
@@ -254,23 +254,23 @@ sealed class TitleScreen : ScreenHost
 		}
 		// The reveal strip starts widening once num2 passes 0.73, and 3.7267 times the remaining
 		// 0.27 brings it to full width at num2 = 1.
-		Renderer.GetSpriteBatch().Draw(this.titleTexture, this.center + this.revealOffset, new Rectangle?(new Rectangle((int)this.revealOffset.X, (int)this.revealOffset.Y, (int)((float)this.revealSize.X * Math.Min(1f, Math.Max(0f, num2 - 0.73f)*3.7267f)), (int)this.revealSize.Y)), value2, 0f, new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f))), SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
-		Renderer.GetSpriteBatch().Draw(this.titleTexture, this.center + new Vector2(0f, (float)this.splitHeight), new Rectangle?(new Rectangle(0, this.splitHeight, this.lowerWidth, this.titleTexture.Height - this.splitHeight)), value, 0f, new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f))), SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().Draw(this.titleTexture, this.center + this.revealOffset, new Rectangle?(new Rectangle((int)this.revealOffset.X, (int)this.revealOffset.Y, (int)((float)this.revealSize.X * Math.Min(1f, Math.Max(0f, num2 - 0.73f)*3.7267f)), (int)this.revealSize.Y)), value2, 0f, new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f))), SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().Draw(this.titleTexture, this.center + new Vector2(0f, (float)this.splitHeight), new Rectangle?(new Rectangle(0, this.splitHeight, this.lowerWidth, this.titleTexture.Height - this.splitHeight)), value, 0f, new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f))), SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
 		// The slide-in piece starts three quarters of the screen width to the left and reaches its
 		// place as num2 reaches 1.
-		Renderer.GetSpriteBatch().Draw(this.titleTexture, this.center + new Vector2((float)this.slideX -(float)SaveableGameComponent.BaseResolution.X  * 0.75f * (1f - num2), (float)this.splitHeight), new Rectangle?(new Rectangle(this.slideX, this.splitHeight, this.slideSize.X, this.slideSize.Y)), value2, 0f, new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f))), SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
+		GetScreenManager().GetSpriteBatch().Draw(this.titleTexture, this.center + new Vector2((float)this.slideX -(float)SaveableGameComponent.BaseResolution.X  * 0.75f * (1f - num2), (float)this.splitHeight), new Rectangle?(new Rectangle(this.slideX, this.splitHeight, this.slideSize.X, this.slideSize.Y)), value2, 0f, new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f))), SaveableGameComponent.ScaleFactor, SpriteEffects.None, 0f);
 		Vector2 vector = this.center - new Vector2((float)((int)((float)this.titleTexture.Width * 0.5f)), (float)((int)((float)this.titleTexture.Height * 0.5f)));
 		if (this.fadeProgress > 0.65f)
 		{
-			Renderer.GetSpriteBatch().Draw(OptionsScreen.ShallowMaterial.Texture, vector + this.cloudOffsets[0], new Rectangle?(this.cloudRect), value2, 0f, new Vector2((float)((int)((float)this.cloudRect.Width * 0.5f)), (float)((int)((float)this.cloudRect.Height * 0.5f))), SaveableGameComponent.ScaleFactor * 0.4f, SpriteEffects.None, 0f);
+			GetScreenManager().GetSpriteBatch().Draw(OptionsScreen.ShallowMaterial.Texture, vector + this.cloudOffsets[0], new Rectangle?(this.cloudRect), value2, 0f, new Vector2((float)((int)((float)this.cloudRect.Width * 0.5f)), (float)((int)((float)this.cloudRect.Height * 0.5f))), SaveableGameComponent.ScaleFactor * 0.4f, SpriteEffects.None, 0f);
 		}
 		if (this.fadeProgress > 0.45f)
 		{
-			Renderer.GetSpriteBatch().Draw(OptionsScreen.ShallowMaterial.Texture, vector + this.cloudOffsets[1], new Rectangle?(this.cloudRect), value2, 0f, new Vector2((float)((int)((float)this.cloudRect.Width * 0.5f)), (float)((int)((float)this.cloudRect.Height * 0.5f))), SaveableGameComponent.ScaleFactor * 0.4f, SpriteEffects.None, 0f);
+			GetScreenManager().GetSpriteBatch().Draw(OptionsScreen.ShallowMaterial.Texture, vector + this.cloudOffsets[1], new Rectangle?(this.cloudRect), value2, 0f, new Vector2((float)((int)((float)this.cloudRect.Width * 0.5f)), (float)((int)((float)this.cloudRect.Height * 0.5f))), SaveableGameComponent.ScaleFactor * 0.4f, SpriteEffects.None, 0f);
 		}
 		if (this.fadeProgress > 0.55f)
 		{
-			Renderer.GetSpriteBatch().Draw(OptionsScreen.ShallowMaterial.Texture, vector + this.cloudOffsets[2], new Rectangle?(this.cloudRect), value2, 0f, new Vector2((float)((int)((float)this.cloudRect.Width * 0.5f)), (float)((int)((float)this.cloudRect.Height * 0.5f))), SaveableGameComponent.ScaleFactor * 0.4f, SpriteEffects.None, 0f);
+			GetScreenManager().GetSpriteBatch().Draw(OptionsScreen.ShallowMaterial.Texture, vector + this.cloudOffsets[2], new Rectangle?(this.cloudRect), value2, 0f, new Vector2((float)((int)((float)this.cloudRect.Width * 0.5f)), (float)((int)((float)this.cloudRect.Height * 0.5f))), SaveableGameComponent.ScaleFactor * 0.4f, SpriteEffects.None, 0f);
 		}
 		if (this.isSaving || this.exitRequested)
 		{
@@ -278,11 +278,11 @@ sealed class TitleScreen : ScreenHost
 			// selector.
 			this.savePromptShown = true;
 			string text = "Autosaving".ToUpper();
-			Renderer.GetSpriteBatch().DrawString(base.GetEntries().b(), text, new Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, (float)SaveableGameComponent.BaseResolution.Y * 0.75f), new Color(1f, 1f, 1f) * (1f - base.c()) * 0.3f, 0f, base.GetEntries().b().MeasureString(text) * 0.5f, SaveableGameComponent.ScaleFactor * 0.6f, SpriteEffects.None, 0f);
+			GetScreenManager().GetSpriteBatch().DrawString(base.GetEntries().GetSmallFont(), text, new Vector2((float)SaveableGameComponent.BaseResolution.X * 0.5f, (float)SaveableGameComponent.BaseResolution.Y * 0.75f), new Color(1f, 1f, 1f) * (1f - base.GetTransitionPosition()) * 0.3f, 0f, base.GetEntries().GetSmallFont().MeasureString(text) * 0.5f, SaveableGameComponent.ScaleFactor * 0.6f, SpriteEffects.None, 0f);
 		}
 
-		Renderer.GetSpriteBatch().End();
-		ParticleEffectManager.Draw(Renderer.GetSpriteBatch(), BlendState.AlphaBlend, base.GetEntries().d);
+		GetScreenManager().GetSpriteBatch().End();
+		ParticleEffectManager.Draw(GetScreenManager().GetSpriteBatch(), BlendState.AlphaBlend, base.GetEntries().MainCamera);
 	}
 	protected void OnSelectorClosed(IAsyncResult result)
 	{
@@ -309,7 +309,7 @@ sealed class TitleScreen : ScreenHost
 	private void ShowMainMenu()
 	{
 		// Stops it from adding the menu twice when other screens are already open.
-		if (Renderer.GetScreenCount() > 1)
+		if (GetScreenManager().GetScreenCount() > 1)
 		{
 			return;
 		}

@@ -124,7 +124,7 @@ internal sealed class TitleScreen2 : MenuBase
     void PlayButtonClicked(object sender, EventArgs e)
     {
         // Play pushes a new Fb screen; this page is not exited.
-        cursor.kt().Gb9dUda(new Fb());
+        cursor.GetScreenManager().AddScreen(new Fb());
     }
 
     /// <summary>
@@ -132,7 +132,7 @@ internal sealed class TitleScreen2 : MenuBase
     /// </summary>
     void StoreButtonClicked(object sender, EventArgs e)
     {
-        cursor.kt().Gb9dUda(new MarketplaceScreen());
+        cursor.GetScreenManager().AddScreen(new MarketplaceScreen());
     }
 
     /// <summary>
@@ -140,7 +140,7 @@ internal sealed class TitleScreen2 : MenuBase
     /// </summary>
     void CreditsButtonClicked(object sender, EventArgs e)
     {
-        cursor.kt().Gb9dUda(new CreditsScreen());
+        cursor.GetScreenManager().AddScreen(new CreditsScreen());
     }
 
     /// <summary>
@@ -149,6 +149,6 @@ internal sealed class TitleScreen2 : MenuBase
     void ExitButtonClicked(object sender, EventArgs e)
     {
         // Exit ends the whole game, not just this menu.
-        cursor.kt().Game.Exit();
+        cursor.GetScreenManager().Game.Exit();
     }
 }

@@ -13,13 +13,13 @@ internal sealed class TouchTrigger : ContactSensor
 
     protected override bool OnContact(Fixture fixtureA, Fixture fixtureB, Contact contact)
     {
-        // The shared GameWorld.lb flag stops every trigger once any one has fired, and Triggered
+        // The shared GameWorld.IsExitOpen flag stops every trigger once any one has fired, and Triggered
         // stops this one from firing again.
-        if (this.a && !this.Triggered && !GameWorld.lb)
+        if (this.IsEnabled && !this.Triggered && !GameWorld.IsExitOpen)
         {
             if (fixtureA.Body.UserData is PlayerVehicle || fixtureB.Body.UserData is PlayerVehicle)
             {
-                GameWorld.lb = true;
+                GameWorld.IsExitOpen = true;
                 OptionsScreen.SetSelectedIndex(0);
                 this.Triggered = true;
             }

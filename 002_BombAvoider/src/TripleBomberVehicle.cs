@@ -52,20 +52,20 @@ internal class TripleBomberVehicle : Turret
 		rightJet = new PersonalParticleEmittor(60, SceneManager.ParticleEffectManager.GetParticleSystem(2), Position, Vector2.Zero, false);
 		leftJet = new PersonalParticleEmittor(60, SceneManager.ParticleEffectManager.GetParticleSystem(2), Position, Vector2.Zero, false);
 
-		ef = 3;
-		eg = 0;
+		BurstSize = 3;
+		VolleyCount = 0;
 
-		eh = 0.15f;
-		// Burst and volley counters start from ef and eg and are reloaded by Initialize when the
+		ShotInterval = 0.15f;
+		// Burst and volley counters start from BurstSize and VolleyCount and are reloaded by Initialize when the
 		// vehicle is reused.
-		BurstRemaining = ef;
-		VolleysRemaining = eg;
+		BurstRemaining = BurstSize;
+		VolleysRemaining = VolleyCount;
 
 		BaseSpeed = BaseSpeed2;
 		// With BaseSpeed 750 these come to 637.5 and 975.
 		RetreatDistance = BaseSpeed * 0.85f;
 		ReengageDistance = BaseSpeed * 1.3f;
-		el = 680;
+		Acceleration = 680;
 		EngageRange = 190f;
 	}
 
@@ -79,8 +79,8 @@ internal class TripleBomberVehicle : Turret
 			rightJet.Reset(p);
 			leftJet.Reset(p);
 		}
-		BurstRemaining = ef;
-		VolleysRemaining = eg;
+		BurstRemaining = BurstSize;
+		VolleysRemaining = VolleyCount;
 	}
 
 	public override void Update2(float elapsed)
@@ -106,6 +106,6 @@ internal class TripleBomberVehicle : Turret
 
 	protected override void Fire()
 	{
-		Controller.a(Position, Heading, ProjectileKind.Bomb);
+		Controller.Spawn(Position, Heading, ProjectileKind.Bomb);
 	}
 }

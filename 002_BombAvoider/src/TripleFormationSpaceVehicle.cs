@@ -24,8 +24,8 @@ internal sealed class TripleFormationSpaceVehicle : TripleFormationVehicle
         IsSuppressed();
 
         ExplosionKind = default(MenuButton.ButtonKind);
-        // BaseSpeed is set after el; both override what the base constructor set.
-        el = 775f;
+        // BaseSpeed is set after Acceleration; both override what the base constructor set.
+        Acceleration = 775f;
         BaseSpeed = 900f;
     }
 
@@ -38,7 +38,7 @@ internal sealed class TripleFormationSpaceVehicle : TripleFormationVehicle
         {
             // One plasma shot per trail point, all along the same heading; an empty trail array
             // fires nothing.
-            shooter.a(TrailPoints[i], Heading, ProjectileKind.Plasma);
+            shooter.Spawn(TrailPoints[i], Heading, ProjectileKind.Plasma);
         }
     }
 }

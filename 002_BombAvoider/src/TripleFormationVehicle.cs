@@ -85,15 +85,15 @@ internal class TripleFormationVehicle : Turret
 		this.wakeEmitter4 = new PersonalParticleEmittor(60f, ParticleEffectManager.GetParticleSystem(2), this.Position, Vector2.Zero, false);
 		this.wakeEmitter5 = new PersonalParticleEmittor(60f, ParticleEffectManager.GetParticleSystem(2), this.Position, Vector2.Zero, false);
 		this.wakeEmitter6 = new PersonalParticleEmittor(60f, ParticleEffectManager.GetParticleSystem(2), this.Position, Vector2.Zero, false);
-		this.ef = 2;
-		this.eg = 0;
-		this.eh = 0.3f;
-		// Starts with a full burst of ef shots and eg extra volleys, so total shots are ef * (eg +
+		this.BurstSize = 2;
+		this.VolleyCount = 0;
+		this.ShotInterval = 0.3f;
+		// Starts with a full burst of BurstSize shots and VolleyCount extra volleys, so total shots are BurstSize * (VolleyCount +
 		// 1): 2 * 1 = 2 here.
-		this.BurstRemaining = this.ef;
-		this.VolleysRemaining = this.eg;
+		this.BurstRemaining = this.BurstSize;
+		this.VolleysRemaining = this.VolleyCount;
 		this.EngageRange = 100f;
-		this.el = 750f;
+		this.Acceleration = 750f;
 		this.BaseSpeed = 800f;
 		// With BaseSpeed 800 these work out to 600 and 1040.
 		this.RetreatDistance = this.BaseSpeed * 0.75f;
@@ -117,8 +117,8 @@ internal class TripleFormationVehicle : Turret
 			this.wakeEmitter6.Reset(position);
 		}
 		// Reinitialising refills the burst and volley counters so a reused vehicle fires again.
-		this.BurstRemaining = this.ef;
-		this.VolleysRemaining = this.eg;
+		this.BurstRemaining = this.BurstSize;
+		this.VolleysRemaining = this.VolleyCount;
 	}
 
 
@@ -128,7 +128,7 @@ internal class TripleFormationVehicle : Turret
 		// Leave mode: the wave timer ran out while not suppressed, the vehicle is done, or the
 		// player is inactive. It speeds off at 1.5x and is removed once farther than one screen
 		// width from the player.
-		if ((!this.Suppressed && AttackWaveList.SpawnTimer < 0f) || this.IsDone || !GameWorld.hx.IsActive)
+		if ((!this.Suppressed && AttackWaveList.SpawnTimer < 0f) || this.IsDone || !GameWorld.Player.IsActive)
 		{
 			targetSpeed = this.BaseSpeed * 1.5f;
 			this.AlertLevel = Math.Max(0f, this.AlertLevel - elapsed * 2f);
@@ -138,7 +138,7 @@ internal class TripleFormationVehicle : Turret
 				this.IsDone = true;
 				OptionsScreen.SetTarget(OptionsScreen.GetTarget() + 1);
 			}
-			if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
+			if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
 			{
 				this.Deactivate();
 			}
@@ -150,31 +150,31 @@ internal class TripleFormationVehicle : Turret
 			this.Health -= elapsed;
 			if (this.Health < 0f)
 			{
-				if (GameWorld.n.jp == 0)
+				if (GameWorld.Notifications.ActiveCount == 0)
 				{
-					GameWorld.n.a(new MenuButton(StringTable.a(68826854), 1.3f, MenuButton.ButtonKind.RoundWin));
+					GameWorld.Notifications.Add(new MenuButton(StringTable.a(68826854), 1.3f, MenuButton.ButtonKind.RoundWin));
 				}
 				this.IsDone = true;
 			}
 			if (this.VolleyPause < 0f)
 			{
-				Vector2 playerPosition = GameWorld.hx.GetPixelPosition();
-				// Once a burst has begun (BurstRemaining < ef) it finishes regardless of range;
+				Vector2 playerPosition = GameWorld.Player.GetPixelPosition();
+				// Once a burst has begun (BurstRemaining < BurstSize) it finishes regardless of range;
 				// only the first shot needs the player within EngageRange.
-				if (this.FireCooldown < 0f && this.BurstRemaining > 0 && (this.BurstRemaining < this.ef || Vector2.Distance(playerPosition, this.Position) < this.EngageRange))
+				if (this.FireCooldown < 0f && this.BurstRemaining > 0 && (this.BurstRemaining < this.BurstSize || Vector2.Distance(playerPosition, this.Position) < this.EngageRange))
 				{
 					this.Fire();
 					this.BurstRemaining--;
-					this.FireCooldown = this.eh;
+					this.FireCooldown = this.ShotInterval;
 					// After the last burst, a non-suppressed vehicle counts toward the target and
 					// then leaves.
 					if (this.BurstRemaining == 0)
 					{
 						if (this.VolleysRemaining > 0)
 						{
-							this.BurstRemaining = this.ef;
+							this.BurstRemaining = this.BurstSize;
 							this.VolleysRemaining--;
-							this.VolleyPause = this.ej;
+							this.VolleyPause = this.VolleyDelay;
 						}
 						else
 						{
@@ -298,7 +298,7 @@ internal class TripleFormationVehicle : Turret
 	{
 		for (int index = 0; index < this.TrailPoints.Length; index++)
 		{
-			this.shooter.a(this.TrailPoints[index], base.Heading, ProjectileKind.SeaMine);
+			this.shooter.Spawn(this.TrailPoints[index], base.Heading, ProjectileKind.SeaMine);
 		}
 	}
 
@@ -306,7 +306,7 @@ internal class TripleFormationVehicle : Turret
 	public override bool Draw(float elapsed, SpriteBatch spriteBatch)
 	{
 		// Off screen only the base draw runs, and false is returned.
-		if (!GameWorld.hu.OnScreen(this.Position, (float)this.BodySprite.SourceRect.Value.Height * 1f))
+		if (!GameWorld.Camera.OnScreen(this.Position, (float)this.BodySprite.SourceRect.Value.Height * 1f))
 		{
 			base.Draw(elapsed, spriteBatch);
 			return false;

@@ -6,6 +6,7 @@ using FloodedRenderEngine;
 using FloodedRenderEngine.SceneItems.TileGridClasses;
 internal abstract partial class Turret
 {
+    public enum FactionKind { Dormant, Badguy, Enemy = Badguy }
     public VehicleModel Vehicle;
     public bool IsActive = false;
     public bool IsDone = false;
@@ -153,7 +154,7 @@ internal abstract partial class Turret
         ChaseSound.Stop();
         ChaseSound.SetVolumeScale(0f);
         isSoundPlaying = false;
-        Vector2 aim = this.targetsPlayer ? GameWorld.hx.GetPixelPosition() : this.Target;
+        Vector2 aim = this.targetsPlayer ? GameWorld.Player.GetPixelPosition() : this.Target;
         // Headings are stored a quarter turn behind the Atan2 angle, so heading 0 points along +Y;
         // the movement code adds the quarter turn back before taking cos and sin.
         Heading = (float)Math.Atan2((aim.Y - Position.Y), (aim.X - Position.X));
@@ -163,7 +164,7 @@ internal abstract partial class Turret
     public virtual void Update2(float elapsed)
     {
         float maxSpeed = BaseSpeed;
-        float playerDistance = Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.Position);
+        float playerDistance = Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position);
         if (playerDistance < 1600)
         {
             // Volume falls off linearly with distance: full at 100 pixels or less, about 0.4 (0.5
@@ -206,7 +207,7 @@ internal abstract partial class Turret
         // Once the wave timer runs out, the turret is done or the player is inactive, the turret
         // stops attacking and speeds off at 1.5x until it is a screen width away, then
         // deactivates.
-        if ((!Suppressed && AttackWaveList.SpawnTimer < 0f) || IsDone | (!GameWorld.hx.IsActive))
+        if ((!Suppressed && AttackWaveList.SpawnTimer < 0f) || IsDone | (!GameWorld.Player.IsActive))
         {
             maxSpeed = BaseSpeed * 1.5f;
             this.Heading += TurnVelocity;
@@ -218,7 +219,7 @@ internal abstract partial class Turret
                 IsDone = true;
                 OptionsScreen.SetTarget(OptionsScreen.GetTarget() + 1);
             }
-            if (Vector2.Distance(GameWorld.hx.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
+            if (Vector2.Distance(GameWorld.Player.GetPixelPosition(), this.Position) > SaveableGameComponent.BaseResolution.X)
             {
                 Deactivate();
             }
@@ -233,15 +234,15 @@ internal abstract partial class Turret
             {
                 // The message is only queued when that counter reads zero, so it is not stacked on
                 // top of another one.
-                if (GameWorld.n.jp == 0)
+                if (GameWorld.Notifications.ActiveCount == 0)
                 {
                     if (this.ExplosionKind == MenuButton.ButtonKind.Good)
                     {
-                        GameWorld.n.a(new MenuButton(StringTable.a(68826813), 1.3f, this.ExplosionKind));
+                        GameWorld.Notifications.Add(new MenuButton(StringTable.a(68826813), 1.3f, this.ExplosionKind));
                     }
                     else
                     {
-                        GameWorld.n.a(new MenuButton(StringTable.a(68826854), 1.3f, this.ExplosionKind));
+                        GameWorld.Notifications.Add(new MenuButton(StringTable.a(68826854), 1.3f, this.ExplosionKind));
                     }
                 }
                 IsDone = true;
@@ -263,7 +264,7 @@ internal abstract partial class Turret
                         // quarter second; at zero speed it becomes infinite and firing is
                         // suppressed by the check below.
                         float leadTime = playerDistance / speed + .25f; // Extra quarter sec for turning, just an approximate, naive aim solution
-                        aimPoint = GameWorld.hx.GetPixelPosition() + GameWorld.hx.GetPixelVelocity() * leadTime;
+                        aimPoint = GameWorld.Player.GetPixelPosition() + GameWorld.Player.GetPixelVelocity() * leadTime;
                         distance = Vector2.Distance(aimPoint, this.Position);
                         // Shots predicted more than 1.5 seconds ahead are withheld, because the
                         // prediction is too unreliable at that range.
@@ -275,8 +276,8 @@ internal abstract partial class Turret
                     }
                     else
                     {
-                        aimPoint = GameWorld.hx.GetPixelPosition();
-                        float playerHeading = AngleMath.AngleOfVector(GameWorld.hx.GetPixelVelocity(), AngleMath.Heading.Up);
+                        aimPoint = GameWorld.Player.GetPixelPosition();
+                        float playerHeading = AngleMath.AngleOfVector(GameWorld.Player.GetPixelVelocity(), AngleMath.Heading.Up);
                         float angleOff = Math.Abs(AngleMath.AngleDifference(this.Heading + (float)Math.PI, playerHeading));
                         // Without lead, the range scales with how far our reversed heading is from
                         // the player's heading: head-on gives the full EngageRange, and directions
@@ -460,9 +461,9 @@ internal abstract partial class Turret
     {
         // Marker at the screen edge, in the direction of the off-screen turret
         Vector2 marker;
-        if (AlertLevel > 0f && Turret.TrySegmentHitsBounds(((SceneItem)GameWorld.hu).Position, Position, out marker))
+        if (AlertLevel > 0f && Turret.TrySegmentHitsBounds(((SceneItem)GameWorld.Camera).Position, Position, out marker))
         {
-            Rectangle rectangle = ((SceneItem)GameWorld.hu).BoundingRect;
+            Rectangle rectangle = ((SceneItem)GameWorld.Camera).BoundingRect;
             // The marker is clamped half a sprite inside each edge so it is drawn fully on screen.
             if (marker.X < rectangle.X + TargetMarker.SourceRect.Value.Width * 0.5f)
             {
@@ -495,7 +496,7 @@ internal abstract partial class Turret
         Vector2 position = this.Position;
         // Off-screen turrets only draw their edge marker, and returning false tells callers
         // nothing else was drawn.
-        if (!GameWorld.hu.OnScreen(position, BodySprite.SourceRect.Value.Height * 0.6f))
+        if (!GameWorld.Camera.OnScreen(position, BodySprite.SourceRect.Value.Height * 0.6f))
         {
             DrawOffscreenMarker(elapsed, spriteBatch);
             return false;
@@ -543,7 +544,7 @@ internal abstract partial class Turret
     /// </summary>
     public static bool TrySegmentHitsBounds(Vector2 start, Vector2 end, out Vector2 hit)
     {
-        Rectangle rect = ((SceneItem)GameWorld.hu).BoundingRect;
+        Rectangle rect = ((SceneItem)GameWorld.Camera).BoundingRect;
         hit = Vector2.Zero;
         // Each edge is only tested when the end point lies beyond it, and the first edge crossed
         // is returned, in the order left, right, top, bottom.
@@ -578,7 +579,7 @@ internal abstract partial class Turret
     /// </summary>
     protected static bool ClipSegmentToBounds(Vector2 start, Vector2 end, out Vector2 first, out Vector2 second)
     {
-        Rectangle rect = ((SceneItem)GameWorld.hu).BoundingRect;
+        Rectangle rect = ((SceneItem)GameWorld.Camera).BoundingRect;
         first = Vector2.Zero;
         second = Vector2.Zero;
         int found = 0;

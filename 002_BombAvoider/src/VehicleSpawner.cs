@@ -191,13 +191,13 @@ internal sealed class VehicleSpawner : List<Turret>
 
             case BombAvoider.VehicleModel.QuadBomberDesert:
                 {
-                    vehicle = new Cb(entityFactory, position, originDir);
+                    vehicle = new DesertQuadBomber(entityFactory, position, originDir);
                     break;
                 }
 
             case BombAvoider.VehicleModel.QuadBomberSpace:
                 {
-                    vehicle = new Db(entityFactory, position, originDir);
+                    vehicle = new SpaceQuadBomber(entityFactory, position, originDir);
                     break;
                 }
 
@@ -215,7 +215,7 @@ internal sealed class VehicleSpawner : List<Turret>
 
             case BombAvoider.VehicleModel.MultiBomberDesert:
                 {
-                    vehicle = new fb(entityFactory, position, originDir);
+                    vehicle = new DesertMultiBomber(entityFactory, position, originDir);
                     break;
                 }
 
@@ -239,19 +239,19 @@ internal sealed class VehicleSpawner : List<Turret>
 
             case BombAvoider.VehicleModel.Helicopter:
                 {
-                    vehicle = new Ba(entityFactory, position, originDir);
+                    vehicle = new HelicopterEnemy(entityFactory, position, originDir);
                     break;
                 }
 
             case BombAvoider.VehicleModel.HelicopterDesert:
                 {
-                    vehicle = new Ca(entityFactory, position, originDir);
+                    vehicle = new DesertHelicopter(entityFactory, position, originDir);
                     break;
                 }
 
             case BombAvoider.VehicleModel.HelicopterSnow:
                 {
-                    vehicle = new Da(entityFactory, position, originDir);
+                    vehicle = new SnowHelicopter(entityFactory, position, originDir);
                     break;
                 }
 
@@ -319,7 +319,7 @@ internal sealed class VehicleSpawner : List<Turret>
 
             case BombAvoider.VehicleModel.MineSnowPlane:
                 {
-                    vehicle = new bb(projectileList, position, originDir);
+                    vehicle = new MineSnowAircraft(projectileList, position, originDir);
                     break;
                 }
 
@@ -331,7 +331,7 @@ internal sealed class VehicleSpawner : List<Turret>
 
             case BombAvoider.VehicleModel.MineSpacePlane:
                 {
-                    vehicle = new cb(projectileList, position, originDir);
+                    vehicle = new SpaceMinePlane(projectileList, position, originDir);
                     break;
                 }
 
@@ -403,7 +403,7 @@ internal sealed class VehicleSpawner : List<Turret>
     {
         // The shared battlefield is advanced before any vehicle, so shots fired this frame start
         // from the updated state.
-        entityFactory.a(elapsedTime);
+        entityFactory.Update(elapsedTime);
         // SpawnCount and Progress are rebuilt every frame; ActiveCount is never reset here and
         // keeps growing across frames.
         SpawnCount = 0;
@@ -457,7 +457,7 @@ internal sealed class VehicleSpawner : List<Turret>
         {
             // The battlefield is drawn only in the good-guy pass, before those vehicles, so it
             // sits under them and above the bad guys drawn earlier.
-            entityFactory.a(elapsedTime, spriteBatch);
+            entityFactory.Draw(elapsedTime, spriteBatch);
 
             vehicles = goodguyVehicles;
         }
@@ -483,7 +483,7 @@ internal sealed class VehicleSpawner : List<Turret>
             vehicle.IsDone = true;
         }
 
-        entityFactory.a();
+        entityFactory.UpdateAll();
         entityFactory.Clear();
     }
 
@@ -497,7 +497,7 @@ internal sealed class VehicleSpawner : List<Turret>
             vehicle.Dispose();
         }
 
-        entityFactory.a();
+        entityFactory.UpdateAll();
     }
 
     /// <summary>

@@ -12,26 +12,26 @@ internal sealed class WaveSpawner : Animator {
   public override bool Update(float a) {
     this.IsRunning = false;
     // Waves are added only for the one named level; other levels get none from here.
-    if (GameWorld.Q.Name == StringTable.a(68817785)) {
+    if (GameWorld.CurrentMap.Name == StringTable.a(68817785)) {
       WaveGroup wave = new WaveGroup();
       // Each entry reads as count, delay in seconds, model; a wave's groups are staggered by their
       // delays, e.g. 6 triple bombers at once, then 6 quad bombers at 15 s.
-      wave.a(new VehicleSpawn(6, 0.0f, BombAvoider.VehicleModel.TripleBomberSpace));
-      wave.a(new VehicleSpawn(6, 15f, BombAvoider.VehicleModel.QuadBomberSpace));
-      GameWorld.m.Add(wave);
+      wave.AddItem(new VehicleSpawn(6, 0.0f, BombAvoider.VehicleModel.TripleBomberSpace));
+      wave.AddItem(new VehicleSpawn(6, 15f, BombAvoider.VehicleModel.QuadBomberSpace));
+      GameWorld.AttackWaves.Add(wave);
       wave = new WaveGroup();
-      wave.a(new VehicleSpawn(4, 0.0f, BombAvoider.VehicleModel.TripleBomberSpace));
-      wave.a(new VehicleSpawn(2, 15f, BombAvoider.VehicleModel.MultiBomberSpace));
-      wave.a(new VehicleSpawn(3, 15f, BombAvoider.VehicleModel.QuadBomberSpace));
-      wave.a(new VehicleSpawn(3, 25f, BombAvoider.VehicleModel.SpeedBomberSpace));
-      GameWorld.m.Add(wave);
+      wave.AddItem(new VehicleSpawn(4, 0.0f, BombAvoider.VehicleModel.TripleBomberSpace));
+      wave.AddItem(new VehicleSpawn(2, 15f, BombAvoider.VehicleModel.MultiBomberSpace));
+      wave.AddItem(new VehicleSpawn(3, 15f, BombAvoider.VehicleModel.QuadBomberSpace));
+      wave.AddItem(new VehicleSpawn(3, 25f, BombAvoider.VehicleModel.SpeedBomberSpace));
+      GameWorld.AttackWaves.Add(wave);
       wave = new WaveGroup();
-      wave.a(new VehicleSpawn(5, 0.0f, BombAvoider.VehicleModel.SpeedBomberSpace));
-      wave.a(new VehicleSpawn(4, 20f, BombAvoider.VehicleModel.TripleBomberSpace));
-      wave.a(new VehicleSpawn(1, 25f, BombAvoider.VehicleModel.HelicopterSpace));
-      wave.a(new VehicleSpawn(3, 30f, BombAvoider.VehicleModel.MultiBomberSpace));
-      wave.a(new VehicleSpawn(3, 30f, BombAvoider.VehicleModel.HeavyBomberSpace));
-      GameWorld.m.Add(wave);
+      wave.AddItem(new VehicleSpawn(5, 0.0f, BombAvoider.VehicleModel.SpeedBomberSpace));
+      wave.AddItem(new VehicleSpawn(4, 20f, BombAvoider.VehicleModel.TripleBomberSpace));
+      wave.AddItem(new VehicleSpawn(1, 25f, BombAvoider.VehicleModel.HelicopterSpace));
+      wave.AddItem(new VehicleSpawn(3, 30f, BombAvoider.VehicleModel.MultiBomberSpace));
+      wave.AddItem(new VehicleSpawn(3, 30f, BombAvoider.VehicleModel.HeavyBomberSpace));
+      GameWorld.AttackWaves.Add(wave);
     }
     return false;
   }

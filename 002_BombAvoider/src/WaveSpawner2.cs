@@ -41,7 +41,7 @@ internal sealed class WaveSpawner2 : AnimatedBarrier
         {
             // With no enemies left, an open barrier closes; while unlocked, it follows the enemy
             // count every frame.
-            if (GameWorld.m.Count == 0)
+            if (GameWorld.AttackWaves.Count == 0)
             {
                 if (IsOpen)
                 {

@@ -6,7 +6,7 @@ internal sealed class LeaderboardPanel : MenuBase
     private OptionsScreen.MenuItem item;
     private bool wasCovered = false;
     private bool isAlternate = false;
-    private MenuLayout menuLayout = null;
+    private MenuLayout menuLayout;
     private List<SaveSummary> summaries = new List<SaveSummary>();
     public LeaderboardPanel(OptionsScreen.MenuItem item, MenuLayout menuLayout, bool isAlternate, CarouselMenu menu) : base(null, menu)
     {
@@ -216,6 +216,16 @@ internal sealed class BlastMine : HazardBase
 
 internal sealed partial class MenuButton : Animator
 {
+	public enum ButtonKind
+	{
+		Primary,
+		Secondary,
+		Tertiary,
+		Good = Primary, First = Primary, Default = Primary, Normal = Primary, Standard = Primary,
+		b = Primary, Banner = Primary, Popup = Primary, RoundWin = Primary, Notice = Primary,
+		Bad = Secondary, Warning = Secondary,
+		Boss = Tertiary
+	}
 	public static Microsoft.Xna.Framework.Rectangle SharedRect = Microsoft.Xna.Framework.Rectangle.Empty;
 	public static Microsoft.Xna.Framework.Rectangle KindZeroRect = Microsoft.Xna.Framework.Rectangle.Empty;
 	public static Microsoft.Xna.Framework.Rectangle KindOneRect = Microsoft.Xna.Framework.Rectangle.Empty;
@@ -268,8 +278,8 @@ internal sealed partial class MenuButton : Animator
 		this.AddText(new Microsoft.Xna.Framework.Vector2(((float)rectangle.Width + (float)MenuButton.SharedRect.Width) * 0.28f, (float)MenuButton.SharedRect.Height * 0.12f), label, 0.8f, BombAvoiderGame.mainScene.GetFont());
 		this.timer = startTime;
 		this.SetPaused(false);
-		base.enterTransition = Animator.Transition.None;
-		base.exitTransition = Animator.Transition.None;
+		base.enterTransition = Animator.TransitionState.Receding;
+		base.exitTransition = Animator.TransitionState.Receding;
 	}
 	public override void Reset()
 	{
@@ -313,7 +323,7 @@ internal sealed class ConfirmScreen : ScreenHost
 		// A value of -1 marks a dialog created without a value. The value is passed back unchanged
 		// in both the accepted and cancelled events.
 		this.value = -1;
-		this.SetIsPopup(true);
+		this.SetPopup(true);
 		this.SetTransitionOnTime(0.5f);
 		this.SetTransitionOffTime(0.5f);
 	}
@@ -451,17 +461,17 @@ internal sealed class ConfirmScreen : ScreenHost
 	{
 		base.GetEntries().DrawFade(this.GetTransitionAlpha() * 0.9f, 1);
 		Microsoft.Xna.Framework.Color color = new Microsoft.Xna.Framework.Color(255, 255, 255) * this.GetTransitionAlpha();
-		Renderer.GetSpriteBatch().Begin();
-		Renderer.GetSpriteBatch().Draw(this.backgroundTexture, new Microsoft.Xna.Framework.Vector2((this.screenSize.X - (float)this.backgroundTexture.Width) / 2f, (this.screenSize.Y - (float)this.backgroundTexture.Height) / 2f), color);
+		GetScreenManager().GetSpriteBatch().Begin();
+		GetScreenManager().GetSpriteBatch().Draw(this.backgroundTexture, new Microsoft.Xna.Framework.Vector2((this.screenSize.X - (float)this.backgroundTexture.Width) / 2f, (this.screenSize.Y - (float)this.backgroundTexture.Height) / 2f), color);
 		if (this.showIcon)
 		{
-			Renderer.GetSpriteBatch().Draw(this.iconTexture, new Microsoft.Xna.Framework.Vector2(this.screenSize.X / 2f, this.screenSize.Y / 2f + (float)this.iconTexture.Height * 0.35f), default(Microsoft.Xna.Framework.Rectangle?), color, 0f, new Microsoft.Xna.Framework.Vector2((float)this.iconTexture.Width * 0.5f, (float)this.iconTexture.Height * 0.9f), 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+			GetScreenManager().GetSpriteBatch().Draw(this.iconTexture, new Microsoft.Xna.Framework.Vector2(this.screenSize.X / 2f, this.screenSize.Y / 2f + (float)this.iconTexture.Height * 0.35f), default(Microsoft.Xna.Framework.Rectangle?), color, 0f, new Microsoft.Xna.Framework.Vector2((float)this.iconTexture.Width * 0.5f, (float)this.iconTexture.Height * 0.9f), 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 		}
 		else
 		{
 			if (this.title.Length > 0)
 			{
-				Renderer.GetSpriteBatch().DrawString(base.GetEntries().GetFont(), this.title, this.titlePosition, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, Microsoft.Xna.Framework.Vector2.Zero, ConfirmScreen.titleScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+				GetScreenManager().GetSpriteBatch().DrawString(base.GetEntries().GetFont(), this.title, this.titlePosition, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, Microsoft.Xna.Framework.Vector2.Zero, ConfirmScreen.titleScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 			}
 			// The message scale is a static field. Once a tall message shrinks it so the text fits
 			// 270 pixels, every later dialog keeps the smaller scale. For example, a message 540
@@ -472,7 +482,7 @@ internal sealed class ConfirmScreen : ScreenHost
 			}
 			if (this.message.Length > 0)
 			{
-				Renderer.GetSpriteBatch().DrawString(base.GetEntries().GetFont(), this.message, this.messagePosition, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, Microsoft.Xna.Framework.Vector2.Zero, ConfirmScreen.messageScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+				GetScreenManager().GetSpriteBatch().DrawString(base.GetEntries().GetFont(), this.message, this.messagePosition, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, Microsoft.Xna.Framework.Vector2.Zero, ConfirmScreen.messageScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 			}
 		}
 		if (!this.showIcon)
@@ -486,10 +496,10 @@ internal sealed class ConfirmScreen : ScreenHost
 				vector.X = vector.X + 100f;
 				vector.Y = vector.Y + 290f;
 				this.acceptButtonPosition = vector;
-				Renderer.GetSpriteBatch().Draw(ScreenManager.PanelTexture, vector, default(Microsoft.Xna.Framework.Rectangle?), color, 0f, new Microsoft.Xna.Framework.Vector2((float)ScreenManager.PanelTexture.Width * 0.5f, (float)ScreenManager.PanelTexture.Height * 0.5f), this.buttonScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+				GetScreenManager().GetSpriteBatch().Draw(ScreenManager.PanelTexture, vector, default(Microsoft.Xna.Framework.Rectangle?), color, 0f, new Microsoft.Xna.Framework.Vector2((float)ScreenManager.PanelTexture.Width * 0.5f, (float)ScreenManager.PanelTexture.Height * 0.5f), this.buttonScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 				vector.X = vector.X + 43f;
 				vector.Y = vector.Y - 3f;
-				Renderer.GetSpriteBatch().DrawString(base.GetEntries().GetFont(), StringTable.Get(68825920), vector, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, new Microsoft.Xna.Framework.Vector2(0f, base.GetEntries().GetFont().MeasureString(StringTable.Get(68825920)).Y * 0.5f), 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+				GetScreenManager().GetSpriteBatch().DrawString(base.GetEntries().GetFont(), StringTable.Get(68825920), vector, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, new Microsoft.Xna.Framework.Vector2(0f, base.GetEntries().GetFont().MeasureString(StringTable.Get(68825920)).Y * 0.5f), 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 			}
 			else
 			{
@@ -503,12 +513,12 @@ internal sealed class ConfirmScreen : ScreenHost
 			vector.X = vector.X + 350f;
 			vector.Y = vector.Y + 3f;
 			this.cancelButtonPosition = vector;
-			Renderer.GetSpriteBatch().Draw(ScreenManager.PixelTexture, vector, default(Microsoft.Xna.Framework.Rectangle?), color, 0f, new Microsoft.Xna.Framework.Vector2((float)ScreenManager.PixelTexture.Width * 0.5f, (float)ScreenManager.PixelTexture.Height * 0.5f), this.buttonScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+			GetScreenManager().GetSpriteBatch().Draw(ScreenManager.PixelTexture, vector, default(Microsoft.Xna.Framework.Rectangle?), color, 0f, new Microsoft.Xna.Framework.Vector2((float)ScreenManager.PixelTexture.Width * 0.5f, (float)ScreenManager.PixelTexture.Height * 0.5f), this.buttonScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 			vector.X = vector.X + 43f;
 			vector.Y = vector.Y - 3f;
-			Renderer.GetSpriteBatch().DrawString(base.GetEntries().GetFont(), StringTable.Get(68825933), vector, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, new Microsoft.Xna.Framework.Vector2(0f, base.GetEntries().GetFont().MeasureString(StringTable.Get(68825933)).Y * 0.5f), 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+			GetScreenManager().GetSpriteBatch().DrawString(base.GetEntries().GetFont(), StringTable.Get(68825933), vector, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, new Microsoft.Xna.Framework.Vector2(0f, base.GetEntries().GetFont().MeasureString(StringTable.Get(68825933)).Y * 0.5f), 1f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 		}
-		Renderer.GetSpriteBatch().End();
+		GetScreenManager().GetSpriteBatch().End();
 	}
 	private void FinishLoading()
 	{
@@ -517,7 +527,7 @@ internal sealed class ConfirmScreen : ScreenHost
 	private void LoadAssets()
 	{
 		this.backgroundTexture = ((ScreenManager)base.GetEntries()).GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68825942));
-		this.screenSize = new Microsoft.Xna.Framework.Vector2((float)base.GetEntries().Display.ViewPortSize.X, (float)base.GetEntries().Display.ViewPortSize.Y);
+		this.screenSize = new Microsoft.Xna.Framework.Vector2((float)base.GetEntries().MainCamera.ViewPortSize.X, (float)base.GetEntries().MainCamera.ViewPortSize.Y);
 		this.messageSize = base.GetEntries().GetFont().MeasureString(this.message) * ConfirmScreen.messageScale;
 		this.titleSize = base.GetEntries().GetFont().MeasureString(this.title) * ConfirmScreen.titleScale;
 		// With no message, the title is centred on screen. Otherwise the title is raised by 100
@@ -720,7 +730,7 @@ internal sealed class TimedCommand : Animator
 					// The projectile's angle is the boss-to-target angle turned by pi. The target
 					// is offset (-100, 100) from the player.
 					ArcingProjectile projectile = new ArcingProjectile(boss.GetPosition(), AngleMath.AngleBetween(boss.GetPosition(), target) + 3.1415927f, target);
-					GameWorld.Objects.Add(projectile);
+					GameWorld.GameObjects.Add(projectile);
 					this.remaining = 2f;
 				}
 				else if (name == StringTable.Get(68814029))
@@ -737,7 +747,7 @@ internal sealed class TimedCommand : Animator
 				else if (name == StringTable.Get(68813824))
 				{
 					// Every screen is closed before the credits screen is added.
-					BombAvoiderGame.mainScene.ExitAllScreens();
+					((ScreenManager)BombAvoiderGame.mainScene).ExitAllScreens();
 					BombAvoiderGame.mainScene.AddScreen(new CreditsScreen());
 				}
 			}
@@ -755,9 +765,9 @@ internal sealed class TimedCommand : Animator
 	}
 	private BossUfo FindBoss()
 	{
-		for (int i = 0; i < GameWorld.Enemies.Count; i++)
+		for (int i = 0; i < GameWorld.EnemySpawner.Count; i++)
 		{
-			Turret enemy = GameWorld.Enemies[i];
+			Turret enemy = GameWorld.EnemySpawner[i];
 			if (enemy.IsActive && enemy is BossUfo)
 			{
 				return (BossUfo)enemy;
@@ -814,11 +824,11 @@ internal class MinePlaneEntity : Turret
 		this.ScoresOnKill = false;
 		// With zero volleys and a burst of one, this plane drops a single mine per burst and does
 		// not fire volleys.
-		this.MaxVolleys = 0;
-		this.VolleysRemaining = this.MaxVolleys;
-		this.MaxBurst = 1;
-		this.BurstRemaining = this.MaxBurst;
-		this.FireInterval = 0.15f;
+		this.VolleyCount = 0;
+		this.VolleysRemaining = this.VolleyCount;
+		this.BurstSize = 1;
+		this.BurstRemaining = this.BurstSize;
+		this.ShotInterval = 0.15f;
 		this.BaseSpeed = 500f;
 		this.EngageRange = 100f;
 		this.DirectAim = true;
@@ -837,9 +847,9 @@ internal class MinePlaneEntity : Turret
 		{
 			// A zero target means none was given, so the plane heads for the centre of the map.
 			// For example, a 40x30 map with 32-pixel tiles gives a target of (640, 480).
-			this.Target = new Microsoft.Xna.Framework.Vector2(GameWorld.Map.MapDimensions.X * GameWorld.Map.TileSize.X * 0.5f, GameWorld.Map.MapDimensions.Y * GameWorld.Map.TileSize.Y * 0.5f);
+			this.Target = new Microsoft.Xna.Framework.Vector2(GameWorld.CurrentMap.MapDimensions.X * GameWorld.CurrentMap.TileSize.X * 0.5f, GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y * 0.5f);
 		}
-		this.BurstRemaining = this.MaxBurst;
+		this.BurstRemaining = this.BurstSize;
 	}
 	public override void Update2(float elapsed)
 	{
@@ -855,9 +865,9 @@ internal class MinePlaneEntity : Turret
 		this.rearTrail.Update(elapsed);
 	}
 	/// <summary>
-	/// The body is not drawn here. The empty override replaces the base drawing.
+	/// No screen-edge marker is drawn. The empty override replaces the base marker.
 	/// </summary>
-	protected override void Draw(float elapsed, Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch)
+	protected override void DrawOffscreenMarker(float elapsed, Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch)
 	{
 	}
 	protected override void Fire()

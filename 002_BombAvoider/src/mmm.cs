@@ -91,23 +91,23 @@ internal sealed class HeavyBomber : Bomber
     public HeavyBomber(Battlefield battlefield, Vector2 position, Vector2 direction) : base(position, direction, BombAvoider.VehicleModel.HeavyBomberSpace)
     {
         this.battlefield = battlefield;
-        primaryTile = StringTable.Get(68815158);
-        secondaryTile = StringTable.Get(68815122);
-        tertiaryTile = StringTable.Get(68815221);
-        maxHealth = 900f;
+        bodyTileName = StringTable.Get(68815158);
+        shadowTileName = StringTable.Get(68815122);
+        markerTileName = StringTable.Get(68815221);
+        baseSpeed = 900f;
         this.IsSuppressed();
         EngageRange = 220f;
-        attackRange = 750f;
+        Acceleration = 750f;
         TurnRate = 1.5f;
         // With a burst size of one, each burst fires a single heavy shell.
-        burstSize = 1;
-        BurstRemaining = burstSize;
+        BurstSize = 1;
+        BurstRemaining = BurstSize;
         ExplosionKind = MenuButton.ButtonKind.First;
     }
 
     protected override void Fire()
     {
-        battlefield.SpawnProjectile(Position, Heading, ProjectileKind.HeavyShell);
+        battlefield.Spawn(Position, Heading, ProjectileKind.HeavyShell);
     }
 }
 

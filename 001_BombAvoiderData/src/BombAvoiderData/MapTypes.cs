@@ -23,5 +23,12 @@ namespace BombAvoiderData
         BOSS,
         COLLECT,
         CHECKPOINTORDER, //check points 1-n with order
+        c, //the map ends where the player touches its map-end trigger
+        d, //laps: the exit must be open and each lap passes a player contact sensor
+        o,
+        Endless,
+        Escape, //the player contact sensor counts only while the exit is open
+        Random,
+        Volcano,
     }
 }

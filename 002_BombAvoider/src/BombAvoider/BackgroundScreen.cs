@@ -28,7 +28,7 @@ namespace BombAvoider
 			BackgroundScreen.Hidden = false;
 			FloodedRenderEngine.SceneItems.Camera camera = new FloodedRenderEngine.SceneItems.Camera();
 			camera.ViewPortPosition = new Point(0, 0);
-			camera.ViewPortSize = ScreenInfo.BaseResolution;
+			camera.ViewPortSize = SaveableGameComponent.BaseResolution;
 			camera.ZoomTarget = new Vector2(1f, 1f);
 			camera.ViewPortIndex = 0;
 			camera.Enabled = true;
@@ -40,7 +40,7 @@ namespace BombAvoider
 		public override void LoadContent()
 		{
 			this.drawableObjects = new List<IDrawable>();
-			GameWorld.SetSky(((GameHost)this.GetHost()).GetCurrentSky());
+			GameWorld.SetSky(((MainGame)this.GetScreenManager()).GetCurrentSky());
 			base.LoadContent();
 		}
 
@@ -81,7 +81,7 @@ namespace BombAvoider
 				return;
 			}
 			this.screenManager.GetSpriteBatch().Begin();
-			this.screenManager.GetSpriteBatch().Draw(this.GetHost().Background, new Rectangle(0, 0, ScreenInfo.BaseResolution.X, ScreenInfo.BaseResolution.Y), Color.White * this.transitionTime);
+			this.screenManager.GetSpriteBatch().Draw(((MainGame)this.GetScreenManager()).BackgroundTexture, new Rectangle(0, 0, SaveableGameComponent.BaseResolution.X, SaveableGameComponent.BaseResolution.Y), Color.White * this.transitionTime);
 			foreach (IDrawable current in this.drawableObjects)
 			{
 				current.Draw(elapsedTime, this.screenManager.GetSpriteBatch());

@@ -1,0 +1,10 @@
+/// <summary>
+/// Where a screen stands in its transition.
+/// </summary>
+public enum ScreenState
+{
+	TransitionOn,
+	Active,
+	TransitionOff,
+	Hidden
+}
