@@ -4,6 +4,7 @@ using System.Linq;
 using BombAvoiderData;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
+using FloodedRenderEngine.Helpers;
 using Xunit;
 
 public class MapTests
@@ -36,12 +37,12 @@ public class MapTests
     }
 
     /// <summary>
-    /// Loads through Map's reader from the built content the game's build copies beside the
-    /// tests; reading a map needs no graphics device.
+    /// Loads through Map's reader, with the game's own content manager, from the built content the
+    /// game's build copies beside the tests; reading a map needs no graphics device.
     /// </summary>
     static Map Load(string key)
     {
-        ContentManager content = new ContentManager(new GameServiceContainer(), Path.Combine(AppContext.BaseDirectory, "Content"));
+        ContentManager content = new ThreadSafeContentManager(new GameServiceContainer(), Path.Combine(AppContext.BaseDirectory, "Content"));
         return content.Load<Map>("Maps/" + key);
     }
 
