@@ -138,7 +138,8 @@ internal sealed class GameWorld : GameScreen
 		this.particles = new ParticlePool();
 		EnemySpawner = new VehicleSpawner(this.sprites, this.actors, this.projectiles);
 		Player = new PlayerVehicle(this.particles, CurrentMap.PlayerStart, this.difficulty);
-		AttackWaves = new AttackWaveList(xb == GameMode.a ? CurrentMap.Name : "level" + (this.levelIndex + 1));
+		// Campaign entries pair by their order with the waves "level1" to "level22".
+		AttackWaves = new AttackWaveList(xb == GameMode.a ? CurrentMap.Name : "level" + (OptionsScreen.Reset().MainMenuItems.IndexOf(this.levelItem) + 1));
 		base.LoadContent();
 	}
 
