@@ -1,0 +1,208 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+// The game and the sound bank are the process's own statics: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The tests that need the running game share it: one BombAvoiderGame, started as Program starts
+/// it, on a thread of its own, under the display that xvfb-run gives. Where no pad exists, SDL's
+/// virtual joystick acts as one (Xbox layout), as a player's pad would.
+/// </summary>
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<GameHarness>
+{
+}
+
+public sealed class GameHarness : IDisposable
+{
+	[DllImport("libSDL2-2.0.so.0")]
+	private static extern int SDL_JoystickAttachVirtual(int type, int axes, int buttons, int hats);
+
+	[DllImport("libSDL2-2.0.so.0")]
+	private static extern IntPtr SDL_JoystickOpen(int index);
+
+	[DllImport("libSDL2-2.0.so.0")]
+	private static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+
+	[DllImport("libSDL2-2.0.so.0")]
+	private static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+
+	/// <summary>SDL's game-controller order of the virtual pad's buttons.</summary>
+	private static readonly Buttons[] PadButtons =
+	{
+		Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Back, Buttons.BigButton, Buttons.Start,
+		Buttons.LeftStick, Buttons.RightStick, Buttons.LeftShoulder, Buttons.RightShoulder,
+		Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight,
+	};
+
+	public const int LeftStickX = 0, LeftStickY = 1, LeftTrigger = 4, RightTrigger = 5;
+
+	public readonly string StorageRoot = Path.Combine(Path.GetTempPath(), "bombavoider-tests-" + Guid.NewGuid().ToString("N"));
+
+	public BombAvoiderGame Game;
+
+	private IntPtr pad;
+
+	private Func<bool> step;
+
+	private Exception failure;
+
+	private readonly AutoResetEvent stepDone = new AutoResetEvent(false);
+
+	private readonly Thread thread;
+
+	public GameHarness()
+	{
+		Environment.SetEnvironmentVariable("XNA_STORAGE_ROOT", this.StorageRoot);
+		ManualResetEvent started = new ManualResetEvent(false);
+		this.thread = new Thread(() =>
+		{
+			this.Game = new BombAvoiderGame();
+			this.pad = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, PadButtons.Length, 0));
+			this.Game.Components.Add(new Driver(this));
+			started.Set();
+			try
+			{
+				this.Game.Run();
+			}
+			catch (Exception e)
+			{
+				this.failure = e;
+			}
+		});
+		this.thread.Start();
+		started.WaitOne();
+	}
+
+	/// <summary>
+	/// Runs step inside the game's Update, once a frame, until it returns true; fails the test
+	/// when it throws or has not returned true within the given frames.
+	/// </summary>
+	public void Until(Func<bool> condition, int frames = 1800)
+	{
+		int left = frames;
+		this.failure = null;
+		this.step = () => condition() || --left < 0;
+		while (!this.stepDone.WaitOne(1000) && this.thread.IsAlive)
+		{
+		}
+		if (this.failure != null)
+		{
+			throw new Exception("The game failed while a test waited on it.", this.failure);
+		}
+		Assert.True(left >= 0, "The game did not get there in " + frames + " frames.");
+	}
+
+	/// <summary>Runs one action inside the game's Update.</summary>
+	public void Do(Action action)
+	{
+		Until(() => { action(); return true; });
+	}
+
+	public void Frames(int frames)
+	{
+		int left = frames;
+		Until(() => --left <= 0, frames + 1);
+	}
+
+	public void Hold(Buttons button, bool down)
+	{
+		SDL_JoystickSetVirtualButton(this.pad, Array.IndexOf(PadButtons, button), (byte)(down ? 1 : 0));
+	}
+
+	/// <summary>Presses and releases a button, a few frames each, as a player does.</summary>
+	public void Press(Buttons button)
+	{
+		Hold(button, true);
+		Frames(3);
+		Hold(button, false);
+		Frames(3);
+	}
+
+	/// <summary>Sets a stick or trigger axis, from -1 to 1 (triggers 0 to 1).</summary>
+	public void Axis(int axis, float value)
+	{
+		short raw = (short)(value * 32767f);
+		if (axis == LeftStickY)
+		{
+			// SDL's stick Y grows downwards; XNA's grows upwards.
+			raw = (short)-raw;
+		}
+		SDL_JoystickSetVirtualAxis(this.pad, axis, raw);
+	}
+
+	/// <summary>
+	/// Brings the game to the main menu as a player does: Start on the title screen signs in a
+	/// local profile, picks storage and loads the profile.
+	/// </summary>
+	public void ToMainMenu()
+	{
+		// Start is pressed once a second until the menu is up: the title takes input only once
+		// faded in, and the first press signs in, the next one goes on.
+		int frame = 0;
+		Until(() =>
+		{
+			frame++;
+			Hold(Buttons.Start, frame % 60 < 3);
+			return Screen<MainMenuScreen>() != null;
+		}, 3600);
+		Hold(Buttons.Start, false);
+	}
+
+	public T Screen<T>() where T : GameScreen
+	{
+		return BombAvoiderGame.mainScene == null ? null : BombAvoiderGame.mainScene.GetScreens().OfType<T>().LastOrDefault();
+	}
+
+	public void Dispose()
+	{
+		this.step = () => { this.Game.Exit(); return true; };
+		this.stepDone.WaitOne(10000);
+		this.thread.Join(10000);
+		if (Directory.Exists(this.StorageRoot))
+		{
+			Directory.Delete(this.StorageRoot, true);
+		}
+	}
+
+	private sealed class Driver : GameComponent
+	{
+		private readonly GameHarness harness;
+
+		public Driver(GameHarness harness) : base(harness.Game)
+		{
+			this.harness = harness;
+		}
+
+		public override void Update(GameTime gameTime)
+		{
+			Func<bool> current = this.harness.step;
+			if (current == null)
+			{
+				return;
+			}
+			bool done;
+			try
+			{
+				done = current();
+			}
+			catch (Exception e)
+			{
+				this.harness.failure = e;
+				done = true;
+			}
+			if (done)
+			{
+				this.harness.step = null;
+				this.harness.stepDone.Set();
+			}
+		}
+	}
+}
