@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -22,33 +21,13 @@ public class GameCollection : ICollectionFixture<GameHarness>
 
 public sealed class GameHarness : IDisposable
 {
-	[DllImport("libSDL2-2.0.so.0")]
-	private static extern int SDL_JoystickAttachVirtual(int type, int axes, int buttons, int hats);
-
-	[DllImport("libSDL2-2.0.so.0")]
-	private static extern IntPtr SDL_JoystickOpen(int index);
-
-	[DllImport("libSDL2-2.0.so.0")]
-	private static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
-
-	[DllImport("libSDL2-2.0.so.0")]
-	private static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
-
-	/// <summary>SDL's game-controller order of the virtual pad's buttons.</summary>
-	private static readonly Buttons[] PadButtons =
-	{
-		Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Back, Buttons.BigButton, Buttons.Start,
-		Buttons.LeftStick, Buttons.RightStick, Buttons.LeftShoulder, Buttons.RightShoulder,
-		Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight,
-	};
-
-	public const int LeftStickX = 0, LeftStickY = 1, LeftTrigger = 4, RightTrigger = 5;
+	public const int LeftStickX = VirtualPad.LeftStickX, LeftStickY = VirtualPad.LeftStickY, LeftTrigger = VirtualPad.LeftTrigger, RightTrigger = VirtualPad.RightTrigger;
 
 	public readonly string StorageRoot = Path.Combine(Path.GetTempPath(), "bombavoider-tests-" + Guid.NewGuid().ToString("N"));
 
 	public BombAvoiderGame Game;
 
-	private IntPtr pad;
+	private VirtualPad pad;
 
 	private Func<bool> step;
 
@@ -65,7 +44,7 @@ public sealed class GameHarness : IDisposable
 		this.thread = new Thread(() =>
 		{
 			this.Game = new BombAvoiderGame();
-			this.pad = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, PadButtons.Length, 0));
+			this.pad = new VirtualPad();
 			this.Game.Components.Add(new Driver(this));
 			started.Set();
 			try
@@ -114,7 +93,7 @@ public sealed class GameHarness : IDisposable
 
 	public void Hold(Buttons button, bool down)
 	{
-		SDL_JoystickSetVirtualButton(this.pad, Array.IndexOf(PadButtons, button), (byte)(down ? 1 : 0));
+		this.pad.Hold(button, down);
 	}
 
 	/// <summary>Presses and releases a button, a few frames each, as a player does.</summary>
@@ -129,13 +108,7 @@ public sealed class GameHarness : IDisposable
 	/// <summary>Sets a stick or trigger axis, from -1 to 1 (triggers 0 to 1).</summary>
 	public void Axis(int axis, float value)
 	{
-		short raw = (short)(value * 32767f);
-		if (axis == LeftStickY)
-		{
-			// SDL's stick Y grows downwards; XNA's grows upwards.
-			raw = (short)-raw;
-		}
-		SDL_JoystickSetVirtualAxis(this.pad, axis, raw);
+		this.pad.Axis(axis, value);
 	}
 
 	/// <summary>
