@@ -333,8 +333,7 @@ public abstract class ScreenManager : DrawableGameComponent
         screen.SetScreenManager(this);
 		screen.SetExiting(false);
 		screen.LoadContent();
-        // Inserting at index 0 puts the screen at the bottom of the stack.
-        Screens.Insert(0, screen);
+        Screens.Add(screen);
 	}
 	
 	/// <summary>

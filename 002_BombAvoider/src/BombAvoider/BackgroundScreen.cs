@@ -70,7 +70,8 @@ namespace BombAvoider
 			{
 				current.Update(elapsedTime);
 			}
-			base.Update(elapsedTime, otherScreenHasFocus, coveredByOtherScreen);
+			// Never covered: the screens above it draw over it, and Hidden fades it out.
+			base.Update(elapsedTime, otherScreenHasFocus, false);
 		}
 
 		public override void Draw(float elapsedTime)
