@@ -29,6 +29,9 @@ public sealed class GameHarness : IDisposable
 
 	private VirtualPad pad;
 
+	/// <summary>Each screen type that has been on top, in the order the game opened them.</summary>
+	public readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
+
 	private Func<bool> step;
 
 	private Exception failure;
@@ -76,7 +79,7 @@ public sealed class GameHarness : IDisposable
 		{
 			throw new Exception("The game failed while a test waited on it.", this.failure);
 		}
-		Assert.True(left >= 0, "The game did not get there in " + frames + " frames.");
+		Assert.True(left >= 0, "The game did not get there in " + frames + " frames; it showed " + string.Join(", ", this.Seen) + ".");
 	}
 
 	/// <summary>Runs one action inside the game's Update.</summary>
@@ -113,7 +116,7 @@ public sealed class GameHarness : IDisposable
 
 	/// <summary>
 	/// Brings the game to the main menu as a player does: Start on the title screen signs in a
-	/// local profile, picks storage and loads the profile.
+	/// local profile, picks storage and loads the profile; the menu then loads and slides in.
 	/// </summary>
 	public void ToMainMenu()
 	{
@@ -124,9 +127,11 @@ public sealed class GameHarness : IDisposable
 		{
 			frame++;
 			Hold(Buttons.Start, frame % 60 < 3);
-			return Screen<MainMenuScreen>() != null;
+			return Screen<MainMenuScreen>() != null && Screen<MainMenuScreen>().GetScreenState() == ScreenState.Active;
 		}, 3600);
 		Hold(Buttons.Start, false);
+		// The menu's pages go on loading on worker threads for a moment, as a player looks at it.
+		Frames(120);
 	}
 
 	public T Screen<T>() where T : GameScreen
@@ -156,6 +161,11 @@ public sealed class GameHarness : IDisposable
 
 		public override void Update(GameTime gameTime)
 		{
+			GameScreen top = BombAvoiderGame.mainScene == null ? null : BombAvoiderGame.mainScene.GetScreens().LastOrDefault();
+			if (top != null && (this.harness.Seen.Count == 0 || this.harness.Seen[this.harness.Seen.Count - 1] != top.GetType().Name))
+			{
+				this.harness.Seen.Add(top.GetType().Name);
+			}
 			Func<bool> current = this.harness.step;
 			if (current == null)
 			{

@@ -423,7 +423,8 @@ public abstract class ScreenManager : DrawableGameComponent
 		{
 		}
 
-		foreach (GameScreen screen in Screens)
+		// A copy: a screen with no transition-off time leaves the list as it exits.
+		foreach (GameScreen screen in GetScreens())
 		{
 			screen.applicationWillTerminate();
 			screen.ExitScreen();
