@@ -79,6 +79,7 @@ public sealed class GameHarness : IDisposable
 		{
 			throw new Exception("The game failed while a test waited on it.", this.failure);
 		}
+		Assert.True(this.thread.IsAlive, "The game has ended.");
 		Assert.True(left >= 0, "The game did not get there in " + frames + " frames; it showed " + string.Join(", ", this.Seen) + ".");
 	}
 
@@ -99,13 +100,16 @@ public sealed class GameHarness : IDisposable
 		this.pad.Hold(button, down);
 	}
 
-	/// <summary>Presses and releases a button, a few frames each, as a player does.</summary>
+	/// <summary>
+	/// Presses and releases a button, a sixth of a second each, as a player does: when the game
+	/// runs behind, several updates share one reading of the pad.
+	/// </summary>
 	public void Press(Buttons button)
 	{
 		Hold(button, true);
-		Frames(3);
+		Frames(10);
 		Hold(button, false);
-		Frames(3);
+		Frames(10);
 	}
 
 	/// <summary>Sets a stick or trigger axis, from -1 to 1 (triggers 0 to 1).</summary>
@@ -126,7 +130,7 @@ public sealed class GameHarness : IDisposable
 		Until(() =>
 		{
 			frame++;
-			Hold(Buttons.Start, frame % 60 < 3);
+			Hold(Buttons.Start, frame % 60 < 10);
 			return Screen<MainMenuScreen>() != null && Screen<MainMenuScreen>().GetScreenState() == ScreenState.Active;
 		}, 3600);
 		Hold(Buttons.Start, false);

@@ -20,6 +20,8 @@ public class SaveStorageTests
             profile.GetCurrentSaves()["68813290"] = new OptionsScreen.SaveEntry { Name = "68813290", Score = 3 };
             profile.Save(new SaveStorage(string.Empty));
             profile.GetCurrentSaves().Clear();
+            // A next start follows the quit's clearing of the awards, as after B on the menu.
+            MainGame.Hud.Clear();
 
             profile.Initialize2(profile.Storage, BombAvoiderGame.mainScene.GetContent());
 

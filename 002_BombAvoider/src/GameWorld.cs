@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BombAvoider;
 using BombAvoiderData;
 using FloodedRenderEngine.Drawing;
@@ -70,9 +71,13 @@ internal sealed class GameWorld : GameScreen
 
 	private static bool isPaused;
 
+	private static bool isEnding;
+
 	private static Texture2D sky;
 
 	private OptionsScreen.MenuItem levelItem;
+
+	private float levelTime;
 
 	private Difficulty difficulty;
 
@@ -89,9 +94,12 @@ internal sealed class GameWorld : GameScreen
 	public GameWorld(OptionsScreen.MenuItem levelItem, float levelTime, GameMode gameMode, Difficulty difficulty, int levelIndex, bool isRestart)
 	{
 		this.levelItem = levelItem;
+		this.levelTime = levelTime;
 		this.difficulty = difficulty;
 		this.levelIndex = levelIndex;
 		xb = gameMode;
+		// A restart skips the start countdown.
+		SkipCountdown = isRestart;
 		SetTransitionOnTime(0.5f);
 		SetTransitionOffTime(0.5f);
 	}
@@ -117,16 +125,39 @@ internal sealed class GameWorld : GameScreen
 	}
 
 	/// <summary>
-	/// Ends the level: a win, or a loss when the car is destroyed.
+	/// Ends the level: a win opens the car's hatch and flies its rocket to Ba, a loss follows the
+	/// car's destruction. The world leaves once the rocket has landed, the shake has faded and the
+	/// messages are done.
 	/// </summary>
 	public static void a(bool won)
 	{
-		IsLevelComplete = won;
+		if (isEnding)
+		{
+			return;
+		}
+		isEnding = true;
+		Aa = won;
+		if (won)
+		{
+			Player.Finish();
+		}
 	}
 
 	public override void LoadContent()
 	{
 		CurrentMap = GetScreenManager().GetContent().Load<Map>("Maps/" + this.levelItem.Key);
+		BombAvoiderGame.physicsWorld = new FarseerPhysics.Dynamics.World(Vector2.Zero);
+		IsLevelComplete = IsExitOpen = isEnding = isPaused = Aa = q = false;
+		p = null;
+		ScreenShake = 0f;
+		OptionsScreen.SetSelectedIndex(-1);
+		OptionsScreen.SetTarget(0);
+		BackgroundScreen.Hidden = true;
+		// DeepMaterial is shared and loaded only by the first screen that needs it.
+		if (OptionsScreen.DeepMaterial == null)
+		{
+			OptionsScreen.DeepMaterial = FloodedRenderEngine.Material.LoadMaterial(GetScreenManager().GetContent(), System.IO.Path.Combine(StringTable.Get(68812808), StringTable.Get(68812829)));
+		}
 		Camera = BombAvoiderGame.mainScene.MainCamera;
 		Effects = (ShockWaveEffect)DrawingManager.EmbeddedFloodedEffects[0];
 		Notifications = new EntityList2();
@@ -138,6 +169,26 @@ internal sealed class GameWorld : GameScreen
 		this.particles = new ParticlePool();
 		EnemySpawner = new VehicleSpawner(this.sprites, this.actors, this.projectiles);
 		Player = new PlayerVehicle(this.particles, CurrentMap.PlayerStart, this.difficulty);
+		foreach (MapObject mapObject in CurrentMap.MapObjects)
+		{
+			string[] size = mapObject.ObjectProperties.Split(' ');
+			Vector2 extent = new Vector2(float.Parse(size[0]), float.Parse(size[1]));
+			switch (mapObject.Name)
+			{
+				case "MapEndTrigger":
+					GameObjects.Add(new MapEndTrigger(mapObject.MapPosition, extent));
+					break;
+				case "TouchTrigger":
+					GameObjects.Add(new TouchTrigger(mapObject.MapPosition, extent));
+					break;
+				case "PlayerContactFilter":
+					GameObjects.Add(new PlayerContactFilter(mapObject.MapPosition, extent));
+					break;
+			}
+		}
+		// The exit rocket flies back to where the car started.
+		Ba = new ExplosionEffect(CurrentMap.PlayerStart, string.Empty, string.Empty);
+		GameObjects.Add(Ba);
 		// Campaign entries pair by their order with the waves "level1" to "level22".
 		AttackWaves = new AttackWaveList(xb == GameMode.a ? CurrentMap.Name : "level" + (OptionsScreen.Reset().MainMenuItems.IndexOf(this.levelItem) + 1));
 		base.LoadContent();
@@ -148,14 +199,77 @@ internal sealed class GameWorld : GameScreen
 		Notifications.ApplyInput(input);
 		if (input.WasPadButtonPressed(Buttons.Start, SaveableGameComponent.ActivePlayerIndex))
 		{
-			GetScreenManager().AddScreen(new PauseMenu(SaveableGameComponent.ActivePlayerIndex));
+			PauseMenu pauseMenu = new PauseMenu(SaveableGameComponent.ActivePlayerIndex);
+			pauseMenu.AddItemChosenHandler(OnRestart);
+			pauseMenu.AddDismissedHandler(OnQuit);
+			GetScreenManager().AddScreen(pauseMenu);
 		}
+	}
+
+	private void OnRestart(object sender, ValueEventArgs e)
+	{
+		OnQuit(sender, e);
+		GetScreenManager().AddScreen(new LevelTransitionScreen(this.levelItem, this.levelTime, xb, this.difficulty, this.levelIndex, true));
+	}
+
+	private void OnQuit(object sender, ValueEventArgs e)
+	{
+		Player.Deactivate(false);
+		Rumble[SaveableGameComponent.ActivePlayerIndex] = Vector2.Zero;
+		ExitScreen();
+	}
+
+	/// <summary>
+	/// Records the result: a stage's score joins its leaderboard, a won level keeps its best stars
+	/// (one to three by the health left) and earns its award. Then it saves and goes where the
+	/// pause menu's quit goes.
+	/// </summary>
+	private void EndLevel()
+	{
+		OptionsScreen profile = OptionsScreen.Reset();
+		if (xb == GameMode.Campaign)
+		{
+			List<SaveSummary> records = profile.Records[this.levelItem.Key];
+			records.Add(new SaveSummary(new HighScoreEntry { PlayerName = profile.GamerTag, MapName = this.levelItem.Key, Score = OptionsScreen.GetTarget(), Timestamp = DateTime.Now }));
+			records.Sort(SaveableGameComponent.CompareByPriority);
+		}
+		else if (IsLevelComplete)
+		{
+			Dictionary<string, OptionsScreen.SaveEntry> saves = profile.GetCurrentSaves();
+			int stars = 1 + (int)(Player.Health / 34f);
+			if (!saves.ContainsKey(this.levelItem.Key) || saves[this.levelItem.Key].Score < stars)
+			{
+				saves[this.levelItem.Key] = new OptionsScreen.SaveEntry { Name = this.levelItem.Key, Score = stars };
+			}
+			profile.SetCurrentSaves(saves);
+			// The award whose index is the level's number is earned by winning it.
+			int number = profile.MainMenuItems.IndexOf(this.levelItem) + 1;
+			foreach (PropDefinition award in MainGame.Hud.GetDefinitions().Values)
+			{
+				if (award.Index == number)
+				{
+					MainGame.Hud.Unlock(award.Kind);
+				}
+			}
+		}
+		profile.RequestSave(true);
+		BackgroundScreen.Hidden = false;
+		GetScreenManager().AddScreen(xb == GameMode.Campaign ? new LevelSelectScreen(GameMode.Campaign) : (GameScreen)new MainMenuScreen());
+		OnQuit(null, null);
 	}
 
 	public override void Update(float elapsed, bool otherScreenHasFocus, bool coveredByOtherScreen)
 	{
 		base.Update(elapsed, otherScreenHasFocus, coveredByOtherScreen);
-		if (otherScreenHasFocus || isPaused)
+		int pad = SaveableGameComponent.ActivePlayerIndex;
+		Rumble[pad] = Vector2.Max(Vector2.Zero, Rumble[pad] - new Vector2(elapsed));
+		GamePad.SetVibration((PlayerIndex)pad, Math.Min(1f, Rumble[pad].X), Math.Min(1f, Rumble[pad].Y));
+		if (!IsActive())
+		{
+			return;
+		}
+		// A message that waits for the player holds the world.
+		if (Notifications.UpdateFirst(elapsed) || isPaused)
 		{
 			return;
 		}
@@ -169,15 +283,30 @@ internal sealed class GameWorld : GameScreen
 		this.particles.Update(elapsed);
 		GameObjects.UpdateAll(elapsed);
 		Supplies.UpdateActive(elapsed);
-		Notifications.UpdateFirst(elapsed);
 		ScreenShake = Math.Max(0f, ScreenShake - elapsed);
-		((FloodedRenderEngine.SceneItem)Camera).Position = Player.GetPixelPosition() + RandomHelper.RandomDirection() * ScreenShake;
+		// During the exit the rocket and the target move the camera.
+		if (!IsLevelComplete)
+		{
+			((FloodedRenderEngine.SceneItem)Camera).Position = Player.GetPixelPosition() + RandomHelper.RandomDirection() * ScreenShake;
+		}
+		if (!isEnding && (IsLevelComplete || !Player.IsActive))
+		{
+			a(IsLevelComplete);
+		}
+		if (isEnding && !Aa && ScreenShake == 0f && Notifications.ActiveCount == 0)
+		{
+			EndLevel();
+		}
 	}
 
 	public override void Draw(float elapsed)
 	{
 		SpriteBatch spriteBatch = GetScreenManager().GetSpriteBatch();
 		spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, Camera.GetMatrix(Vector3.One));
+		if (sky != null)
+		{
+			spriteBatch.Draw(sky, new Rectangle(0, 0, CurrentMap.MapDimensions.X * CurrentMap.TileSize.X, CurrentMap.MapDimensions.Y * CurrentMap.TileSize.Y), Color.White);
+		}
 		GameObjects.DrawAll(elapsed, spriteBatch);
 		this.sprites.Draw(elapsed, spriteBatch);
 		this.particles.Draw(elapsed, spriteBatch);
@@ -189,6 +318,7 @@ internal sealed class GameWorld : GameScreen
 		spriteBatch.End();
 		spriteBatch.Begin();
 		Supplies.DrawActive(elapsed, spriteBatch);
+		spriteBatch.DrawString(GetScreenManager().GetFont(), OptionsScreen.GetDisplayedText(), new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f, 40f), Color.White);
 		Notifications.Draw(elapsed, GetTransitionAlpha(), spriteBatch);
 		spriteBatch.End();
 	}

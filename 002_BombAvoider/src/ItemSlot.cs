@@ -8,8 +8,7 @@ using FloodedRenderEngine;
 using BombAvoiderData;
 
 /// <summary>
-/// Holds an achievement id. The two flags passed to the constructor are not stored in IsActive or
-/// IsLocked.
+/// Holds an achievement id and whether it is unlocked (active) and locked.
 /// </summary>
 public sealed class ItemSlot
 {
@@ -19,5 +18,7 @@ public sealed class ItemSlot
     public ItemSlot(AchievementId id, bool isActive, bool isLocked)
     {
         definition = id;
+        IsActive = isActive;
+        IsLocked = isLocked;
     }
 }

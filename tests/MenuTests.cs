@@ -1,0 +1,169 @@
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+/// <summary>
+/// The main menu's pages and the screens they open, walked with the pad as a player walks them.
+/// </summary>
+[Collection("Game")]
+public class MenuTests
+{
+    private readonly GameHarness game;
+
+    public MenuTests(GameHarness game)
+    {
+        this.game = game;
+    }
+
+    /// <summary>Brings up a new main menu, whose pages open on their first button, on the given page.</summary>
+    private void Menu(int page)
+    {
+        if (this.game.Screen<MainMenuScreen>() != null)
+        {
+            this.Shown<MainMenuScreen>();
+            this.Press(Buttons.B);
+            this.game.Until(() => this.game.Screen<MainMenuScreen>() == null, 300);
+        }
+        this.game.ToMainMenu();
+        MainMenuScreen menu = this.game.Screen<MainMenuScreen>();
+        // A page takes input once it has loaded; the pages load one after another.
+        System.Collections.IList pending = (System.Collections.IList)typeof(CarouselMenu).GetField("pendingItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+        this.game.Until(() => pending.Count == 0, 900);
+        for (int i = 0; i < 8 && menu.SelectedIndex != page; i++)
+        {
+            this.Press(menu.SelectedIndex < page ? Buttons.DPadRight : Buttons.DPadLeft);
+        }
+        Assert.Equal(page, menu.SelectedIndex);
+    }
+
+    /// <summary>Presses a button until the game has seen it go down and up again.</summary>
+    private void Press(Buttons button)
+    {
+        this.game.Hold(button, true);
+        this.game.Until(() => GamePad.GetState(PlayerIndex.One).IsButtonDown(button), 60);
+        this.game.Hold(button, false);
+        this.game.Until(() => GamePad.GetState(PlayerIndex.One).IsButtonUp(button), 60);
+    }
+
+    private void Press(Buttons button, int times)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            this.Press(button);
+        }
+    }
+
+    /// <summary>Waits until a screen of the given type is on top and takes input.</summary>
+    private T Shown<T>() where T : GameScreen
+    {
+        this.game.Until(() => BombAvoiderGame.mainScene.GetScreens().Last() is T && this.game.Screen<T>().GetScreenState() == ScreenState.Active, 900);
+        return this.game.Screen<T>();
+    }
+
+    /// <summary>Waits for the level to come up, then quits it from the pause menu to the main menu.</summary>
+    private void LevelAppearsThenLeave()
+    {
+        this.Shown<GameWorld>();
+        this.Press(Buttons.Start);
+        this.Shown<PauseMenu>();
+        this.Press(Buttons.DPadRight, 2);
+        this.Press(Buttons.A);
+        this.game.Until(() => BombAvoiderGame.mainScene.GetScreens().Last() is MainMenuScreen or LevelSelectScreen, 300);
+        if (this.game.Screen<LevelSelectScreen>() != null)
+        {
+            this.Shown<LevelSelectScreen>();
+            this.Press(Buttons.B);
+        }
+        this.Shown<MainMenuScreen>();
+    }
+
+    [Fact]
+    public void TheAwardsPageOpensTheScoreboard()
+    {
+        this.Menu(0);
+        this.Press(Buttons.A);
+        this.Shown<ScoreboardScreen>();
+        this.Press(Buttons.B);
+        this.Menu(1);
+    }
+
+    [Fact]
+    public void ThePlayPageListsLevelsWithTheirLocksAndStartsOne()
+    {
+        // Only the first level and the bonus level that unlocks the second difficulty are scored.
+        System.Collections.Generic.Dictionary<string, OptionsScreen.SaveEntry> kept = null;
+        this.Menu(1);
+        this.game.Do(() =>
+        {
+            kept = OptionsScreen.Reset().GetCurrentSaves();
+            OptionsScreen.Reset().SetCurrentSaves(new System.Collections.Generic.Dictionary<string, OptionsScreen.SaveEntry>
+            {
+                [OptionsScreen.Reset().MainMenuItems[0].Key] = new OptionsScreen.SaveEntry { Score = 1 },
+                [StringTable.Get(68819842)] = new OptionsScreen.SaveEntry { Score = 1 },
+            });
+        });
+        this.Press(Buttons.A);
+        LevelSelectScreen select = this.Shown<LevelSelectScreen>();
+        // The third level waits on the second one's score: it only tells so.
+        this.Press(Buttons.DPadLeft, 21);
+        this.Press(Buttons.DPadRight, 2);
+        this.Press(Buttons.A);
+        this.game.Frames(30);
+        Assert.Same(select, BombAvoiderGame.mainScene.GetScreens().Last());
+        // In the trial the ninth level on opens the marketplace.
+        this.Press(Buttons.DPadRight, 6);
+        this.Press(Buttons.A);
+        this.Shown<MarketplaceScreen>();
+        this.Press(Buttons.B);
+        this.Shown<LevelSelectScreen>();
+        // The second level is open; a scored bonus level unlocks its second difficulty.
+        this.Press(Buttons.DPadLeft, 7);
+        this.Press(Buttons.A);
+        this.Shown<LevelOptionsScreen>();
+        this.Press(Buttons.DPadRight);
+        this.Press(Buttons.A);
+        this.Shown<LevelTransitionScreen>();
+        this.game.Do(() => OptionsScreen.Reset().SetCurrentSaves(kept));
+        this.LevelAppearsThenLeave();
+    }
+
+    [Fact]
+    public void TheStagesPageOpensAStageMenuThatStartsIt()
+    {
+        this.Menu(2);
+        // In the trial the locked stages open the marketplace.
+        this.Press(Buttons.DPadRight);
+        this.Press(Buttons.A);
+        this.Shown<MarketplaceScreen>();
+        this.Press(Buttons.B);
+        this.Shown<MainMenuScreen>();
+        this.Press(Buttons.DPadLeft);
+        this.Press(Buttons.A);
+        this.Shown<TitleMenuScreen>();
+        this.Press(Buttons.A);
+        this.Shown<LevelTransitionScreen>();
+        this.LevelAppearsThenLeave();
+    }
+
+    [Fact]
+    public void TheTitlePageOpensItsScreens()
+    {
+        this.Menu(3);
+        this.Press(Buttons.A);
+        this.Shown<Fb>();
+        this.Press(Buttons.B);
+        this.Shown<MainMenuScreen>();
+        this.Press(Buttons.DPadRight);
+        this.Press(Buttons.A);
+        this.Shown<MarketplaceScreen>();
+        this.Press(Buttons.B);
+        this.Shown<MainMenuScreen>();
+        this.Press(Buttons.DPadLeft);
+        this.Press(Buttons.DPadDown);
+        this.Press(Buttons.A);
+        this.Shown<CreditsScreen>();
+        this.Press(Buttons.B);
+        this.Shown<MainMenuScreen>();
+    }
+}
