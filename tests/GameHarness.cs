@@ -129,9 +129,13 @@ public sealed class GameHarness : IDisposable
 		int frame = 0;
 		Until(() =>
 		{
+			if (Screen<MainMenuScreen>() != null && Screen<MainMenuScreen>().GetScreenState() == ScreenState.Active)
+			{
+				return true;
+			}
 			frame++;
 			Hold(Buttons.Start, frame % 60 < 10);
-			return Screen<MainMenuScreen>() != null && Screen<MainMenuScreen>().GetScreenState() == ScreenState.Active;
+			return false;
 		}, 3600);
 		Hold(Buttons.Start, false);
 		// The menu's pages go on loading on worker threads for a moment, as a player looks at it.

@@ -33,7 +33,7 @@ public class GameplayTests
         this.game.ToMainMenu();
     }
 
-    private GameWorld Play(Func<OptionsScreen, OptionsScreen.MenuItem> level, GameMode mode)
+    private GameWorld Play(Func<OptionsScreen, OptionsScreen.MenuItem> level, GameMode mode, bool withWaves = false)
     {
         this.ToMenu();
         this.game.Do(() =>
@@ -44,7 +44,10 @@ public class GameplayTests
         });
         this.game.Until(() => this.game.Screen<GameWorld>() != null && this.game.Screen<GameWorld>().IsActive(), 600);
         // No waves: what a test checks is not disturbed by enemies' bombs.
-        this.game.Do(() => GameWorld.AttackWaves.Clear());
+        if (!withWaves)
+        {
+            this.game.Do(() => GameWorld.AttackWaves.Clear());
+        }
         this.Dismiss();
         return this.game.Screen<GameWorld>();
     }
@@ -133,6 +136,16 @@ public class GameplayTests
         this.game.Until(() => this.game.Screen<TitleScreen>() != null && this.game.Screen<MainMenuScreen>() == null);
         this.game.ToMainMenu();
         this.game.Do(() => Assert.True(MainGame.Hud.IsUnlocked(AchievementId.Award02)));
+    }
+
+    [Fact]
+    public void TheLevelsWavesBringEnemiesWhoseBombsHurtTheCar()
+    {
+        this.Play(profile => profile.MainMenuItems[1], GameMode.mPlayMenu, true);
+
+        this.game.Until(() => GameWorld.EnemySpawner.Any(enemy => enemy.IsActive), 1800);
+        this.game.Until(() => GameWorld.Player.Health < 100f, 1800);
+        this.Leave();
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public sealed class VirtualPad
 						pad.Hold(button, words[0] != "release");
 						if (words[0] == "press")
 						{
-							Thread.Sleep(150);
+							Thread.Sleep(400);
 							pad.Hold(button, false);
 						}
 					}

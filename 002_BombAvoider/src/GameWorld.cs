@@ -162,6 +162,9 @@ internal sealed class GameWorld : GameScreen
 		Effects = (ShockWaveEffect)DrawingManager.EmbeddedFloodedEffects[0];
 		Notifications = new EntityList2();
 		GameObjects = new EntityList3();
+		// The wave and supply icons' tiles and text.
+		KeyframeTween.LoadTiles(GetScreenManager().GetContent());
+		KeyframeTween.font = GetScreenManager().GetFont();
 		Supplies = new PooledItemList();
 		this.sprites = new SpriteList();
 		this.actors = new ActorPool();
