@@ -129,7 +129,7 @@ public sealed class GameHarness : IDisposable
 		int frame = 0;
 		Until(() =>
 		{
-			if (Screen<MainMenuScreen>() != null && Screen<MainMenuScreen>().GetScreenState() == ScreenState.Active)
+			if (Screen<MainMenuScreen>() != null)
 			{
 				return true;
 			}
@@ -137,7 +137,9 @@ public sealed class GameHarness : IDisposable
 			Hold(Buttons.Start, frame % 60 < 10);
 			return false;
 		}, 3600);
+		// Released before the menu takes input, or Start would choose its selected button.
 		Hold(Buttons.Start, false);
+		Until(() => Screen<MainMenuScreen>().GetScreenState() == ScreenState.Active);
 		// The menu's pages go on loading on worker threads for a moment, as a player looks at it.
 		Frames(120);
 	}
