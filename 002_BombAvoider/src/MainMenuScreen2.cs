@@ -69,8 +69,8 @@ internal sealed class MainMenuScreen2 : MenuBase
     /// </summary>
     private void StartClicked(object sender, EventArgs e)
     {
-        // Clicks are ignored unless mainScene holds only the background and this menu.
-        if (BombAvoiderGame.mainScene.GetScreenCount() == 2)
+        // Clicks are ignored unless this menu is the only screen below the background.
+        if (BombAvoiderGame.mainScene.GetScreenCount() == 1)
         {
             // During the trial a selectable entry opens the marketplace and no level screen.
             if (SaveableGameComponent.IsTrialModeActive && item.IsSelectable)

@@ -333,7 +333,8 @@ public abstract class ScreenManager : DrawableGameComponent
         screen.SetScreenManager(this);
 		screen.SetExiting(false);
 		screen.LoadContent();
-        Screens.Add(screen);
+        // Inserting at index 0 puts the screen at the bottom of the stack.
+        Screens.Insert(0, screen);
 	}
 	
 	/// <summary>

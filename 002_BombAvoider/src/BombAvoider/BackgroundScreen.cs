@@ -37,6 +37,12 @@ namespace BombAvoider
 			FloodedRenderEngine.Drawing.DrawingManager.Cameras[0] = camera;
 		}
 
+		// The screen manager keeps the screen whose name holds this id as its overlay.
+		public override string ToString()
+		{
+			return StringTable.a(68829535);
+		}
+
 		public override void LoadContent()
 		{
 			this.drawableObjects = new List<IDrawable>();
@@ -70,8 +76,7 @@ namespace BombAvoider
 			{
 				current.Update(elapsedTime);
 			}
-			// Never covered: the screens above it draw over it, and Hidden fades it out.
-			base.Update(elapsedTime, otherScreenHasFocus, false);
+			base.Update(elapsedTime, otherScreenHasFocus, coveredByOtherScreen);
 		}
 
 		public override void Draw(float elapsedTime)
