@@ -71,6 +71,32 @@ public sealed class VirtualPad
 			}
 			VirtualPad pad = new VirtualPad();
 			Console.WriteLine("virtual pad attached; reading " + path);
+			Thread watcher = new Thread(() =>
+			{
+				// Tells each screen that comes on top, so whoever writes the moves knows where the game is.
+				string shown = null;
+				while (true)
+				{
+					Thread.Sleep(100);
+					GameScreen[] screens = new GameScreen[0];
+					try
+					{
+						// The game's own thread changes the list meanwhile: a copy taken as it grows fails.
+						screens = BombAvoiderGame.mainScene == null ? screens : BombAvoiderGame.mainScene.GetScreens();
+					}
+					catch (ArgumentException)
+					{
+					}
+					string top = screens.Length == 0 || screens[screens.Length - 1] == null ? null : screens[screens.Length - 1].GetType().Name;
+					if (top != null && top != shown)
+					{
+						shown = top;
+						Console.WriteLine("screen " + top);
+					}
+				}
+			});
+			watcher.IsBackground = true;
+			watcher.Start();
 			while (true)
 			{
 				foreach (string line in File.ReadLines(path))
