@@ -83,8 +83,8 @@ public class GameplayTests
         this.game.Frames(200);
     }
 
-    [Fact]
-    public void ALevelDrivenToItsMapEndIsWonAndItsStarsAreSaved()
+    /// <summary>Plays the first level with nothing saved for it yet; gives its key.</summary>
+    private string PlayUnsavedFirstLevel()
     {
         string key = null;
         this.ToMenu();
@@ -94,6 +94,13 @@ public class GameplayTests
             OptionsScreen.Reset().GetCurrentSaves().Remove(key);
         });
         this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
+        return key;
+    }
+
+    [Fact]
+    public void ALevelDrivenToItsMapEndIsWonAndItsStarsAreSaved()
+    {
+        string key = this.PlayUnsavedFirstLevel();
 
         // The car starts facing up; it turns right and drives into the end trigger.
         this.game.Axis(GameHarness.RightTrigger, 1f);
@@ -151,14 +158,7 @@ public class GameplayTests
     [Fact]
     public void ADestroyedCarLosesTheLevelWithoutStars()
     {
-        string key = null;
-        this.ToMenu();
-        this.game.Do(() =>
-        {
-            key = OptionsScreen.Reset().MainMenuItems[0].Key;
-            OptionsScreen.Reset().GetCurrentSaves().Remove(key);
-        });
-        this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
+        string key = this.PlayUnsavedFirstLevel();
 
         this.game.Do(() => GameWorld.Player.ApplyDamage(100f));
 

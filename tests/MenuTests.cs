@@ -61,6 +61,15 @@ public class MenuTests
         return this.game.Screen<T>();
     }
 
+    /// <summary>Chooses the selected button, waits for the screen it opens, and goes back with B.</summary>
+    private void OpensThenBack<T>() where T : GameScreen
+    {
+        this.Press(Buttons.A);
+        this.Shown<T>();
+        this.Press(Buttons.B);
+        this.Shown<MainMenuScreen>();
+    }
+
     /// <summary>Waits for the level to come up, then quits it from the pause menu to the main menu.</summary>
     private void LevelAppearsThenLeave()
     {
@@ -82,9 +91,7 @@ public class MenuTests
     public void TheAwardsPageOpensTheScoreboard()
     {
         this.Menu(0);
-        this.Press(Buttons.A);
-        this.Shown<ScoreboardScreen>();
-        this.Press(Buttons.B);
+        this.OpensThenBack<ScoreboardScreen>();
         this.Menu(1);
     }
 
@@ -134,10 +141,7 @@ public class MenuTests
         this.Menu(2);
         // In the trial the locked stages open the marketplace.
         this.Press(Buttons.DPadRight);
-        this.Press(Buttons.A);
-        this.Shown<MarketplaceScreen>();
-        this.Press(Buttons.B);
-        this.Shown<MainMenuScreen>();
+        this.OpensThenBack<MarketplaceScreen>();
         this.Press(Buttons.DPadLeft);
         this.Press(Buttons.A);
         this.Shown<TitleMenuScreen>();
@@ -150,20 +154,11 @@ public class MenuTests
     public void TheTitlePageOpensItsScreens()
     {
         this.Menu(3);
-        this.Press(Buttons.A);
-        this.Shown<Fb>();
-        this.Press(Buttons.B);
-        this.Shown<MainMenuScreen>();
+        this.OpensThenBack<Fb>();
         this.Press(Buttons.DPadRight);
-        this.Press(Buttons.A);
-        this.Shown<MarketplaceScreen>();
-        this.Press(Buttons.B);
-        this.Shown<MainMenuScreen>();
+        this.OpensThenBack<MarketplaceScreen>();
         this.Press(Buttons.DPadLeft);
         this.Press(Buttons.DPadDown);
-        this.Press(Buttons.A);
-        this.Shown<CreditsScreen>();
-        this.Press(Buttons.B);
-        this.Shown<MainMenuScreen>();
+        this.OpensThenBack<CreditsScreen>();
     }
 }
