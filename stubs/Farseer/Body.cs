@@ -16,7 +16,11 @@ namespace FarseerPhysics.Dynamics.Contacts
 
 namespace FarseerPhysics.Dynamics
 {
-    public enum BodyType { Static, Dynamic }
+    public enum BodyType
+    {
+        Static,
+        Dynamic
+    }
 
     [Flags]
     public enum Category
@@ -35,21 +39,36 @@ namespace FarseerPhysics.Dynamics
     {
         internal readonly Shape Shape;
         internal readonly int Id;
-        internal Fixture(Body body, Shape shape, int id) { Body = body; Shape = shape; Id = id; }
+
+        internal Fixture(Body body, Shape shape, int id)
+        {
+            Body = body;
+            Shape = shape;
+            Id = id;
+        }
+
         public Body Body { get; }
 
         // Corners in world coordinates.
         internal Vector2[] WorldPoints()
         {
-            var pts = new Vector2[Shape.Points.Length];
-            for (int i = 0; i < pts.Length; i++) pts[i] = Body.ToWorld(Shape.Points[i]);
+            Vector2[] pts = new Vector2[Shape.Points.Length];
+            for (int i = 0; i < pts.Length; i++)
+            {
+                pts[i] = Body.ToWorld(Shape.Points[i]);
+            }
             return pts;
         }
 
         internal AABB Bounds()
         {
-            Vector2 min = new Vector2(float.MaxValue), max = new Vector2(float.MinValue);
-            foreach (Vector2 p in WorldPoints()) { min = Vector2.Min(min, p); max = Vector2.Max(max, p); }
+            Vector2 min = new Vector2(float.MaxValue);
+            Vector2 max = new Vector2(float.MinValue);
+            foreach (Vector2 p in WorldPoints())
+            {
+                min = Vector2.Min(min, p);
+                max = Vector2.Max(max, p);
+            }
             return new AABB(ref min, ref max);
         }
     }
@@ -58,10 +77,15 @@ namespace FarseerPhysics.Dynamics
     {
         internal readonly World World;
         internal Vector2 Force;
-        private float mass = 1f, inertia;
+        private float mass = 1f;
+        private float inertia;
         private bool enabled = true;
 
-        public Body(World world) { World = world; world.Bodies.Add(this); }
+        public Body(World world)
+        {
+            World = world;
+            world.Bodies.Add(this);
+        }
 
         public Vector2 Position { get; set; }
         public float Rotation { get; set; }
@@ -78,25 +102,66 @@ namespace FarseerPhysics.Dynamics
         public float LinearDamping { get; set; }
         public float AngularDamping { get; set; }
         public object UserData { get; set; }
-        public bool Awake => true;
+
+        public bool Awake
+        {
+            get
+            {
+                return true;
+            }
+        }
+
         public List<Fixture> FixtureList { get; } = new List<Fixture>();
         public event OnCollisionEventHandler OnCollision;
 
         // A body that is switched off or on forgets what it touched, so a new overlap reports again.
         public bool Enabled
         {
-            get => enabled;
-            set { if (enabled != value) { enabled = value; World.Forget(this); } }
+            get
+            {
+                return enabled;
+            }
+            set
+            {
+                if (enabled != value)
+                {
+                    enabled = value;
+                    World.Forget(this);
+                }
+            }
         }
 
         public float Mass
         {
-            get => mass;
-            set { if (mass > 0f) inertia *= value / mass; mass = value; }
+            get
+            {
+                return mass;
+            }
+            set
+            {
+                if (mass > 0f)
+                {
+                    inertia *= value / mass;
+                }
+                mass = value;
+            }
         }
 
-        internal float InvMass => BodyType == BodyType.Dynamic && mass > 0f ? 1f / mass : 0f;
-        internal float InvInertia => BodyType == BodyType.Dynamic && !FixedRotation && inertia > 0f ? 1f / inertia : 0f;
+        internal float InvMass
+        {
+            get
+            {
+                return BodyType == BodyType.Dynamic && mass > 0f ? 1f / mass : 0f;
+            }
+        }
+
+        internal float InvInertia
+        {
+            get
+            {
+                return BodyType == BodyType.Dynamic && !FixedRotation && inertia > 0f ? 1f / inertia : 0f;
+            }
+        }
 
         internal bool Handle(Fixture mine, Fixture other, Contact contact)
         {
@@ -107,34 +172,56 @@ namespace FarseerPhysics.Dynamics
         // Mass and rotational inertia about the body origin from density x area of every fixture.
         public Fixture CreateFixture(Shape shape)
         {
-            var fixture = new Fixture(this, shape, World.NextFixtureId++);
+            Fixture fixture = new Fixture(this, shape, World.NextFixtureId++);
             FixtureList.Add(fixture);
-            float m = 0f, i = 0f;
+            float m = 0f;
+            float i = 0f;
             foreach (Fixture f in FixtureList)
             {
                 Vector2[] p = f.Shape.Points;
                 for (int k = 0; k < p.Length; k++)
                 {
-                    Vector2 a = p[k], b = p[(k + 1) % p.Length];
+                    Vector2 a = p[k];
+                    Vector2 b = p[(k + 1) % p.Length];
                     float cross = a.X * b.Y - a.Y * b.X;
                     m += f.Shape.Density * cross / 2f;
                     i += f.Shape.Density * cross / 12f * (Vector2.Dot(a, a) + Vector2.Dot(a, b) + Vector2.Dot(b, b));
                 }
             }
-            if (m > 0f) { mass = m; inertia = i; }
+            if (m > 0f)
+            {
+                mass = m;
+                inertia = i;
+            }
             return fixture;
         }
 
-        public void ApplyForce(Vector2 force) { Force += force; }
+        public void ApplyForce(Vector2 force)
+        {
+            Force += force;
+        }
 
-        public void ApplyLinearImpulse(ref Vector2 impulse) { LinearVelocity += impulse * InvMass; }
+        public void ApplyLinearImpulse(ref Vector2 impulse)
+        {
+            LinearVelocity += impulse * InvMass;
+        }
 
-        public void ResetDynamics() { LinearVelocity = Vector2.Zero; AngularVelocity = 0f; Force = Vector2.Zero; }
+        public void ResetDynamics()
+        {
+            LinearVelocity = Vector2.Zero;
+            AngularVelocity = 0f;
+            Force = Vector2.Zero;
+        }
 
-        public Vector2 GetLocalPoint(Vector2 worldPoint) => Rotate(worldPoint - Position, -Rotation);
+        public Vector2 GetLocalPoint(Vector2 worldPoint)
+        {
+            return Rotate(worldPoint - Position, -Rotation);
+        }
 
-        public Vector2 GetLinearVelocityFromLocalPoint(Vector2 localPoint) =>
-            LinearVelocity + Perp(AngularVelocity, Rotate(localPoint, Rotation));
+        public Vector2 GetLinearVelocityFromLocalPoint(Vector2 localPoint)
+        {
+            return LinearVelocity + Perp(AngularVelocity, Rotate(localPoint, Rotation));
+        }
 
         public void GetTransform(ref Transform transform)
         {
@@ -142,18 +229,28 @@ namespace FarseerPhysics.Dynamics
             transform.q = new Rot(Rotation);
         }
 
-        internal Vector2 ToWorld(Vector2 local) => Position + Rotate(local, Rotation);
+        internal Vector2 ToWorld(Vector2 local)
+        {
+            return Position + Rotate(local, Rotation);
+        }
 
         internal static Vector2 Rotate(Vector2 v, float angle)
         {
-            float c = (float)Math.Cos(angle), s = (float)Math.Sin(angle);
+            float c = (float)Math.Cos(angle);
+            float s = (float)Math.Sin(angle);
             return new Vector2(c * v.X - s * v.Y, s * v.X + c * v.Y);
         }
 
         // w x r for an angular speed w about the z axis.
-        internal static Vector2 Perp(float w, Vector2 r) => new Vector2(-w * r.Y, w * r.X);
+        internal static Vector2 Perp(float w, Vector2 r)
+        {
+            return new Vector2(-w * r.Y, w * r.X);
+        }
 
-        internal static float Cross(Vector2 a, Vector2 b) => a.X * b.Y - a.Y * b.X;
+        internal static float Cross(Vector2 a, Vector2 b)
+        {
+            return a.X * b.Y - a.Y * b.X;
+        }
 
         // Applies an impulse at offset r from the origin (negative to push the other way).
         internal void Push(Vector2 impulse, Vector2 r)

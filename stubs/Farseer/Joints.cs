@@ -8,13 +8,19 @@ namespace FarseerPhysics.Dynamics.Joints
 {
     public abstract class Joint
     {
-        internal readonly Body BodyA, BodyB;
-        internal readonly Vector2 LocalA, LocalB;   // anchors in each body's own coordinates
+        internal readonly Body BodyA;
+        internal readonly Body BodyB;
+        // Anchors in each body's own coordinates.
+        internal readonly Vector2 LocalA;
+        internal readonly Vector2 LocalB;
         internal readonly float ReferenceAngle;
 
         internal Joint(Body bodyA, Vector2 localA, Body bodyB, Vector2 localB)
         {
-            BodyA = bodyA; BodyB = bodyB; LocalA = localA; LocalB = localB;
+            BodyA = bodyA;
+            BodyB = bodyB;
+            LocalA = localA;
+            LocalB = localB;
             ReferenceAngle = bodyB.Rotation - bodyA.Rotation;
         }
 
@@ -25,19 +31,25 @@ namespace FarseerPhysics.Dynamics.Joints
         // Solves K x = rhs, K being the 2x2 effective mass of the anchor point.
         private Vector2 Solve(Vector2 rA, Vector2 rB, Vector2 rhs)
         {
-            float m = BodyA.InvMass + BodyB.InvMass, iA = BodyA.InvInertia, iB = BodyB.InvInertia;
+            float m = BodyA.InvMass + BodyB.InvMass;
+            float iA = BodyA.InvInertia;
+            float iB = BodyB.InvInertia;
             float k11 = m + iA * rA.Y * rA.Y + iB * rB.Y * rB.Y;
             float k12 = -iA * rA.X * rA.Y - iB * rB.X * rB.Y;
             float k22 = m + iA * rA.X * rA.X + iB * rB.X * rB.X;
             float det = k11 * k22 - k12 * k12;
-            if (det == 0f) return Vector2.Zero;
+            if (det == 0f)
+            {
+                return Vector2.Zero;
+            }
             return new Vector2(k22 * rhs.X - k12 * rhs.Y, k11 * rhs.Y - k12 * rhs.X) / det;
         }
 
         // The two anchor points move with the same velocity.
         protected void HoldPointVelocity()
         {
-            Vector2 rA = Body.Rotate(LocalA, BodyA.Rotation), rB = Body.Rotate(LocalB, BodyB.Rotation);
+            Vector2 rA = Body.Rotate(LocalA, BodyA.Rotation);
+            Vector2 rB = Body.Rotate(LocalB, BodyB.Rotation);
             Vector2 rel = BodyB.LinearVelocity + Body.Perp(BodyB.AngularVelocity, rB)
                         - BodyA.LinearVelocity - Body.Perp(BodyA.AngularVelocity, rA);
             Vector2 p = Solve(rA, rB, -rel);
@@ -48,7 +60,8 @@ namespace FarseerPhysics.Dynamics.Joints
         // The two anchor points are moved onto each other.
         protected void HoldPointPosition()
         {
-            Vector2 rA = Body.Rotate(LocalA, BodyA.Rotation), rB = Body.Rotate(LocalB, BodyB.Rotation);
+            Vector2 rA = Body.Rotate(LocalA, BodyA.Rotation);
+            Vector2 rB = Body.Rotate(LocalB, BodyB.Rotation);
             Vector2 gap = BodyB.Position + rB - BodyA.Position - rA;
             Vector2 p = Solve(rA, rB, -gap);
             BodyA.Shift(-p, rA);
@@ -76,14 +89,25 @@ namespace FarseerPhysics.Dynamics.Joints
         private float motorImpulse;
 
         public RevoluteJoint(Body bodyA, Vector2 localAnchorA, Body bodyB, Vector2 localAnchorB)
-            : base(bodyA, localAnchorA, bodyB, localAnchorB) { }
+            : base(bodyA, localAnchorA, bodyB, localAnchorB)
+        {
+        }
 
         public bool MotorEnabled { get; set; }
         public float MaxMotorTorque { get; set; }
         public float MotorSpeed { get; set; }
-        public float JointAngle => BodyB.Rotation - BodyA.Rotation - ReferenceAngle;
+        public float JointAngle
+        {
+            get
+            {
+                return BodyB.Rotation - BodyA.Rotation - ReferenceAngle;
+            }
+        }
 
-        internal override void Begin() { motorImpulse = 0f; }
+        internal override void Begin()
+        {
+            motorImpulse = 0f;
+        }
 
         internal override void SolveVelocity(float dt)
         {
@@ -97,7 +121,10 @@ namespace FarseerPhysics.Dynamics.Joints
             HoldPointVelocity();
         }
 
-        internal override void SolvePosition() { HoldPointPosition(); }
+        internal override void SolvePosition()
+        {
+            HoldPointPosition();
+        }
     }
 
     // The game only builds it locked (LimitEnabled, both limits 0), which holds bodyB fast at the
@@ -105,7 +132,9 @@ namespace FarseerPhysics.Dynamics.Joints
     public class PrismaticJoint : Joint
     {
         public PrismaticJoint(Body bodyA, Body bodyB, Vector2 localAnchorA, Vector2 localAnchorB, Vector2 axis)
-            : base(bodyA, localAnchorA, bodyB, localAnchorB) { }
+            : base(bodyA, localAnchorA, bodyB, localAnchorB)
+        {
+        }
 
         public bool LimitEnabled { get; set; }
         public float LowerLimit { get; set; }

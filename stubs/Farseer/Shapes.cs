@@ -29,9 +29,19 @@ namespace FarseerPhysics.Common
 
     public struct Rot
     {
-        public float s, c;
-        public Rot(float angle) { s = (float)Math.Sin(angle); c = (float)Math.Cos(angle); }
-        public Vector2 GetYAxis() => new Vector2(-s, c);
+        public float s;
+        public float c;
+
+        public Rot(float angle)
+        {
+            s = (float)Math.Sin(angle);
+            c = (float)Math.Cos(angle);
+        }
+
+        public Vector2 GetYAxis()
+        {
+            return new Vector2(-s, c);
+        }
     }
 
     public struct Transform
@@ -45,11 +55,20 @@ namespace FarseerPhysics.Collision
 {
     public struct AABB
     {
-        public Vector2 LowerBound, UpperBound;
-        public AABB(ref Vector2 min, ref Vector2 max) { LowerBound = min; UpperBound = max; }
-        internal bool Overlaps(AABB o) =>
-            LowerBound.X <= o.UpperBound.X && o.LowerBound.X <= UpperBound.X &&
-            LowerBound.Y <= o.UpperBound.Y && o.LowerBound.Y <= UpperBound.Y;
+        public Vector2 LowerBound;
+        public Vector2 UpperBound;
+
+        public AABB(ref Vector2 min, ref Vector2 max)
+        {
+            LowerBound = min;
+            UpperBound = max;
+        }
+
+        internal bool Overlaps(AABB o)
+        {
+            return LowerBound.X <= o.UpperBound.X && o.LowerBound.X <= UpperBound.X &&
+                LowerBound.Y <= o.UpperBound.Y && o.LowerBound.Y <= UpperBound.Y;
+        }
     }
 }
 
@@ -68,9 +87,12 @@ namespace FarseerPhysics.Collision.Shapes
         public PolygonShape(Vertices vertices, float density)
         {
             Vector2 centre = Vector2.Zero;
-            foreach (Vector2 v in vertices) centre += v;
+            foreach (Vector2 v in vertices)
+            {
+                centre += v;
+            }
             centre /= Math.Max(1, vertices.Count);
-            var sorted = new List<Vector2>(vertices);
+            List<Vector2> sorted = new List<Vector2>(vertices);
             sorted.Sort((a, b) => Math.Atan2(a.Y - centre.Y, a.X - centre.X).CompareTo(Math.Atan2(b.Y - centre.Y, b.X - centre.X)));
             Points = sorted.ToArray();
             Density = density;
@@ -84,12 +106,12 @@ namespace FarseerPhysics.Factories
     {
         public static Body CreateRectangle(World world, float width, float height, float density, Vector2 position)
         {
-            var v = new Vertices();
+            Vertices v = new Vertices();
             v.Add(new Vector2(-width / 2, -height / 2));
             v.Add(new Vector2(width / 2, -height / 2));
             v.Add(new Vector2(width / 2, height / 2));
             v.Add(new Vector2(-width / 2, height / 2));
-            var body = new Body(world) { Position = position };
+            Body body = new Body(world) { Position = position };
             body.CreateFixture(new PolygonShape(v, density));
             return body;
         }
