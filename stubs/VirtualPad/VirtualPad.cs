@@ -1,5 +1,8 @@
+// Stand-in for a gamepad (Xbox layout), where none exists: SDL's virtual joystick, driven by the
+// tests or, in the game started by README.md's command, by the moves written to a FIFO.
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.Xna.Framework.Input;
@@ -74,15 +77,19 @@ public sealed class VirtualPad
 			Thread watcher = new Thread(() =>
 			{
 				// Tells each screen that comes on top, so whoever writes the moves knows where the game is.
+				// This assembly does not reference the game: BombAvoiderGame.mainScene.GetScreens() by name.
+				FieldInfo scene = Assembly.GetEntryAssembly().GetType("BombAvoiderGame").GetField("mainScene");
+				MethodInfo getScreens = scene.FieldType.GetMethod("GetScreens");
 				string shown = null;
 				while (true)
 				{
 					Thread.Sleep(100);
-					GameScreen[] screens = new GameScreen[0];
+					object[] screens = new object[0];
 					try
 					{
 						// The game's own thread changes the list meanwhile: a copy taken as it grows fails.
-						screens = BombAvoiderGame.mainScene == null ? screens : BombAvoiderGame.mainScene.GetScreens();
+						object manager = scene.GetValue(null);
+						screens = manager == null ? screens : (object[])getScreens.Invoke(manager, BindingFlags.DoNotWrapExceptions, null, null, null);
 					}
 					catch (ArgumentException)
 					{
@@ -134,7 +141,7 @@ public static class StartupHook
 	{
 		// The variables reach `dotnet run` itself too; only the game gets the pad.
 		string path = Environment.GetEnvironmentVariable("VIRTUAL_PAD");
-		if (path != null && System.Reflection.Assembly.GetEntryAssembly().GetName().Name == "BombAvoider")
+		if (path != null && Assembly.GetEntryAssembly().GetName().Name == "BombAvoider")
 		{
 			VirtualPad.DriveFrom(path);
 		}
