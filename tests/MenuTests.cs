@@ -151,6 +151,40 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheStageListAfterAStageTakesAOnEachEntry()
+    {
+        // The first stage, played from the stages page and then from the list, is quit from the
+        // pause menu, which opens the stage list; its first entry is chosen last.
+        this.Menu(2);
+        for (int round = 0; round < 2; round++)
+        {
+            this.Press(Buttons.A);
+            this.Shown<TitleMenuScreen>();
+            this.Press(Buttons.A);
+            this.Shown<GameWorld>();
+            this.Press(Buttons.Start);
+            this.Shown<PauseMenu>();
+            this.Press(Buttons.DPadRight, 2);
+            this.Press(Buttons.A);
+            this.Shown<LevelSelectScreen>();
+            // In the trial the three locked stages open the marketplace.
+            for (int entry = 4; round == 0 && entry >= 2; entry--)
+            {
+                this.Press(Buttons.DPadLeft, 4);
+                this.Press(Buttons.DPadRight, entry);
+                this.Press(Buttons.A);
+                this.Shown<MarketplaceScreen>();
+                this.Press(Buttons.B);
+                this.Shown<LevelSelectScreen>();
+            }
+            this.Press(Buttons.DPadLeft, 4);
+            this.Press(Buttons.DPadRight, 1 - round);
+        }
+        this.Press(Buttons.A);
+        this.Shown<MainMenuScreen>();
+    }
+
+    [Fact]
     public void TheTitlePageOpensItsScreens()
     {
         this.Menu(3);

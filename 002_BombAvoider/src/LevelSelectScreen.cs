@@ -397,7 +397,6 @@ sealed class LevelSelectScreen : SceneHolder
         {
             LevelSelectScreen.LevelItem skircles = new LevelSelectScreen.LevelItem();
             skircles.Title = StringTable.Get(68826056);
-            skircles.LevelFile = StringTable.Get(68826073);
             skircles.Preview = ((ScreenManager)base.GetEntries()).GetContent().Load<Texture2D>("skircles_button_128x128");
 
             // X of -5000 keeps the touch area off screen until the first Draw places it.
