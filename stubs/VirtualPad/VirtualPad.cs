@@ -54,9 +54,10 @@ public sealed class VirtualPad
 	/// <summary>Sets a stick or trigger axis, from -1 to 1 (triggers 0 to 1).</summary>
 	public void Axis(int axis, float value)
 	{
-		short raw = (short)(value * 32767f);
+		// SDL reads a trigger from released at -32768 to pressed at 32767.
+		int raw = axis == LeftTrigger || axis == RightTrigger ? (int)(value * 65535f) - 32768 : (int)(value * 32767f);
 		// SDL's stick Y grows downwards; XNA's grows upwards.
-		SDL_JoystickSetVirtualAxis(this.joystick, axis, axis == LeftStickY ? (short)-raw : raw);
+		SDL_JoystickSetVirtualAxis(this.joystick, axis, (short)(axis == LeftStickY ? -raw : raw));
 	}
 
 	/// <summary>
