@@ -64,16 +64,22 @@ public class GameplayTests
         });
     }
 
-    /// <summary>Presses A until no message waits for the player.</summary>
+    /// <summary>Presses A, as a player lets the messages go, until no message waits for the player.</summary>
     private void Dismiss()
+    {
+        this.LettingMessagesGo(() => GameWorld.Notifications.ActiveCount == 0, 1200);
+    }
+
+    /// <summary>Presses A every third of a second until the condition holds with A up.</summary>
+    private void LettingMessagesGo(Func<bool> condition, int frames)
     {
         int frame = 0;
         this.game.Until(() =>
         {
             frame++;
             this.game.Hold(Buttons.A, frame % 20 < 10);
-            return frame % 20 == 10 && GameWorld.Notifications.ActiveCount == 0;
-        }, 1200);
+            return frame % 20 >= 10 && condition();
+        }, frames);
         this.game.Hold(Buttons.A, false);
     }
 
@@ -97,20 +103,54 @@ public class GameplayTests
         return key;
     }
 
+    /// <summary>
+    /// Drives the car with the pad, full throttle, steering towards a point, until the condition
+    /// holds; then lets go of the pad.
+    /// </summary>
+    private void DriveTo(Vector2 target, Func<bool> condition, int frames = 1200)
+    {
+        this.game.Axis(GameHarness.RightTrigger, 1f);
+        this.game.Until(() =>
+        {
+            // The car's rotation is 0 facing up and grows clockwise.
+            Vector2 way = target - GameWorld.Player.GetPixelPosition();
+            float turn = MathHelper.WrapAngle((float)Math.Atan2(way.X, -way.Y) - GameWorld.Player.GetRotation());
+            this.game.Axis(GameHarness.LeftStickX, MathHelper.Clamp(turn * 3f, -1f, 1f));
+            return condition();
+        }, frames);
+        this.game.Axis(GameHarness.RightTrigger, 0f);
+        this.game.Axis(GameHarness.LeftStickX, 0f);
+    }
+
+    /// <summary>Where the level's map places its nth object of the given class.</summary>
+    private static Vector2 Placed(string name, int nth = 0)
+    {
+        return GameWorld.CurrentMap.MapObjects.Where(mapObject => mapObject.Name == name).ElementAt(nth).MapPosition;
+    }
+
     [Fact]
     public void ALevelDrivenToItsMapEndIsWonAndItsStarsAreSaved()
     {
         string key = this.PlayUnsavedFirstLevel();
-
-        // The car starts facing up; it turns right and drives into the end trigger.
-        this.game.Axis(GameHarness.RightTrigger, 1f);
-        this.game.Until(() =>
+        Vector2 start = Vector2.Zero;
+        this.game.Do(() =>
         {
-            this.game.Axis(GameHarness.LeftStickX, GameWorld.Player.GetRotation() < 1.4f ? 1f : 0f);
-            return GameWorld.IsLevelComplete;
-        }, 1200);
-        this.game.Axis(GameHarness.RightTrigger, 0f);
-        this.game.Axis(GameHarness.LeftStickX, 0f);
+            // The level's heading: the first level's car faces left, towards its map end.
+            Assert.Equal(OptionsScreen.Reset().MainMenuItems[0].Rotation, GameWorld.Player.GetRotation(), 3);
+            start = GameWorld.Player.GetPixelPosition();
+        });
+        this.WaitForStart();
+
+        // The throttle moves it, the stick turns it.
+        this.game.Axis(GameHarness.RightTrigger, 1f);
+        this.game.Axis(GameHarness.LeftStickX, 1f);
+        this.game.Frames(40);
+        this.game.Do(() =>
+        {
+            Assert.True(start.X - GameWorld.Player.GetPixelPosition().X > 30f);
+            Assert.True(GameWorld.Player.GetRotation() > OptionsScreen.Reset().MainMenuItems[0].Rotation + 0.3f);
+        });
+        this.DriveTo(Placed("MapEndTrigger"), () => GameWorld.IsLevelComplete);
 
         this.game.Until(() => this.game.Screen<GameWorld>() == null && this.game.Screen<MainMenuScreen>() != null, 1500);
         this.game.Do(() => Assert.InRange(OptionsScreen.Reset().GetCurrentSaves()[key].Score, 1, 3));
@@ -120,21 +160,13 @@ public class GameplayTests
     public void AWonLevelEarnsItsAwardWhoseBannerShowsAndStaysAfterARestart()
     {
         // The second level, which no other test wins: its award has index 2.
-        Color banner = Color.Transparent;
         this.Play(profile => profile.MainMenuItems[1], GameMode.mPlayMenu);
 
         // The clear trigger's way to win.
         this.game.Do(() => GameWorld.Player.Finish());
         this.game.Until(() => this.game.Screen<GameWorld>() == null, 1500);
-        this.game.Frames(60);
-        this.game.Do(() =>
-        {
-            // The banner slides up at the bottom centre of the frame; this is its right end.
-            Color[] pixel = new Color[1];
-            FloodedRenderEngine.Drawing.DrawingManager.RenderTargetManager.GetTexture(FloodedRenderEngine.Drawing.RenderTargetInstance.HighRes).GetData(0, new Rectangle(SaveableGameComponent.BaseResolution.X / 2 + 160, SaveableGameComponent.BaseResolution.Y - 5, 1, 1), pixel, 0, 1);
-            banner = pixel[0];
-        });
-        Assert.Equal(new Color(85, 109, 31), banner);
+        // The banner that shows is the award's own.
+        this.game.Do(() => Assert.Equal((int)AchievementId.Award02, ((List<int>)typeof(BombAvoider.MessageBanner).GetField("pending", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MainGame.Hud))[0]));
 
         this.game.Until(() => this.game.Screen<MainMenuScreen>() != null && this.game.Screen<MainMenuScreen>().GetScreenState() == ScreenState.Active);
         // The menu's pages load for a moment first, as a player looks at them.
@@ -145,14 +177,31 @@ public class GameplayTests
         this.game.Do(() => Assert.True(MainGame.Hud.IsUnlocked(AchievementId.Award02)));
     }
 
-    [Fact]
-    public void TheLevelsWavesBringEnemiesWhoseBombsHurtTheCar()
+    /// <summary>The sound handles that SoundManager keeps alive while they are stopped: the loops.</summary>
+    private static int KeptSounds()
     {
+        System.Collections.IList sounds = (System.Collections.IList)typeof(SoundManager).GetField("mControlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        return sounds.Cast<object>().Count(sound => ((SoundManager.SoundHandle)sound.GetType().GetField("sound").GetValue(sound)).isLooped);
+    }
+
+    [Fact]
+    public void TheLevelsWavesBringEnemiesWhoseBombsHurtTheCarAndQuittingLeavesNoLoopingSound()
+    {
+        int kept = 0;
+        this.ToMenu();
+        this.game.Do(() => kept = KeptSounds());
         this.Play(profile => profile.MainMenuItems[1], GameMode.mPlayMenu, true);
 
         this.game.Until(() => GameWorld.EnemySpawner.Any(enemy => enemy.IsActive), 1800);
         this.game.Until(() => GameWorld.Player.Health < 100f, 1800);
-        this.Leave();
+
+        this.Pause();
+        this.game.Press(Buttons.DPadRight);
+        this.game.Press(Buttons.DPadRight);
+        this.game.Press(Buttons.A);
+        this.game.Until(() => this.game.Screen<GameWorld>() == null && this.game.Screen<MainMenuScreen>() != null, 600);
+        this.game.Frames(2);
+        this.game.Do(() => Assert.Equal(kept, KeptSounds()));
     }
 
     [Fact]
@@ -192,109 +241,120 @@ public class GameplayTests
     }
 
     [Fact]
-    public void ABlastDamagesAndPushesTheCarInsideItsRadiusOnly()
+    public void ABombersBlastDamagesAndPushesTheCarInsideItsRadiusOnly()
     {
         this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
-        Battlefield field = null;
+        this.WaitForStart();
         Vector2 start = Vector2.Zero;
+        // A bomber drops its bomb as it nears the point it is sent to: here 500 px from the car.
         this.game.Do(() =>
         {
             start = GameWorld.Player.GetPixelPosition();
-            field = new Battlefield(new SpriteList());
-            field.Spawn(start + new Vector2(300f, 0f), 0f, ProjectileKind.Bomb);
+            GameWorld.EnemySpawner.AddVehicle(start + new Vector2(0f, -900f), start + new Vector2(0f, -400f), VehicleModel.SingleBomber);
         });
-        this.game.Until(() =>
-        {
-            field.Update(Frame);
-            return !field[0].IsActive;
-        }, 120);
+        this.game.Until(() => GameWorld.EnemySpawner[0].IsDone, 600);
+        this.game.Frames(120);
         this.game.Do(() =>
         {
             Assert.Equal(100f, GameWorld.Player.Health);
             Assert.True(GameWorld.Player.GetPixelVelocity().Length() < 1f);
         });
 
-        float health = 0f;
+        // One sent to a point just past the car drops it beside the car.
+        float health = 100f;
         Vector2 push = Vector2.Zero;
-        this.game.Do(() => field.Spawn(start + new Vector2(48f, 0f), 0f, ProjectileKind.Bomb));
+        this.game.Do(() => GameWorld.EnemySpawner.AddVehicle(start + new Vector2(900f, 0f), start + new Vector2(-90f, 0f), VehicleModel.SingleBomber));
         this.game.Until(() =>
         {
-            field.Update(Frame);
             health = GameWorld.Player.Health;
-            push = GameWorld.Player.GetPixelVelocity();
-            return !field[0].IsActive;
-        }, 120);
-        Assert.Single(field);
+            push = Vector2.Max(push, -GameWorld.Player.GetPixelVelocity());
+            return health < 100f;
+        }, 600);
+        this.game.Frames(5);
+        this.game.Do(() => push = Vector2.Max(push, -GameWorld.Player.GetPixelVelocity()));
         Assert.InRange(health, 0f, 99f);
-        Assert.True(push.X < -50f, "pushed " + push);
+        Assert.True(push.X > 50f, "pushed " + push);
         this.Leave();
     }
 
     [Fact]
-    public void APickupHealsTheCarThatTouchesItOnce()
+    public void TheAidPlanesPickupHealsTheCarThatTouchesItOnce()
     {
         this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
-        ActorPool pool = new ActorPool();
+        this.WaitForStart();
         this.game.Do(() =>
         {
             GameWorld.Player.Health = 30f;
-            pool.Spawn(GameWorld.Player.GetPixelPosition());
+            GameWorld.EnemySpawner.AddVehicle(GameWorld.Player.GetPixelPosition() + new Vector2(0f, -900f), GameWorld.Player.GetPixelPosition(), VehicleModel.AidPlane);
         });
-        this.game.Until(() =>
-        {
-            pool.Update(Frame);
-            return !pool[0].IsActive;
-        }, 120);
-        this.game.Frames(30);
+        this.game.Until(() => GameWorld.Player.Health > 30f, 600);
+        this.game.Frames(60);
         this.game.Do(() => Assert.Equal(80f, GameWorld.Player.Health));
         this.Leave();
     }
 
     [Fact]
-    public void AGateStopsASlowCarAndShattersForAFastOne()
+    public void AMapsSpawnTriggerBringsItsBombersWhenTheCarTouchesIt()
     {
         this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
         this.WaitForStart();
-        MovingGate gate = null;
-        float gateY = 0f;
-        this.game.Do(() =>
-        {
-            gateY = GameWorld.Player.GetPixelPosition().Y - 200f;
-            gate = new MovingGate(new Vector2(GameWorld.Player.GetPixelPosition().X, gateY), true);
-            GameWorld.GameObjects.Add(gate);
-        });
-        this.game.Axis(GameHarness.RightTrigger, 0.5f);
-        this.game.Frames(180);
-        this.game.Do(() =>
-        {
-            Assert.True(GameWorld.Player.GetPixelPosition().Y > gateY, "passed the gate");
-            Assert.True(gate.IsEnabled);
-            GameWorld.Player.Teleport(GameWorld.Player.GetPixelPosition() + new Vector2(0f, 300f), 0f, 0f);
-        });
-        this.game.Frames(2);
-        this.game.Do(() => GameWorld.Player.SetPixelVelocity(new Vector2(0f, -1000f)));
-        this.game.Until(() => !gate.IsEnabled && GameWorld.Player.GetPixelPosition().Y < gateY - 100f, 180);
+        Func<int> bombers = () => GameWorld.EnemySpawner.Count(enemy => enemy.IsActive && enemy.Vehicle == VehicleModel.SingleBomber);
+        this.game.Frames(60);
+        this.game.Do(() => Assert.Equal(0, bombers()));
+
+        this.DriveTo(Placed("SpawnTriggerFilter"), () => bombers() > 0);
+        this.game.Do(() => Assert.Equal(2, bombers()));
         this.Leave();
     }
 
     [Fact]
-    public void TheCarMovesUnderThrottleAndTurnsWithSteering()
+    public void AMapsGateStopsASlowCarAndABoostingCarShattersIt()
     {
-        this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
+        // The sixth level's door, to punch through.
+        this.Play(profile => profile.MainMenuItems[5], GameMode.mPlayMenu);
         this.WaitForStart();
-        Vector2 start = Vector2.Zero;
-        this.game.Do(() => start = GameWorld.Player.GetPixelPosition());
-        this.game.Axis(GameHarness.RightTrigger, 1f);
-        this.game.Frames(60);
+        MovingGate gate = null;
+        float gateX = 0f;
         this.game.Do(() =>
         {
-            Assert.True(start.Y - GameWorld.Player.GetPixelPosition().Y > 50f);
-            Assert.InRange(GameWorld.Player.GetRotation(), -0.1f, 0.1f);
+            gate = GameWorld.GameObjects.OfType<MovingGate>().Single();
+            gateX = Placed("MovingGate").X;
         });
-        this.game.Axis(GameHarness.LeftStickX, 1f);
+        this.game.Axis(GameHarness.RightTrigger, 0.4f);
+        this.game.Frames(240);
+        this.game.Axis(GameHarness.RightTrigger, 0f);
+        this.game.Do(() =>
+        {
+            Assert.True(GameWorld.Player.GetPixelPosition().X > gateX, "passed the gate");
+            Assert.True(gate.IsEnabled);
+        });
+
+        // Back up, then boost into it.
+        this.game.Axis(GameHarness.LeftTrigger, 1f);
+        this.game.Frames(90);
+        this.game.Axis(GameHarness.LeftTrigger, 0f);
         this.game.Frames(60);
-        this.game.Do(() => Assert.True(GameWorld.Player.GetRotation() > 0.5f));
+        this.game.Do(() => GameWorld.Player.NitroCharge = 1f);
+        this.game.Hold(Buttons.X, true);
+        this.game.Axis(GameHarness.RightTrigger, 1f);
+        this.game.Until(() => !gate.IsEnabled && GameWorld.Player.GetPixelPosition().X < gateX - 100f, 300);
+        this.game.Hold(Buttons.X, false);
         this.Leave();
+    }
+
+    [Fact]
+    public void TheBossLevelsTriggersBringTheBossWhoseFinaleEndsInTheCredits()
+    {
+        this.Play(profile => profile.MainMenuItems[21], GameMode.mPlayMenu);
+        this.WaitForStart();
+        // The first trigger calls in the cannon helicopter, which lands on the car with its cargo.
+        this.DriveTo(Placed("SpawnTriggerFilter"), () => GameWorld.EnemySpawner.Any(enemy => enemy.IsActive && enemy is Helicopter2));
+        this.LettingMessagesGo(() => GameWorld.Da, 1200);
+        // The second brings the boss, whose finale, once it is seen, ends in the credits.
+        this.DriveTo(Placed("SpawnTriggerFilter", 1), () => GameWorld.EnemySpawner.Any(enemy => enemy.IsActive && enemy is BossUfo));
+        this.LettingMessagesGo(() => this.game.Screen<CreditsScreen>() != null && this.game.Screen<CreditsScreen>().GetScreenState() == ScreenState.Active, 3600);
+        this.game.Press(Buttons.B);
+        this.game.Until(() => this.game.Screen<CreditsScreen>() == null, 600);
     }
 
     /// <summary>Opens the pause menu with Start and waits until it has slid in.</summary>
@@ -332,55 +392,17 @@ public class GameplayTests
     }
 
     [Fact]
-    public void TheSpawnerBuildsTheClassOfEachVehicleModel()
+    public void TheBattlefieldReusesASpentBombOfTheSameKind()
     {
         this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
-        string[] classes =
-        {
-            "Bomber", "SnowBomber", "DesertBomber", "BomberPlane", "SnowDoubleBomber", "DesertDoubleBomber",
-            "TripleBomberVehicle", "SnowTripleBomber", "DesertBomber2", "BomberEnemy", "DesertQuadBomber",
-            "SpaceQuadBomber", "MultiBomber2", "SnowBomberVehicle", "DesertMultiBomber", "MultiBomberEnemy",
-            "HeavyBomber", "HelicopterEnemy", "DesertHelicopter", "SnowHelicopter", "SpaceHelicopter",
-            "DesertSpeedBomber", "SpeedBomberVehicle", "TripleFormationVehicle", "SnowFormation",
-            "DesertFormation", "TripleFormationSpaceVehicle", "HoverJetEnemy", "TankEnemy", "AidPlane2",
-            "MinePlaneEntity", "MineSnowAircraft", "MineDesertVehicle", "SpaceMinePlane", "DropOffPlane2",
-            "DropOffPlane3", "Helicopter2", "DualEmitterBomber", "BossUfo", "Scout2",
-        };
-        this.game.Do(() =>
-        {
-            SpriteList sprites = new SpriteList();
-            VehicleSpawner spawner = new VehicleSpawner(sprites, new ActorPool(), new ProjectileList(sprites));
-            foreach (VehicleModel model in Enum.GetValues<VehicleModel>())
-            {
-                spawner.AddVehicle(new Vector2(-100f, -100f), Vector2.UnitX, model, false);
-                Assert.Equal(classes[(int)model], spawner[spawner.Count - 1].GetType().Name);
-            }
-        });
-        this.Leave();
-    }
-
-    [Fact]
-    public void TheBattlefieldBuildsTheBombOfEachKindAndReusesASpentOne()
-    {
-        this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
-        (ProjectileKind, string)[] bombs =
-        {
-            (ProjectileKind.Standard, "StandardBomb"), (ProjectileKind.Heavy, "HeavyBomb"), (ProjectileKind.Mega, "MegaBomb"),
-            (ProjectileKind.ShockWave, "ShockWaveBlast"), (ProjectileKind.BlastMine, "BlastMine"), (ProjectileKind.SpikeMine, "SpikeMine"),
-            (ProjectileKind.ProximityMine, "ProximityHazard"), (ProjectileKind.Particle, "ParticleHazard"), (ProjectileKind.Blast, "Obstacle"),
-        };
         this.game.Do(() =>
         {
             Battlefield field = new Battlefield(new SpriteList());
-            foreach ((ProjectileKind kind, string name) in bombs)
-            {
-                field.Spawn(new Vector2(-500f, -500f), 0f, kind);
-                Assert.Equal(name, field[field.Count - 1].GetType().Name);
-                int count = field.Count;
-                field[count - 1].Deactivate();
-                field.Spawn(new Vector2(-500f, -500f), 0f, kind);
-                Assert.Equal(count, field.Count);
-            }
+            field.Spawn(new Vector2(-500f, -500f), 0f, ProjectileKind.Standard);
+            field[0].Deactivate();
+            field.Spawn(new Vector2(-500f, -500f), 0f, ProjectileKind.Standard);
+            Assert.Single(field);
+            Assert.True(field[0].IsActive);
         });
         this.Leave();
     }

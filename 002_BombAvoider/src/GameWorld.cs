@@ -91,6 +91,12 @@ internal sealed class GameWorld : GameScreen
 
 	private ParticlePool particles;
 
+	private EntityList crates;
+
+	private BitmapFont hudFont;
+
+	private bool finaleQueued;
+
 	public GameWorld(OptionsScreen.MenuItem levelItem, float levelTime, GameMode gameMode, Difficulty difficulty, int levelIndex, bool isRestart)
 	{
 		this.levelItem = levelItem;
@@ -102,6 +108,12 @@ internal sealed class GameWorld : GameScreen
 		SkipCountdown = isRestart;
 		SetTransitionOnTime(0.5f);
 		SetTransitionOffTime(0.5f);
+	}
+
+	/// <summary>A map object's size, its first two properties: width and height.</summary>
+	private static Vector2 Size(string[] properties)
+	{
+		return new Vector2(float.Parse(properties[0]), float.Parse(properties[1]));
 	}
 
 	public static bool IsAttractMode()
@@ -148,6 +160,10 @@ internal sealed class GameWorld : GameScreen
 		CurrentMap = GetScreenManager().GetContent().Load<Map>("Maps/" + this.levelItem.Key);
 		BombAvoiderGame.physicsWorld = new FarseerPhysics.Dynamics.World(Vector2.Zero);
 		IsLevelComplete = IsExitOpen = isEnding = isPaused = Aa = q = false;
+		// Nothing is delivered, carried or passed yet, and no boss has been seen.
+		Da = G = FxOn = PlayerContactFilter.PlayerHit = BossUfo.hasShownIntro = false;
+		// The drag ground acts while the level plays; the car keeps it to the one map that has it.
+		IsDragActive = true;
 		p = null;
 		ScreenShake = 0f;
 		OptionsScreen.SetSelectedIndex(-1);
@@ -172,20 +188,59 @@ internal sealed class GameWorld : GameScreen
 		this.particles = new ParticlePool();
 		EnemySpawner = new VehicleSpawner(this.sprites, this.actors, this.projectiles);
 		Player = new PlayerVehicle(this.particles, CurrentMap.PlayerStart, this.difficulty);
+		// The car starts facing its level's heading, wheels and all.
+		Player.Teleport(CurrentMap.PlayerStart, this.levelItem.Rotation, 0f);
+		// The cannon helicopter's cargo: the cannon tile.
+		Fa = OptionsScreen.ShallowMaterial.GetTileByName("SBD_cannon").SourceRectangle;
+		this.hudFont = new BitmapFont(16, 24);
+		this.finaleQueued = false;
+		// Each object's properties are the rest of its class's constructor arguments (see Map.MapObjects).
+		SpawnTriggerFilter.spawnPoints.Clear();
+		this.crates = new EntityList();
 		foreach (MapObject mapObject in CurrentMap.MapObjects)
 		{
-			string[] size = mapObject.ObjectProperties.Split(' ');
-			Vector2 extent = new Vector2(float.Parse(size[0]), float.Parse(size[1]));
+			string[] properties = mapObject.ObjectProperties.Split(' ');
+			Vector2 position = mapObject.MapPosition;
 			switch (mapObject.Name)
 			{
 				case "MapEndTrigger":
-					GameObjects.Add(new MapEndTrigger(mapObject.MapPosition, extent));
+					GameObjects.Add(new MapEndTrigger(position, Size(properties)));
 					break;
 				case "TouchTrigger":
-					GameObjects.Add(new TouchTrigger(mapObject.MapPosition, extent));
+					GameObjects.Add(new TouchTrigger(position, Size(properties)));
 					break;
 				case "PlayerContactFilter":
-					GameObjects.Add(new PlayerContactFilter(mapObject.MapPosition, extent));
+					GameObjects.Add(new PlayerContactFilter(position, Size(properties)));
+					break;
+				case "PowerUpTrigger":
+					GameObjects.Add(new PowerUpTrigger(position, Size(properties), properties[2]));
+					break;
+				case "SpawnTriggerFilter":
+					GameObjects.Add(new SpawnTriggerFilter(position, Size(properties), int.Parse(properties[2])));
+					break;
+				case "SpawnPoint":
+					SpawnTriggerFilter.spawnPoints.Add(new SpawnTriggerFilter.SpawnPoint(position, int.Parse(properties[0]), properties[1]));
+					break;
+				case "MovingGate":
+					GameObjects.Add(new MovingGate(position, bool.Parse(properties[0])));
+					break;
+				case "ContactTrigger":
+					GameObjects.Add(new ContactTrigger(position, Size(properties), bool.Parse(properties[2]), properties[3]));
+					break;
+				case "WaveSpawner2":
+					GameObjects.Add(new WaveSpawner2(position, bool.Parse(properties[0]), bool.Parse(properties[1]), properties[2]));
+					break;
+				case "StatusOverlay":
+					GameObjects.Add(new StatusOverlay(position, bool.Parse(properties[0]), bool.Parse(properties[1])));
+					break;
+				case "InfoOverlay":
+					GameObjects.Add(new InfoOverlay(position, bool.Parse(properties[0]), bool.Parse(properties[1])));
+					break;
+				case "ScrollingHazard":
+					GameObjects.Add(new ScrollingHazard(int.Parse(properties[0]), int.Parse(properties[1]), position));
+					break;
+				case "PhysicsCrate":
+					this.crates.AddOrUpdate(position, properties[0], properties.Length > 1 ? properties[1] : null);
 					break;
 			}
 		}
@@ -194,7 +249,24 @@ internal sealed class GameWorld : GameScreen
 		GameObjects.Add(Ba);
 		// Campaign entries pair by their order with the waves "level1" to "level22".
 		AttackWaves = new AttackWaveList(xb == GameMode.a ? CurrentMap.Name : "level" + (OptionsScreen.Reset().MainMenuItems.IndexOf(this.levelItem) + 1));
+		// Queues its space waves on the one map it names, after the level's briefing.
+		Notifications.Add(new WaveSpawner());
 		base.LoadContent();
+	}
+
+	/// <summary>
+	/// Leaving the level lets go of what it made: its vehicles and their looping sounds, the mines'
+	/// sounds, its objects, its messages and the icons' tiles.
+	/// </summary>
+	public override void UnloadContent()
+	{
+		EnemySpawner.DisposeVehicles();
+		EnemySpawner.Dispose();
+		this.projectiles.Reset();
+		GameObjects.ReleaseAll();
+		Notifications.Reset();
+		KeyframeTween.UnloadTiles();
+		base.UnloadContent();
 	}
 
 	public override void HandleInput(BasicEnemyShip input)
@@ -285,7 +357,19 @@ internal sealed class GameWorld : GameScreen
 		this.projectiles.Update(elapsed);
 		this.particles.Update(elapsed);
 		GameObjects.UpdateAll(elapsed);
+		this.crates.UpdateAll(elapsed);
 		Supplies.UpdateActive(elapsed);
+		// The clock of the boss's beam, the pickups' pulse and the seekers' blink.
+		OptionsScreen.Offset += elapsed;
+		// The boss, once seen after the delivery, plays its finale, which ends in the credits.
+		if (BossUfo.hasShownIntro && !this.finaleQueued)
+		{
+			this.finaleQueued = true;
+			foreach (int step in new int[] { 68817459, 68813963, 68813982, 68814071, 68814029, 68813861, 68813824 })
+			{
+				Notifications.Add(new TimedCommand(StringTable.Get(step)));
+			}
+		}
 		ScreenShake = Math.Max(0f, ScreenShake - elapsed);
 		// During the exit the rocket and the target move the camera.
 		if (!IsLevelComplete)
@@ -311,6 +395,7 @@ internal sealed class GameWorld : GameScreen
 			spriteBatch.Draw(sky, new Rectangle(0, 0, CurrentMap.MapDimensions.X * CurrentMap.TileSize.X, CurrentMap.MapDimensions.Y * CurrentMap.TileSize.Y), Color.White);
 		}
 		GameObjects.DrawAll(elapsed, spriteBatch);
+		this.crates.DrawAll(elapsed, spriteBatch);
 		this.sprites.Draw(elapsed, spriteBatch);
 		this.particles.Draw(elapsed, spriteBatch);
 		EnemySpawner.Draw(Turret.FactionKind.Badguy, elapsed, spriteBatch);
@@ -322,6 +407,16 @@ internal sealed class GameWorld : GameScreen
 		spriteBatch.Begin();
 		Supplies.DrawActive(elapsed, spriteBatch);
 		spriteBatch.DrawString(GetScreenManager().GetFont(), OptionsScreen.GetDisplayedText(), new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f, 40f), Color.White);
+		// The wave, or the lap, and the speed.
+		this.hudFont.DrawText(OptionsScreen.SelectedLabel, new Vector2(40f, 40f), Vector2.Zero, Color.White, 1f, 0, spriteBatch);
+		this.hudFont.DrawText(Player.GetSpeedText(), new Vector2(SaveableGameComponent.BaseResolution.X - 40f - this.hudFont.MeasureText(Player.GetSpeedText()).X, SaveableGameComponent.BaseResolution.Y - 64f), Vector2.Zero, Color.White, 1f, 0, spriteBatch);
+		// The level's objective, while the pause menu is up, fitted to the screen's width.
+		if (!string.IsNullOrEmpty(AttackWaves.HintText) && GetScreenManager().GetScreens()[GetScreenManager().GetScreenCount() - 1] is PauseMenu)
+		{
+			Vector2 size = GetScreenManager().GetFont().MeasureString(AttackWaves.HintText);
+			float scale = Math.Min(1f, (SaveableGameComponent.BaseResolution.X - 80f) / size.X);
+			spriteBatch.DrawString(GetScreenManager().GetFont(), AttackWaves.HintText, new Vector2(SaveableGameComponent.BaseResolution.X * 0.5f, 100f), Color.White, 0f, size * new Vector2(0.5f, 0f), scale, SpriteEffects.None, 0f);
+		}
 		Notifications.Draw(elapsed, GetTransitionAlpha(), spriteBatch);
 		spriteBatch.End();
 	}

@@ -9,7 +9,8 @@ namespace BombAvoiderData
     /// A level's map, loaded from compiled content. Each level the game offers has one, built from
     /// Content/Maps/KEY.map and loaded as "Maps/" + the level's OptionsScreen.MenuItem.Key, e.g.
     /// content.Load&lt;Map&gt;("Maps/68813290") for the first campaign entry. Name is that key for
-    /// the campaign maps, as the game compares it with the key's string id; the four endless
+    /// the campaign maps, as the game compares it with the key's string id, but for levels 12, 15,
+    /// 16 and 21, named level12 to level21 as their wave alerts compare them; the four endless
     /// stages are named level2 to level5 in OptionItems order, as the endless waves pick by
     /// those names.
     /// </summary>
@@ -67,7 +68,8 @@ namespace BombAvoiderData
 
         /// <summary>
         /// How the level ends: c at the map-end trigger, d after three laps through the open exit,
-        /// Endless never; the other maps end when their attack waves run out.
+        /// Volcano at a clear trigger, BOSS in the boss's finale, Endless never; the other maps end
+        /// when their attack waves run out.
         /// </summary>
         public MapTypes MapType
         {
