@@ -55,14 +55,15 @@ namespace FloodedRenderEngine
 				effect.Update(elapsed);
 		}
 
-		// An empty scene leaves only the particles to draw, unless a screen has drawn them this frame.
+		// An empty scene leaves only the particles to draw, unless a screen has drawn them this frame;
+		// they are drawn through the camera the game renders with, as the screens draw them.
 		public static void DrawScene(GraphicsDevice graphicsDevice, float elapsed, SceneBase scene, SpriteBatch batch)
 		{
 			FloodedRenderEngine.Helpers.ParticleEffectManager particles = global::SceneManager.ParticleEffectManager;
 			if (particles == null)
 				return;
 			if (!particles.DrawnThisFrame)
-				particles.Draw(batch, BlendState.AlphaBlend, DrawingManager.Cameras[DrawingManager.ActiveDrawingCamera]);
+				particles.Draw(batch, BlendState.AlphaBlend, DrawingManager.ActiveRenderCamera);
 			particles.DrawnThisFrame = false;
 		}
 	}
