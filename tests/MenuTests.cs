@@ -70,14 +70,20 @@ public class MenuTests
         this.Shown<MainMenuScreen>();
     }
 
-    /// <summary>Waits for the level to come up, then quits it from the pause menu to the main menu.</summary>
-    private void LevelAppearsThenLeave()
+    /// <summary>Waits for the level to come up, then quits it from the pause menu.</summary>
+    private void LevelAppearsThenQuit()
     {
         this.Shown<GameWorld>();
         this.Press(Buttons.Start);
         this.Shown<PauseMenu>();
         this.Press(Buttons.DPadRight, 2);
         this.Press(Buttons.A);
+    }
+
+    /// <summary>Waits for the level to come up, then quits it from the pause menu to the main menu.</summary>
+    private void LevelAppearsThenLeave()
+    {
+        this.LevelAppearsThenQuit();
         this.game.Until(() => BombAvoiderGame.mainScene.GetScreens().Last() is MainMenuScreen or LevelSelectScreen, 300);
         if (this.game.Screen<LevelSelectScreen>() != null)
         {
@@ -161,11 +167,7 @@ public class MenuTests
             this.Press(Buttons.A);
             this.Shown<TitleMenuScreen>();
             this.Press(Buttons.A);
-            this.Shown<GameWorld>();
-            this.Press(Buttons.Start);
-            this.Shown<PauseMenu>();
-            this.Press(Buttons.DPadRight, 2);
-            this.Press(Buttons.A);
+            this.LevelAppearsThenQuit();
             this.Shown<LevelSelectScreen>();
             // In the trial the three locked stages open the marketplace.
             for (int entry = 4; round == 0 && entry >= 2; entry--)
