@@ -411,7 +411,7 @@ internal sealed class GameWorld : GameScreen
 		this.hudFont.DrawText(OptionsScreen.SelectedLabel, new Vector2(40f, 40f), Vector2.Zero, Color.White, 1f, 0, spriteBatch);
 		this.hudFont.DrawText(Player.GetSpeedText(), new Vector2(SaveableGameComponent.BaseResolution.X - 40f - this.hudFont.MeasureText(Player.GetSpeedText()).X, SaveableGameComponent.BaseResolution.Y - 64f), Vector2.Zero, Color.White, 1f, 0, spriteBatch);
 		// The level's objective, while the pause menu is up, fitted to the screen's width.
-		if (!string.IsNullOrEmpty(AttackWaves.HintText) && GetScreenManager().GetScreens()[GetScreenManager().GetScreenCount() - 1] is PauseMenu)
+		if (!IsActive() && !string.IsNullOrEmpty(AttackWaves.HintText) && GetScreenManager().GetScreens()[GetScreenManager().GetScreenCount() - 1] is PauseMenu)
 		{
 			Vector2 size = GetScreenManager().GetFont().MeasureString(AttackWaves.HintText);
 			float scale = Math.Min(1f, (SaveableGameComponent.BaseResolution.X - 80f) / size.X);
