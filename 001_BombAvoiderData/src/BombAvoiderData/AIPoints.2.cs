@@ -305,9 +305,8 @@ namespace BombAvoiderData
             foreach (AIPoint aip in this.orgAIPoints)
             {
                 float newDistance = Vector2.Distance(aip.MapPosition, currentPosition);
-                // A distance of 0 counts as "not set", so an exact match resets the search. The
-                // result is null only when the list is empty.
-                if (newDistance < distance || distance == 0)
+                // The result is null only when the list is empty.
+                if (bestAIPoint == null || newDistance < distance)
                 {
                     distance = newDistance;
                     bestAIPoint = aip;

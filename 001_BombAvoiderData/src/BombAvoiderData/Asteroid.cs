@@ -77,7 +77,7 @@ namespace BombAvoiderData
                 else if ((position.X < -this.lastScreenSize.X * 0.5f && this.velocity.X <= 0)
                     || (position.X > Math.Max(boardSize.X * distance + this.lastScreenSize.X * 0.5f, this.lastScreenSize.X * 0.5f) && this.velocity.X >= 0)
                     || (position.Y < -this.lastScreenSize.Y * 0.5f && this.velocity.Y <= 0)
-                    || (position.Y > Math.Max(boardSize.Y * distance + this.lastScreenSize.X * 0.5f, this.lastScreenSize.Y * 0.5f) && this.velocity.Y >= 0))
+                    || (position.Y > Math.Max(boardSize.Y * distance + this.lastScreenSize.Y * 0.5f, this.lastScreenSize.Y * 0.5f) && this.velocity.Y >= 0))
                 {
                     InitAsteroidPosition();
                 }

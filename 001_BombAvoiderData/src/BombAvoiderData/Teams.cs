@@ -85,8 +85,8 @@ namespace BombAvoiderData
 
         /// <summary>
         /// Picks two active teams with the fewest played matches and sets their TeamIndex to 1 and
-        /// 2. If only one team has that minimum, the second comes from the group that held the
-        /// minimum before it. Throws when no active team has fewer than 100 matches.
+        /// 2. If only one team has that minimum, the second comes from the group with the next
+        /// lowest count. Throws when no active team has fewer than 100 matches.
         /// </summary>
         public Teams GetActiveTeams()
         {
@@ -111,6 +111,14 @@ namespace BombAvoiderData
                     activeList.Clear();
                     activeList.Add(team);
                     minplayedMatches = team.PlayedMatches;
+                }
+                else if (team.Active && team.PlayedMatches <= 100 && (oldTeams.Count == 0 || oldTeams[0].PlayedMatches >= team.PlayedMatches))
+                {
+                    if (oldTeams.Count > 0 && oldTeams[0].PlayedMatches > team.PlayedMatches)
+                    {
+                        oldTeams.Clear();
+                    }
+                    oldTeams.Add(team);
                 }
             }
             // Seeding from the current second gives the same picks for calls made within the same
