@@ -24,12 +24,28 @@ public class StartTests
     public void BOnTheMainMenuSavesAndReturnsToTheTitleWhereTheNextStartFindsTheProfile()
     {
         this.game.ToMainMenu();
-        this.game.Do(() => OptionsScreen.Reset().GetCurrentSaves()["68817413"] = new OptionsScreen.SaveEntry { Name = "68817413", Score = 2 });
+        this.game.Do(() =>
+        {
+            OptionsScreen.Reset().GetCurrentSaves()["68817413"] = new OptionsScreen.SaveEntry { Name = "68817413", Score = 2 };
+            // The player's sound choices, music on and effects off, are saved with the profile.
+            SaveableGameComponent.IsMusicEnabled = true;
+            SaveableGameComponent.IsSfxEnabled = false;
+        });
 
         this.game.Press(Buttons.B);
         this.game.Until(() => this.game.Screen<TitleScreen>() != null && this.game.Screen<MainMenuScreen>() == null);
+        this.game.Do(() =>
+        {
+            SaveableGameComponent.IsMusicEnabled = false;
+            SaveableGameComponent.IsSfxEnabled = true;
+        });
         this.game.ToMainMenu();
 
-        this.game.Do(() => Assert.Equal(2, OptionsScreen.Reset().GetCurrentSaves()["68817413"].Score));
+        this.game.Do(() =>
+        {
+            Assert.Equal(2, OptionsScreen.Reset().GetCurrentSaves()["68817413"].Score);
+            Assert.True(SaveableGameComponent.IsMusicEnabled);
+            Assert.False(SaveableGameComponent.IsSfxEnabled);
+        });
     }
 }

@@ -141,11 +141,11 @@ public abstract class SaveableGameComponent : GameComponent
                 {
                     using (BinaryReader savedPlayerSettings = new BinaryReader(stream))
                     {
-                        // The leading score and two flags are read only to advance the stream; the
-                        // order must match the writes in Save exactly.
+                        // The leading score is read only to advance the stream; the order must
+                        // match the writes in Save exactly.
                         savedPlayerSettings.ReadInt32();
-                        savedPlayerSettings.ReadBoolean();
-                        savedPlayerSettings.ReadBoolean();
+                        IsSfxEnabled = savedPlayerSettings.ReadBoolean();
+                        IsMusicEnabled = savedPlayerSettings.ReadBoolean();
 
                         MusicVolume = savedPlayerSettings.ReadSingle();
                         EffectFactory = savedPlayerSettings.ReadSingle();
