@@ -44,7 +44,16 @@ public sealed class SaveStorage
 	public void CopyFile(string sourceName, string destinationName)
 	{
 		Stream source = this.container.OpenFile(sourceName, FileMode.Open);
-		Stream destination = this.container.CreateFile(destinationName);
+		Stream destination;
+		try
+		{
+			destination = this.container.CreateFile(destinationName);
+		}
+		catch
+		{
+			source.Close();
+			throw;
+		}
 		StreamWriter streamWriter = new StreamWriter(destination);
 		try
 		{

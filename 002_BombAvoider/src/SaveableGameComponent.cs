@@ -218,34 +218,39 @@ public abstract class SaveableGameComponent : GameComponent
 
         string filename = Path.Combine(container.ContainerName, StringTable.a(68829356));
 
-        // The old file is deleted first so CreateFile always starts from an empty file.
-        if (container.FileExists(filename))
-            container.DeleteFile(filename);
-
-        // Open a storage container for saving a profile
-        using (Stream stream = container.CreateFile(filename))
+        try
         {
-            using (BinaryWriter writer = new BinaryWriter(stream))
+            // The old file is deleted first so CreateFile always starts from an empty file.
+            if (container.FileExists(filename))
+                container.DeleteFile(filename);
+
+            // Open a storage container for saving a profile
+            using (Stream stream = container.CreateFile(filename))
             {
-                writer.Write(MaxScore);
-                writer.Write(IsSfxEnabled);
-                writer.Write(IsMusicEnabled);
+                using (BinaryWriter writer = new BinaryWriter(stream))
+                {
+                    writer.Write(MaxScore);
+                    writer.Write(IsSfxEnabled);
+                    writer.Write(IsMusicEnabled);
 
-                // Volumes are clamped to 0–1 when written, so 1.4 is stored as 1; Contrast is
-                // written unclamped and clamped on the next load.
-                writer.Write(Math.Max(0f, Math.Min(1f, MusicVolume)));
-                writer.Write(Math.Max(0f, Math.Min(1f, EffectFactory)));
-                writer.Write(Contrast);
+                    // Volumes are clamped to 0–1 when written, so 1.4 is stored as 1; Contrast is
+                    // written unclamped and clamped on the next load.
+                    writer.Write(Math.Max(0f, Math.Min(1f, MusicVolume)));
+                    writer.Write(Math.Max(0f, Math.Min(1f, EffectFactory)));
+                    writer.Write(Contrast);
 
-                WriteState(writer);
+                    WriteState(writer);
 
-                writer.Close();
-                stream.Close();
+                    writer.Close();
+                    stream.Close();
+                }
             }
         }
-
-        if (disposeContainerWhenFinished)
-            container.CloseContainer();
+        finally
+        {
+            if (disposeContainerWhenFinished)
+                container.CloseContainer();
+        }
     }
 
     protected virtual void WriteState(BinaryWriter writer)
@@ -280,6 +285,9 @@ public abstract class SaveableGameComponent : GameComponent
             }
             catch
             {
+                // A failed save warns the player as a missing device does.
+                if (!IsMessageShowing)
+                    ShowMessage(StringTable.a(68829312), StringTable.a(68829342));
             }
         }
         else
@@ -535,7 +543,9 @@ public abstract class SaveableGameComponent : GameComponent
                     }
                     catch (System.Exception)
                     {
-
+                        // A failed save is dropped and the player warned, as with no device.
+                        this.IsSaveRequested = false;
+                        ShowMessage(StringTable.a(68829312), StringTable.a(68829342));
                     }
 
                     container.CloseContainer();
