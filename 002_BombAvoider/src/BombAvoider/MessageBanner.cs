@@ -125,6 +125,7 @@ namespace BombAvoider
 		/// </summary>
 		public void Load(BinaryReader reader)
 		{
+			this.currentSlots = null;
 			this.slotsByPlayer.Clear();
 			this.UnlockedCount = 0;
 			int num = reader.ReadInt32();
@@ -162,10 +163,11 @@ namespace BombAvoider
 		}
 
 		/// <summary>
-		/// Leaves the cached slots untouched, so they can still point at the discarded dictionary.
+		/// Clears the cache too, so the next lookup fetches the current player's new slots.
 		/// </summary>
 		public void ResetCurrent()
 		{
+			this.currentSlots = null;
 			this.slotsByPlayer.Clear();
 			this.slotsByPlayer.Add(OptionsScreen.Reset().GamerTag, new Dictionary<int, ItemSlot>());
 			this.UnlockedCount = 0;
