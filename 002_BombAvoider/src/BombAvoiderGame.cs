@@ -16,7 +16,7 @@ public sealed class BombAvoiderGame : Game
     public static World physicsWorld;
     public static MainGame mainScene;
 
-    bool mLoadData;
+    volatile bool mLoadData;
     bool mReceivedData;
 
     // What to fade-in when the game loads...
@@ -134,7 +134,12 @@ public sealed class BombAvoiderGame : Game
             new Thread(start).Start();
         }
 
-        base.Update(gameTime);
+        // The loader thread adds to the component lists that base.Update and base.Draw walk, so
+        // they are left alone from its start until it sets mLoadData.
+        if (mLoadData || !mReceivedData)
+        {
+            base.Update(gameTime);
+        }
     }
 
     /// <summary>
@@ -163,7 +168,10 @@ public sealed class BombAvoiderGame : Game
             mUserPaused = true;
         }
 
-        base.Draw(gameTime);
+        if (mLoadData || !mReceivedData)
+        {
+            base.Draw(gameTime);
+        }
     }
 
     private void executeLoad()
