@@ -98,9 +98,9 @@ internal sealed class TitleScreen2 : MenuBase
     /// </summary>
     public override void Update(float elapsedTime)
     {
-        // Checked each frame, so the store entry disappears on the first update after the trial
-        // ends, without a reload.
-        if (hasStoreButton && !SaveableGameComponent.IsTrialModeActive && items != null)
+        // Checked each frame once the worker thread has built items, so the store entry
+        // disappears on the first update after the trial ends, without a reload.
+        if (isLoaded && hasStoreButton && !SaveableGameComponent.IsTrialModeActive && items != null)
         {
             for (int i = 0; i < items.Count; i++)
             {
