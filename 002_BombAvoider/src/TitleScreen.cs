@@ -135,9 +135,10 @@ sealed class TitleScreen : ScreenHost
             }
             catch
             {
-                // If the selector cannot open, the autosave notice is dropped and
-                // selectorRequested stays false, so the player must press again.
+                // If the selector cannot open, the autosave notice and the player's claim are
+                // dropped and selectorRequested stays false, so the player must press again.
                 this.isSaving = false;
+                this.activePlayer = -1;
             }
         }
         Vector2 zero = Vector2.Zero;
