@@ -55,8 +55,12 @@ sealed class LevelSelectScreen : SceneHolder
 
     public override void UnloadContent()
     {
-        // Throws if content is unloaded before the background load has created the list.
-        mMenuEntries.Clear();
+        // The list is still null when content is unloaded before the background load has created
+        // it.
+        if (mMenuEntries != null)
+        {
+            mMenuEntries.Clear();
+        }
 
         mMenuEntries = null;
 
