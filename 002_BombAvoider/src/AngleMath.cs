@@ -44,8 +44,8 @@ internal sealed partial class AngleMath {
   }
 
   /// <summary>
-  /// Converts a vector to an angle in the convention named by b; Up and Down use the same formula,
-  /// so both read 0 as screen up (negative Y).
+  /// Converts a vector to an angle in the convention named by b, the one DirectionFromAngle uses:
+  /// 0 is screen up (negative Y) under Up, and screen down under Down.
   /// </summary>
   public static float AngleOfVector(Microsoft.Xna.Framework.Vector2 a, AngleMath.Heading b) {
     float num = 0.0f;
@@ -57,10 +57,10 @@ internal sealed partial class AngleMath {
         num = (float) Math.Atan2((double) a.Y, (double) a.X);
         break;
       case AngleMath.Heading.Down:
-        num = (float) Math.Atan2((double) a.X, -(double) a.Y);
+        num = (float) Math.Atan2((double) a.X, (double) a.Y);
         break;
       case AngleMath.Heading.Left:
-        num = (float) Math.Atan2(-(double) a.Y, (double) a.X);
+        num = (float) Math.Atan2((double) a.Y, -(double) a.X);
         break;
     }
     return num;
