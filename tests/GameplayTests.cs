@@ -337,8 +337,22 @@ public class GameplayTests
         this.game.Do(() => GameWorld.Player.NitroCharge = 1f);
         this.game.Hold(Buttons.X, true);
         this.game.Axis(GameHarness.RightTrigger, 1f);
-        this.game.Until(() => !gate.IsEnabled && GameWorld.Player.GetPixelPosition().X < gateX - 100f, 300);
+        // The debris as it first flies.
+        List<Vector2> debris = new List<Vector2>();
+        this.game.Until(() =>
+        {
+            if (debris.Count == 0)
+            {
+                foreach (TileParticle piece in (EffectPool)typeof(MovingGate).GetField("effects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gate))
+                {
+                    debris.Add((Vector2)typeof(TileParticle).GetField("position", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(piece));
+                }
+            }
+            return !gate.IsEnabled && GameWorld.Player.GetPixelPosition().X < gateX - 100f;
+        }, 300);
         this.game.Hold(Buttons.X, false);
+        // It is spread along the gate, which is not rotated: along X.
+        Assert.True(debris.Max(piece => piece.X) - debris.Min(piece => piece.X) > 2f * (debris.Max(piece => piece.Y) - debris.Min(piece => piece.Y)));
         this.Leave();
     }
 

@@ -70,7 +70,7 @@ internal sealed class MovingGate : GameObject {
     // Seven debris pieces spaced 0.17 of the sprite width apart, starting half a width from the
     // centre.
     for (int index = 1; index <= 7; ++index) {
-      if (this.isRotated) {
+      if (!this.isRotated) {
         this.effects.Spawn(new Microsoft.Xna.Framework.Vector2(this.position.X - (float) ((double) (int) this.sourceRect.Width * 0.5 - (double) this.sourceRect.Width * 0.170000001788139 * (double) (index - 1)), this.position.Y), index, StringTable.a(68815359));
       } else {
         this.effects.Spawn(new Microsoft.Xna.Framework.Vector2(this.position.X, (float) ((double) this.position.Y - (double) (int) this.sourceRect.Width * 0.5 + (double) this.sourceRect.Width * 0.170000001788139 * (double) (index - 1))), index, StringTable.a(68815359));
