@@ -371,6 +371,37 @@ public class GameplayTests
         this.game.Until(() => this.game.Screen<CreditsScreen>() == null, 600);
     }
 
+    [Fact]
+    public void AFormationFliesFromWhereItSpawnsAndARouteKeptOnOneTargetIsFound()
+    {
+        this.Play(profile => profile.MainMenuItems[0], GameMode.mPlayMenu);
+        this.WaitForStart();
+        System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        TripleFormationVehicle formation = null;
+        this.game.Do(() =>
+        {
+            GameWorld.EnemySpawner.AddVehicle(GameWorld.Player.GetPixelPosition() + new Vector2(0f, -900f), GameWorld.Player.GetPixelPosition(), VehicleModel.TripleFormation);
+            formation = GameWorld.EnemySpawner.OfType<TripleFormationVehicle>().Single();
+        });
+        this.game.Frames(10);
+        this.game.Do(() =>
+        {
+            Vector2 position = (Vector2)typeof(Turret).GetField("Position", hidden).GetValue(formation);
+            Assert.All((Vector2[])typeof(TripleFormationVehicle).GetField("TrailPoints", hidden).GetValue(formation), point => Assert.InRange(Vector2.Distance(point, position), 0f, 150f));
+        });
+
+        // A route to a tile by the map's far corner, asked for again each frame while it is searched.
+        PathFinder finder = null;
+        this.game.Do(() => finder = new PathFinder());
+        this.game.Until(() =>
+        {
+            finder.SetTarget(new Point(1, 1));
+            return finder.Advance(Frame);
+        }, 600);
+        this.game.Do(() => Assert.Equal(new Vector2(GameWorld.CurrentMap.TileSize.X, GameWorld.CurrentMap.TileSize.Y) * 1.5f, finder.waypoints.Last()));
+        this.Leave();
+    }
+
     /// <summary>Opens the pause menu with Start and waits until it has slid in.</summary>
     private void Pause()
     {

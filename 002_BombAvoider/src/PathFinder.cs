@@ -72,13 +72,13 @@ public sealed partial class PathFinder
     }
     
     /// <summary>
-    /// A new target, or the same target after more than 3 seconds have passed, restarts the search
-    /// from the start. Setting the timer to 10 lets the next Advance run without waiting for the
-    /// 0.6 throttle.
+    /// A new target, or the same target after more than 3 seconds have passed and no search is
+    /// running, restarts the search from the start. Setting the timer to 10 lets the next Advance
+    /// run without waiting for the 0.6 throttle.
     /// </summary>
     public void SetTarget(Point tile)
     {
-        if (target != tile || timer > 3f)
+        if (target != tile || (timer > 3f && phase != PathFinder.SearchState.Searching))
         {
             target = tile;
             // A route already being followed keeps mode Found, so the vehicle keeps steering while
@@ -133,10 +133,10 @@ public sealed partial class PathFinder
               new PathFinder.SearchNode(
               new Point(
               System.Convert.ToInt32((vehicle.GetPixelPosition().X - (float)GameWorld.CurrentMap.TileSize.X * 0.5f) / (float)GameWorld.CurrentMap.TileSize.X),
-              System.Convert.ToInt32((vehicle.GetPixelPosition().Y - (float)GameWorld.CurrentMap.TileSize.X * 0.5f) / (float)GameWorld.CurrentMap.TileSize.X)),
+              System.Convert.ToInt32((vehicle.GetPixelPosition().Y - (float)GameWorld.CurrentMap.TileSize.Y * 0.5f) / (float)GameWorld.CurrentMap.TileSize.Y)),
               BombAvoiderData.Map.StepDistance(
               new Point(
-              System.Convert.ToInt32((vehicle.GetPixelPosition().X - (float)GameWorld.CurrentMap.TileSize.Y * 0.5f) / (float)GameWorld.CurrentMap.TileSize.Y),
+              System.Convert.ToInt32((vehicle.GetPixelPosition().X - (float)GameWorld.CurrentMap.TileSize.X * 0.5f) / (float)GameWorld.CurrentMap.TileSize.X),
               System.Convert.ToInt32((vehicle.GetPixelPosition().Y - (float)GameWorld.CurrentMap.TileSize.Y * 0.5f) / (float)GameWorld.CurrentMap.TileSize.Y)),
               target),
               0));

@@ -116,6 +116,10 @@ internal class TripleFormationVehicle : Turret
 			this.wakeEmitter5.Reset(position);
 			this.wakeEmitter6.Reset(position);
 		}
+		// The three bodies start where the vehicle does.
+		this.TrailPoints[0] = position;
+		this.TrailPoints[1] = position;
+		this.TrailPoints[2] = position;
 		// Reinitialising refills the burst and volley counters so a reused vehicle fires again.
 		this.BurstRemaining = this.BurstSize;
 		this.VolleysRemaining = this.VolleyCount;
