@@ -142,9 +142,9 @@ class CarouselMenu : GameScreen
                 FoundMarker = true;
 
                 current.HandleInput(input, Locator);
-
-                Locator.X += (current.Width + Divider);
             }
+
+            Locator.X += (current.Width + Divider);
 
             // Total row width, including a divider after the last item.
             OutOfSection += current.Width + Divider;
