@@ -155,7 +155,8 @@ sealed class GamepadButton
     private void SetButton(Buttons type)
     {
         Button = type;
-        // Only A, B, X and Y get an icon. Other buttons leave tButtonTexture null.
+        // Only A, B, X and Y get an icon. Other buttons leave tButtonTexture null and are drawn
+        // without one.
         switch (type)
         {
             case Buttons.A:
@@ -213,14 +214,14 @@ sealed class GamepadButton
             MenuEntryTextOrigin,
             textScale, SpriteEffects.None, 0);
 
-        if (sourceRect.Width > 0)
+        if (tButtonTexture != null && sourceRect.Width > 0)
         {
             // The icon scale and origin come from PixelTexture's size whatever icon is drawn. In
             // texture mode the scale is capped at 0.9.
             sb.Draw(tButtonTexture, new Vector2(Bounds.X + Bounds.Width * 0.14f, Bounds.Y + Bounds.Height * 0.5f), null, Color.White * alpha, 0.0f,
                 new Vector2(ScreenManager.PixelTexture.Width * 0.5f, ScreenManager.PixelTexture.Height * 0.5f), Math.Min(0.9f, ((float)Bounds.Height / (float)ScreenManager.PixelTexture.Height) * 0.9f), SpriteEffects.None, 0);
         }
-        else
+        else if (tButtonTexture != null)
         {
             sb.Draw(tButtonTexture, new Vector2(Bounds.X + Bounds.Width * 0.1f, Bounds.Y + Bounds.Height * 0.5f), null, Color.White * alpha, 0.0f,
                 new Vector2(ScreenManager.PixelTexture.Width * 0.5f, ScreenManager.PixelTexture.Height * 0.5f), ((float)Bounds.Height / (float)ScreenManager.PixelTexture.Height) * 0.9f, SpriteEffects.None, 0);
