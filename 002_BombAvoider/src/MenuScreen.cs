@@ -102,16 +102,16 @@ internal abstract class MenuScreen : GameScreen
                 }
             }
 
-            // Enter and Escape are only accepted when the transition alpha is near 0 or near 1, so
-            // a half-faded menu cannot be confirmed or cancelled.
+            // Confirm and cancel are only accepted when the transition alpha is near 0 or near 1,
+            // so a half-faded menu cannot be confirmed or cancelled.
             if (GetTransitionAlpha() > 0.9f || GetTransitionAlpha() < 0.1f)
             {
-                if (input.WasKeyPressed(Keys.Enter))
+                if (input.IsConfirmPressedOnPad(playerIndex))
                 {
                     ActivateEntry(selectedIndex, playerIndex);
                     return;
                 }
-                if (input.WasKeyPressed(Keys.Escape))
+                if (input.IsCancelPressedOnPad(playerIndex))
                 {
                     Cancel();
                     return;
@@ -163,14 +163,12 @@ internal abstract class MenuScreen : GameScreen
     protected virtual void ActivateEntry(int entryIndex, int player)
     {
         // Activation uses selectedIndex and ignores entryIndex. Only an index inside the list
-        // reaches OnActivated.
+        // reaches OnActivated; any other activates nothing.
         if (entries.Count > selectedIndex)
         {
             entries[selectedIndex].OnActivated(player);
             return;
         }
-
-        ActivateEntry(selectedIndex, player);
     }
 
     /// <summary>
