@@ -400,7 +400,7 @@ partial class MenuBase
             }
             else if (layout == MenuLayout.ColumnMajor)
             {
-                item.GridCell = new Point(cell % rows, cell / rows);
+                item.GridCell = new Point(cell / rows, cell % rows);
                 itemPosition.Y = position.Y + cell % rows * (ItemSize.Y + ItemMargin.Y) * OptionsScreen.ScaleFactor2;
                 itemPosition.X = position.X + cell / rows * (ItemSize.X + ItemMargin.X) * OptionsScreen.ScaleFactor2;
             }
