@@ -33,7 +33,7 @@ public abstract class ScreenManager : DrawableGameComponent
     protected SpriteBatch Batch;
     protected SpriteFont Font;
     private GameScreen _OverlayScreen;
-    private int _lastActiveScreen;
+    private int _lastActiveScreen = -1;
 
     #endregion
 
@@ -335,6 +335,8 @@ public abstract class ScreenManager : DrawableGameComponent
 		screen.LoadContent();
         // Inserting at index 0 puts the screen at the bottom of the stack.
         Screens.Insert(0, screen);
+		// The remembered index now points one screen too low; Draw finds it again.
+		_lastActiveScreen = -1;
 	}
 	
 	/// <summary>
@@ -351,6 +353,8 @@ public abstract class ScreenManager : DrawableGameComponent
 		}
 		Screens.Remove(screen);
 		m_ScreensToUpdate.Remove(screen);
+		// The remembered index may no longer point at that screen; Draw finds it again.
+		_lastActiveScreen = -1;
 	}
 	
 	public void ExitAllScreens()
@@ -444,10 +448,10 @@ public abstract class ScreenManager : DrawableGameComponent
 			if (OptionsScreen.Reset() != null)
 			{
 				((SaveableGameComponent)OptionsScreen.Reset()).Reset();
+
+
+				OptionsScreen.Reset().ShowMessage(StringTable.a(68832950));
 			}
-
-
-			OptionsScreen.Reset().ShowMessage(StringTable.a(68832950));
 
 			SaveableGameComponent.ActivePlayerIndex = -1;
 		}
