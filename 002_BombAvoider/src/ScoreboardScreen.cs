@@ -131,9 +131,9 @@ internal sealed class ScoreboardScreen : SceneHolder
                 }
                 // A 3-pixel border around the 700×78 card; each row moves down 103, which leaves a
                 // gap of about 22.
-                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X - 3, (int)vector.Y - 3, 706, 84), print * this.GetTransitionAlpha(), true, GetScreenManager().GetSpriteBatch());
-                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X, (int)vector.Y, 700, 78), task * this.GetTransitionAlpha(), true, GetScreenManager().GetSpriteBatch());
-                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X + 84, (int)vector.Y, 616, 29), print * this.GetTransitionAlpha(), true, GetScreenManager().GetSpriteBatch());
+                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X - 3, (int)vector.Y - 3, 706, 84), print, true, GetScreenManager().GetSpriteBatch());
+                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X, (int)vector.Y, 700, 78), task, true, GetScreenManager().GetSpriteBatch());
+                DrawingManager.DrawFilledRectangle(1, new Rectangle((int)vector.X + 84, (int)vector.Y, 616, 29), print, true, GetScreenManager().GetSpriteBatch());
                 GetScreenManager().GetSpriteBatch().Draw(definition.Texture, vector + new Vector2(10f, 39f), null, color7, 0f, new Vector2(0f, (float)definition.Texture.Height * 0.5f), 1f, SpriteEffects.None, 0f);
                 GetScreenManager().GetSpriteBatch().DrawString(BombAvoiderGame.mainScene.GetSmallFont(), definition.Name, vector + new Vector2(90f, 14.5f), bomb, 0f, BombAvoiderGame.mainScene.GetSmallFont().MeasureString(definition.Name) * new Vector2(0f, 0.5f), 0.7f, SpriteEffects.None, 0f);
                 GetScreenManager().GetSpriteBatch().DrawString(BombAvoiderGame.mainScene.GetSmallFont(), definition.Label, vector + new Vector2(90f, 50f), bomb, 0f, BombAvoiderGame.mainScene.GetSmallFont().MeasureString(definition.Label) * new Vector2(0f, 0.5f), 0.65f, SpriteEffects.None, 0f);
