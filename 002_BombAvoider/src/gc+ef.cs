@@ -336,7 +336,7 @@ internal sealed class ConfirmScreen : ScreenHost
 		this.value = value;
 		this.showIcon = showIcon;
 	}
-	private static float messageScale = 0.7f;
+	private float messageScale = 0.7f;
 	private static float titleScale = 1f;
 	/// <summary>
 	/// Subscribing uses a compare-and-swap loop: the combined delegate is retried until no other
@@ -473,16 +473,15 @@ internal sealed class ConfirmScreen : ScreenHost
 			{
 				GetScreenManager().GetSpriteBatch().DrawString(base.GetEntries().GetFont(), this.title, this.titlePosition, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, Microsoft.Xna.Framework.Vector2.Zero, ConfirmScreen.titleScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 			}
-			// The message scale is a static field. Once a tall message shrinks it so the text fits
-			// 270 pixels, every later dialog keeps the smaller scale. For example, a message 540
-			// tall sets the scale to 0.5.
-			if (base.GetEntries().GetFont().MeasureString(this.message).Y * ConfirmScreen.messageScale > 270f)
+			// A tall message shrinks this dialog's message scale so the text fits 270 pixels. For
+			// example, a message 540 tall sets the scale to 0.5.
+			if (base.GetEntries().GetFont().MeasureString(this.message).Y * this.messageScale > 270f)
 			{
-				ConfirmScreen.messageScale = 270f / base.GetEntries().GetFont().MeasureString(this.message).Y;
+				this.messageScale = 270f / base.GetEntries().GetFont().MeasureString(this.message).Y;
 			}
 			if (this.message.Length > 0)
 			{
-				GetScreenManager().GetSpriteBatch().DrawString(base.GetEntries().GetFont(), this.message, this.messagePosition, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, Microsoft.Xna.Framework.Vector2.Zero, ConfirmScreen.messageScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+				GetScreenManager().GetSpriteBatch().DrawString(base.GetEntries().GetFont(), this.message, this.messagePosition, Microsoft.Xna.Framework.Color.Black * this.GetTransitionAlpha(), 0f, Microsoft.Xna.Framework.Vector2.Zero, this.messageScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 			}
 		}
 		if (!this.showIcon)
@@ -528,7 +527,7 @@ internal sealed class ConfirmScreen : ScreenHost
 	{
 		this.backgroundTexture = ((ScreenManager)base.GetEntries()).GetContent().Load<Microsoft.Xna.Framework.Graphics.Texture2D>(StringTable.Get(68825942));
 		this.screenSize = new Microsoft.Xna.Framework.Vector2((float)base.GetEntries().MainCamera.ViewPortSize.X, (float)base.GetEntries().MainCamera.ViewPortSize.Y);
-		this.messageSize = base.GetEntries().GetFont().MeasureString(this.message) * ConfirmScreen.messageScale;
+		this.messageSize = base.GetEntries().GetFont().MeasureString(this.message) * this.messageScale;
 		this.titleSize = base.GetEntries().GetFont().MeasureString(this.title) * ConfirmScreen.titleScale;
 		// With no message, the title is centred on screen. Otherwise the title is raised by 100
 		// and the message is placed just below it with a 5-unit gap.
