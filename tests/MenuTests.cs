@@ -197,4 +197,94 @@ public class MenuTests
         this.Press(Buttons.DPadDown);
         this.OpensThenBack<CreditsScreen>();
     }
+
+    /// <summary>A list menu that a pad player holds; cancelling is only counted.</summary>
+    private sealed class PadMenu : MenuScreen
+    {
+        public int Cancels;
+
+        public PadMenu()
+        {
+            this.playerIndex = 0;
+        }
+
+        protected override void Cancel()
+        {
+            this.Cancels++;
+        }
+    }
+
+    /// <summary>A page of three tiles laid out two to a column.</summary>
+    private sealed class ColumnPage : MenuBase
+    {
+        public ColumnPage(Microsoft.Xna.Framework.Graphics.Texture2D tile) : base(null, null)
+        {
+            this.layout = MenuLayout.ColumnMajor;
+            this.rows = 2;
+            for (int i = 0; i < 3; i++)
+            {
+                this.items.Add(new Button(null, null, tile));
+            }
+        }
+
+        public Button Tile(int i)
+        {
+            return this.items[i];
+        }
+    }
+
+    private static BasicEnemyShip PadPress(Buttons button)
+    {
+        BasicEnemyShip input = new BasicEnemyShip();
+        input.CurrentGamePad[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f, button);
+        return input;
+    }
+
+    [Fact]
+    public void MenuPartsNoPageUsesTakeThePadAndDraw()
+    {
+        // A list menu backs out on the pad's B, and its A on an empty list chooses nothing.
+        PadMenu list = new PadMenu();
+        list.HandleInput(PadPress(Buttons.B));
+        Assert.Equal(1, list.Cancels);
+        list.HandleInput(PadPress(Buttons.A));
+
+        this.game.Until(() => ScreenManager.PixelTexture != null && BombAvoiderGame.mainScene.GetFont() != null);
+        this.game.Do(() =>
+        {
+            int player = SaveableGameComponent.ActivePlayerIndex;
+            SaveableGameComponent.ActivePlayerIndex = 0;
+            Microsoft.Xna.Framework.Graphics.SpriteBatch batch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(ScreenManager.PixelTexture.GraphicsDevice);
+            Microsoft.Xna.Framework.Graphics.Texture2D tile = new Microsoft.Xna.Framework.Graphics.Texture2D(batch.GraphicsDevice, (int)MenuBase.ItemSize.X, (int)MenuBase.ItemSize.Y);
+            try
+            {
+                // A prompt for a pad button that has no icon draws without one.
+                batch.Begin();
+                new GamepadButton("Start", Buttons.Start, 200, 28, 3, Color.Black, Color.White, Color.Gray, BombAvoiderGame.mainScene.GetFont()).Draw(1f, batch);
+                batch.End();
+
+                // Down on a page laid out by columns goes to the tile below, which A then chooses.
+                ColumnPage page = new ColumnPage(tile);
+                int chosen = -1;
+                for (int i = 0; i < 3; i++)
+                {
+                    int index = i;
+                    page.Tile(i).SubscribeClicked((sender, e) => chosen = index);
+                }
+                page.OnLoad(null);
+                batch.Begin();
+                page.Draw(batch, Vector2.Zero, false);
+                batch.End();
+                page.HandleInput(PadPress(Buttons.DPadDown), Vector2.Zero);
+                page.HandleInput(PadPress(Buttons.A), Vector2.Zero);
+                Assert.Equal(1, chosen);
+            }
+            finally
+            {
+                SaveableGameComponent.ActivePlayerIndex = player;
+                tile.Dispose();
+                batch.Dispose();
+            }
+        });
+    }
 }
