@@ -78,14 +78,12 @@ internal class Button
     /// </summary>
     public virtual void HandleClick(BasicEnemyShip gestureHandler, Vector2 content, bool eventFlags)
     {
-        // Highlight is cleared before the confirm check, so a button is drawn highlighted only on
-        // the frame it is pressed.
-        this.IsHighlighted = false;
+        // Called each frame: the focused button is drawn highlighted.
+        this.IsHighlighted = eventFlags;
         // The event fires only when the caller passes true and confirm is pressed on the active
         // player's pad.
         if (eventFlags && gestureHandler.IsConfirmPressedOnPad(SaveableGameComponent.ActivePlayerIndex))
         {
-            this.IsHighlighted = true;
             if (this.OnTriggered != null)
             {
                 this.OnTriggered(this, EventArgs.Empty);
