@@ -31,6 +31,7 @@ internal sealed class ArcingProjectile : GameObject
     private PersonalParticleEmittor trail;
     private int variant = 4;
     private bool hasExplicitTarget;
+    private bool holdsBlur;
     private float progress;
 
     /// <summary>
@@ -100,6 +101,7 @@ internal sealed class ArcingProjectile : GameObject
         {
             GameWorld.p = (FloodedRenderEngine.Drawing.FloodedEffects.MotionBlurEffect)FloodedRenderEngine.Drawing.DrawingManager.EmbeddedFloodedEffects[2];
             GameWorld.p.Amount = 0f;
+            holdsBlur = true;
         }
         IsEnabled = true;
     }
@@ -185,7 +187,7 @@ internal sealed class ArcingProjectile : GameObject
         }
         sprite.Position = position;
         sprite.Rotation = angle - 1.5707964f;
-        if (GameWorld.CurrentMap.MapType == MapTypes.o)
+        if (!hasExplicitTarget && GameWorld.CurrentMap.MapType == MapTypes.o)
         {
             sprite.Origin = new Vector2(1f + growth * 0.2f);
         }
@@ -237,8 +239,8 @@ internal sealed class ArcingProjectile : GameObject
     }
     
     /// <summary>
-    /// Only the object flight gives back the motion blur and clears its flag; a targeted flight
-    /// never held them.
+    /// Only the object flight that took the motion blur gives it back and clears its flag; a
+    /// targeted flight never held them.
     /// </summary>
     public void Deactivate()
     {
@@ -247,7 +249,7 @@ internal sealed class ArcingProjectile : GameObject
         {
             return;
         }
-        if (GameWorld.p != null)
+        if (holdsBlur && GameWorld.p != null)
         {
             GameWorld.q = false;
             GameWorld.p = null;
