@@ -183,6 +183,7 @@ internal sealed class CollectibleItem
                 }
             }
             this.Deactivate();
+            return;
         }
         // Fade drops from 1 to 0 over 0.5 s.
         this.fade = Math.Max(0f, this.fade - time * 2f);

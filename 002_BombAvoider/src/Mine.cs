@@ -266,6 +266,7 @@ abstract class Mine
                 }
             }
             Disable();
+            return;
         }
 
         this.mFadeTimer = Math.Max(0.0f, this.mFadeTimer - (elapsedTime * 2));
