@@ -71,6 +71,10 @@ sealed class ExplosionEffect : GameObject
 
                 ((SceneItem)GameWorld.Camera).Position = position + parentPos;
             }
+            else
+            {
+                ((SceneItem)GameWorld.Camera).Position = position;
+            }
 
             Particle.UpdateAll(time);
 
