@@ -137,7 +137,7 @@ class ScrollingHazard : GameObject
             // Scrolls at 1000 pixels per second; once fully past the top edge it wraps to the map
             // bottom.
             this.location.Y -= elapsed * 1000f;
-            if (this.location.Y + this.totalHeight * 0.5f < 0f)
+            if (this.location.Y + this.totalHeight < 0f)
             {
                 this.location.Y = (float)GameWorld.CurrentMap.MapDimensions.Y * GameWorld.CurrentMap.TileSize.Y;
             }
