@@ -1075,6 +1075,10 @@ internal sealed class PlayerVehicle
 				{
 					boostSound = SoundManager.PlayPersistent(SoundCue.Effects, StringTable.Get(68817286), false, true);
 				}
+				if (boostSound != null)
+				{
+					boostSound.Start();
+				}
 			}
 			nitroRechargeDelay -= elapsed;
 			if (nitroRechargeDelay < 0f && NitroCharge < 1f)
