@@ -164,6 +164,7 @@ public abstract class SoundManager : IDisposable
 
         ic.position = currentPosition;
         ic.velocity = currentVelocity;
+        ic.is3D = true;
 
         // 3D values are applied before Start so the sound is placed from its first sample.
         Apply3D(ic);
@@ -334,8 +335,8 @@ public abstract class SoundManager : IDisposable
     private static void Apply3D(PlayingSound ic)
     {
         emitter.Position = ic.position;
-        emitter.Forward = Vector3.Zero;
-        emitter.Up = Vector3.Zero;
+        emitter.Forward = Vector3.Forward;
+        emitter.Up = Vector3.Up;
         emitter.Velocity = ic.velocity;
 
         ic.sound.ApplyAudio3D(listener, emitter);
